@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Builds the whole solution and runs every xunit test assembly under Mono (with Xvfb for the forms).
+set -o pipefail
+cd "$(dirname "$0")"
+dotnet build Quamevel.sln -nologo -v q 2>&1 | grep -E "error|Build succeeded|Time Elapsed" ; [ "${PIPESTATUS[0]}" = 0 ] || { echo "0 passed, 1 failed"; exit 1; }
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+export MONO_IOMAP=all
+passed=0; failed=0
+for dll in tests/*/bin/Debug/*.Tests.dll; do
+  out=$(xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1); rc=$?
+  echo "$out"
+  line=$(echo "$out" | grep -E "Total: [0-9]+" | tail -1)
+  t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/'); f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/'); s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
+  [ -n "$line" ] || { t=0; e=1; f=0; s=0; }
+  passed=$((passed + t - f - s)); failed=$((failed + f + e))
+  [ $rc = 0 ] || [ $((f + e)) -gt 0 ] || failed=$((failed + 1))
+done
+echo "$passed passed, $failed failed"
+[ $failed = 0 ]
