@@ -296,8 +296,8 @@ namespace Zalvinor.Quamevel.Tray
                         foreach (var insAppName in apps)
                         {
                             // Saved entries are matched to rows by exact, case-sensitive display
-                            // text.
-                            if (item.SubItems[0].Text == insAppName)
+                            // text, or by Tag for the VDI rows AutoRunAppAdd saves by Tag.
+                            if (item.SubItems[0].Text == insAppName || item.SubItems[0].Tag.ToString() == insAppName)
                             {
                                 item.SubItems[0].Checked = true;
                             }
@@ -836,6 +836,7 @@ namespace Zalvinor.Quamevel.Tray
 
         private void listView_ShortCut_Setting_Click(object sender, EventArgs e)
         {
+            if (listView_ShortCutApp.SelectedItems.Count == 0) return;
             GLItem item = listView_ShortCutApp.SelectedItems[0];
             item.SubItems[0].Checked = !item.SubItems[0].Checked;
             listView_ShortCutApp.Refresh();
@@ -843,6 +844,7 @@ namespace Zalvinor.Quamevel.Tray
 
         private void listView_RunAutoApp_Click(object sender, EventArgs e)
         {
+            if (listView_RunAutoApp.SelectedItems.Count == 0) return;
             GLItem item = listView_RunAutoApp.SelectedItems[0];
             item.SubItems[0].Checked = !item.SubItems[0].Checked;
             listView_RunAutoApp.Refresh();
