@@ -332,7 +332,9 @@ namespace PDFPrinter
                 // exception list.
                 dp = new StringBuilder(256);
                 size = dp.Capacity;
-                if (GetDefaultPrinter(dp, ref size))
+                bool found = false;
+                try { found = GetDefaultPrinter(dp, ref size); } catch (DllNotFoundException) { } // winspool.drv is absent on Linux: not found
+                if (found)
                     return dp.ToString();
                 else
                 {
