@@ -65,14 +65,22 @@ namespace CyneBex {
         }
     }
     
+    /// <summary>
+    /// Binds to an existing COM interface by this GUID; changing it breaks the link to the agent.
+    /// </summary>
     [ComImport()]
     [Guid("BB48AD0B-5120-4857-A51E-0C69108E0631")]
     [TypeLibType(((System.Int16)(4288)))]
     public interface IAlnorenCoreAgent {
         
+        /// <summary>
+        /// Callers bind by DispId, so these numbers must stay fixed.
+        /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]
         void downloadComplete([In()] [MarshalAs(UnmanagedType.BStr)] string FilePath);
+        
+        bool IsConnected { [DispId(2)] get; }
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(3)]
@@ -101,11 +109,13 @@ namespace CyneBex {
     [Guid("816848C1-2D55-43CA-B0D8-AFE5DEF0F68A")]
     [ClassInterface(((System.Int16)(0)))]
     [ComSourceInterfaces("CyneBex._IAlnorenCoreAgentEvents\0\0")]
-    public class AlnorenCoreAgentClass : IAlnorenCoreAgent, AlnorenCoreAgent, _IAlnorenCoreAgentEvents_Event {
+    public class AlnorenCoreAgentClass : IAlnorenCoreAgent, _IAlnorenCoreAgentEvents_Event {
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]
         public virtual extern void downloadComplete([In()] [MarshalAs(UnmanagedType.BStr)] string FilePath);
+        
+        public virtual extern bool IsConnected { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(2)] get; }
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(3)]

@@ -219,7 +219,12 @@ internal sealed partial class _IAlnorenCoreAgentEvents_EventProvider : _IAlnoren
 
     public void Dispose()
     {
-        Finalize();
+        // C# cannot call Finalize(); detach every sink still advised and release the connection point.
+        if (null != m_aEventSinkHelpers)
+            foreach (_IAlnorenCoreAgentEvents_SinkHelper tmpSinkHelper in m_aEventSinkHelpers)
+                m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
+        if (null != m_ConnectionPoint)
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
         System.GC.SuppressFinalize(this);
     }
 

@@ -186,6 +186,7 @@ namespace Downloadfile
             this.cancel_button.TabIndex = 0;
             this.cancel_button.Text = "취소";
             this.cancel_button.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.cancel_button.Click += new System.EventHandler(this.cancel_button_Click);
             // 
             // label1
             // 

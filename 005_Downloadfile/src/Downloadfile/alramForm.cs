@@ -146,7 +146,12 @@ namespace Downloadfile
 
         private void ok_button_Click(object sender, EventArgs e)
         {
-            this.Close();
+            this.DialogResult = DialogResult.OK;
+        }
+
+        private void cancel_button_Click(object sender, EventArgs e)
+        {
+            this.DialogResult = DialogResult.Cancel;
         }
 
         private void label_add_txt_Click(object sender, EventArgs e)

@@ -78,7 +78,7 @@ namespace Downloadfile.Common.EndPointHelper
                     Object obj = regKey.GetValue("ProductVersion");
                     if (obj != null)
                     {
-                        if (obj != "")
+                        if (obj.ToString() != "")
                         {
                             result = true;
                         }
