@@ -7,8 +7,8 @@ runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.conso
 export MONO_IOMAP=all
 passed=0; failed=0
 for dll in tests/*/bin/Debug/*.Tests.dll; do
-  out=$(xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1); rc=$?
-  echo "$out"
+  log=$(mktemp); timeout 900 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"; rc=${PIPESTATUS[0]}
+  out=$(cat "$log"); rm -f "$log"
   line=$(echo "$out" | grep -E "Total: [0-9]+" | tail -1)
   t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/'); f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/'); s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
   [ -n "$line" ] || { t=0; e=1; f=0; s=0; }

@@ -129,7 +129,7 @@ namespace Zalvinor.Quamevel.Control
                     this.ClientType = CLIENT_TYPE.SS;
                     this.IsDCPE_V2 = false;
                     break;
-                case "203.0.113.10":
+                case var serverIp when serverIp == (Environment.GetEnvironmentVariable("QUAMEVEL_SERVER_IP") ?? "203.0.113.10"):
                     this.ClientType = CLIENT_TYPE.SS;
                     this.IsDCPE_V2 = true;
                     break;

@@ -4,7 +4,6 @@ using System.Text;
 using Zalvinor.Quamevel.Log;
 using Zalvinor.Quamevel.Library;
 using Zalvinor.Quamevel.Library.Classes;
-using Zalvinor.Quamevel.Library.PInvokeUtil;
 
 namespace Zalvinor.Quamevel.Control
 {
@@ -135,11 +134,11 @@ namespace Zalvinor.Quamevel.Control
         {
             Send_FileChannelInfo();
 
-            if (fileChannel_Info.Type.Equals(FileChannelType.ServerToClient.ToString(), StringComparison.CurrentCultureIgnoreCase))
+            if (fileChannel_Info.Type.StartsWith("ServerToClient", StringComparison.CurrentCultureIgnoreCase))
             {
                 Send_ServerToClient();
             }
-            else if (fileChannel_Info.Type.Equals(FileChannelType.ClientToServer.ToString(), StringComparison.CurrentCultureIgnoreCase))
+            else if (fileChannel_Info.Type.StartsWith("ClientToServer", StringComparison.CurrentCultureIgnoreCase))
             {
                 Send_ClientToServer();
             }

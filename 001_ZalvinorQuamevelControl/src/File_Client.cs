@@ -12,6 +12,9 @@ namespace Zalvinor.Quamevel.Control
 
         private readonly AsyncCallback connectCallback;
         private ManualResetEvent connectTimeout;
+        // Set once the caller subscribes to OnConnected, so Connected is not raised before that.
+        private readonly ManualResetEvent subscribed = new ManualResetEvent(false);
+        public override event OnConnectHandler OnConnected { add { base.OnConnected += value; subscribed.Set(); } remove { base.OnConnected -= value; } }
 
         readonly Type classType = typeof(File_Client);
         ConnectionInfo connectionInfo = ConnectionInfo.Instance();
@@ -55,6 +58,7 @@ namespace Zalvinor.Quamevel.Control
         private void ConnectTimeout()
         {
             connectTimeout.WaitOne(10000, false); //timeout
+            subscribed.WaitOne();
             base.Connected();
         }
 

@@ -170,7 +170,7 @@ namespace Zalvinor.Quamevel.Control
         private static Form_Connection form_Connection = null;
         private static Form_Warning form_Warning = null;
         private static Form_Info form_Info = null;
-        private static readonly ConnectionInfo connectionInfo = ConnectionInfo.Instance();
+        private static ConnectionInfo connectionInfo => ConnectionInfo.Instance();
         private static readonly object formLockObj = new object();
 
         public static void CloseAnnocerForm()

@@ -1196,7 +1196,7 @@ namespace Zalvinor.Quamevel.Control
 
             if (SyviDorCore.FormReconnection != null)
             {
-                SyviDorCore.FormReconnection.Hide();
+                SyviDorCore.FormReconnection.Invoke(new MethodInvoker(() => { SyviDorCore.FormReconnection.Hide(); SyviDorCore.FormReconnection = null; }));
             }
         }
 

@@ -1209,7 +1209,7 @@ namespace Zalvinor.Quamevel.Control
                         ExecuteForm.CloseAnnocerForm();
                         break;
                     case MSG_TYPE.SM_SETSEQNUM:
-                        connectionInfo.SequenceNum = Convert.ToInt32(receiveVirtualChannelData.sNum);
+                        connectionInfo.SequenceNum = receiveVirtualChannelData.sNum;
                         break;
                     case MSG_TYPE.SM_END:
                         //정상종료

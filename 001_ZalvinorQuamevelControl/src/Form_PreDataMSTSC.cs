@@ -216,7 +216,7 @@ namespace Zalvinor.Quamevel.Control
 
         public void ServerConncetion()
         {
-            this.preSecureChannel?.CloseChannel();
+            this.preSecureChannel?.CloseChannel(0);
 
             this.preSecureChannel = new PreDataSecureChannel();
             this.preSecureChannel.OnConnected += new SyviDorChannel.OnConnectHandler(PreSecureChannel_OnConnected);
@@ -255,7 +255,7 @@ namespace Zalvinor.Quamevel.Control
                     {
                         this.closeState = true;
                         this.RDPDisConnection();
-                        this.preSecureChannel.CloseChannel();
+                        this.preSecureChannel.CloseChannel(0);
                         DisconnectionEvent?.Invoke(dis_Code); //공통Host로 접속이 끊긴 코드 전달
                     }
                 }
@@ -774,7 +774,7 @@ namespace Zalvinor.Quamevel.Control
                 this.preSecureChannel.OnConnected -= new SyviDorChannel.OnConnectHandler(PreSecureChannel_OnConnected);
                 this.preSecureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(PreSecureChannel_OnDisconnected);
                 RDPDisConnection();
-                this.preSecureChannel?.CloseChannel();
+                this.preSecureChannel?.CloseChannel(0);
             }
             catch (Exception)
             {

@@ -20,16 +20,16 @@ namespace Zalvinor.Quamevel.Control
                 if (logoff_Client != null)
                     logoff_Client.Close();
 
-                // The target comes from PreDataVmInfo: the first PreDataVMGatewayInfo entry when
+                // The target comes from PlatformManagerVmInfo: the first PlatformManagerVMGatewayInfo entry when
                 // it uses a gateway, otherwise the VM itself. An empty gateway list throws, and
                 // the exception is rethrown below with only its message.
-                if (Convert.ToBoolean(connectionInfo.PreDataVmInfo.UseGateway))
+                if (Convert.ToBoolean(connectionInfo.PlatformManagerVmInfo.UseGateway))
                 {
-                    logoff_Client = new SC_Client(connectionInfo.PreDataVMGatewayInfo[0].ip, Convert.ToInt32(connectionInfo.PreDataVMGatewayInfo[0].port));
+                    logoff_Client = new SC_Client(connectionInfo.PlatformManagerVMGatewayInfo[0].ip, Convert.ToInt32(connectionInfo.PlatformManagerVMGatewayInfo[0].port));
                 }
                 else
                 {
-                    logoff_Client = new SC_Client(connectionInfo.PreDataVmInfo.IP, Convert.ToInt32(connectionInfo.PreDataVmInfo.PORT));
+                    logoff_Client = new SC_Client(connectionInfo.PlatformManagerVmInfo.IP, Convert.ToInt32(connectionInfo.PlatformManagerVmInfo.PORT));
                 }
 
                 logoff_Client.OnConnected += Logoff_Client_OnConnected;
@@ -88,8 +88,8 @@ namespace Zalvinor.Quamevel.Control
         {
             HandShakeData handShakeData = new HandShakeData()
             {
-                adPW = connectionInfo.ADInfo.password,
-                adUserName = connectionInfo.ADInfo.id.Split('\\')[1],
+                adPW = connectionInfo.ADInfo.password_PlatformManager,
+                adUserName = connectionInfo.ADInfo.id_PlatformManager.Split('\\')[1],
                 randomKey = connectionInfo.RandomKey,
                 seqNum = connectionInfo.SequenceNum,
                 tokenID = connectionInfo.TokenID,
@@ -103,10 +103,10 @@ namespace Zalvinor.Quamevel.Control
 
             };
 
-            if (Convert.ToBoolean(connectionInfo.AppVmInfo.UseGateway))
+            if (Convert.ToBoolean(connectionInfo.PlatformManagerVmInfo.UseGateway))
             {
-                handShakeData.VMIP = connectionInfo.AppVmInfo.IP;
-                handShakeData.VMPORT = connectionInfo.AppVmInfo.PORT.ToString();
+                handShakeData.VMIP = connectionInfo.PlatformManagerVmInfo.IP;
+                handShakeData.VMPORT = connectionInfo.PlatformManagerVmInfo.PORT.ToString();
             }
 
             DataSend(handShakeData);

@@ -88,8 +88,8 @@ namespace Zalvinor.Quamevel.Control
         {
             HandShakeData handShakeData = new HandShakeData()
             {
-                adPW = connectionInfo.ADInfo.password,
-                adUserName = connectionInfo.ADInfo.id.Split('\\')[1],
+                adPW = connectionInfo.ADInfo.password_PreData,
+                adUserName = connectionInfo.ADInfo.id_PreData.Split('\\')[1],
                 randomKey = connectionInfo.RandomKey,
                 seqNum = connectionInfo.SequenceNum,
                 tokenID = connectionInfo.TokenID,
@@ -103,12 +103,12 @@ namespace Zalvinor.Quamevel.Control
 
             };
 
-            // The VM address fields are set only when AppVmInfo uses a gateway; otherwise they
+            // The VM address fields are set only when PreDataVmInfo uses a gateway; otherwise they
             // keep their default values.
-            if (Convert.ToBoolean(connectionInfo.AppVmInfo.UseGateway))
+            if (Convert.ToBoolean(connectionInfo.PreDataVmInfo.UseGateway))
             {
-                handShakeData.VMIP = connectionInfo.AppVmInfo.IP;
-                handShakeData.VMPORT = connectionInfo.AppVmInfo.PORT.ToString();
+                handShakeData.VMIP = connectionInfo.PreDataVmInfo.IP;
+                handShakeData.VMPORT = connectionInfo.PreDataVmInfo.PORT.ToString();
             }
 
             DataSend(handShakeData);

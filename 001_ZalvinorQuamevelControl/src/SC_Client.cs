@@ -21,6 +21,11 @@ namespace Zalvinor.Quamevel.Control
         /// The connect callback signals this on every outcome, and ConnectTimeout waits on it.
         /// </summary>
         private ManualResetEvent connectTimeout;
+        /// <summary>
+        /// Set once the caller subscribes to OnConnected, so Connected is not raised before that.
+        /// </summary>
+        private readonly ManualResetEvent subscribed = new ManualResetEvent(false);
+        public override event OnConnectHandler OnConnected { add { base.OnConnected += value; subscribed.Set(); } remove { base.OnConnected -= value; } }
 
         private readonly Type classType = typeof(SC_Client);
 
@@ -88,6 +93,7 @@ namespace Zalvinor.Quamevel.Control
         private void ConnectTimeout()
         {
             connectTimeout.WaitOne(10000, false);
+            subscribed.WaitOne();
             Connected();
         }
 

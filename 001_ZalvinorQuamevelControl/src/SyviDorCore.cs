@@ -1038,6 +1038,7 @@ namespace Zalvinor.Quamevel.Control
             {
                 try
                 {
+                    connectionInfo = connectionInfo ?? ConnectionInfo.Instance();
                     connectionInfo.quamevelLog.logger.Info(string.Format("Disconnection 시작. {0} (으)로부터 종료 요청이 왔습니다. closeType : {1}", mainAgent, closeType));
                     connectionInfo.LogSystemSend(string.Format("Disconnection 시작. {0} (으)로부터 종료 요청이 왔습니다. closeType : {1}", mainAgent, closeType));
 
@@ -1273,7 +1274,7 @@ namespace Zalvinor.Quamevel.Control
                 {
                     result = Library.JsonUtil.resultData("E031", Library.Properties.Resources.SyviDorClient_Run_Failed + Library.Properties.Resources.UserInfo_Get_Failed);
                 }
-                else if (ex.TargetSite.Name.Equals("GetUserAppVMInfo", StringComparison.CurrentCultureIgnoreCase))
+                else if (ex.TargetSite.Name.Equals("GetUserVMInfo", StringComparison.CurrentCultureIgnoreCase))
                 {
                     result = Library.JsonUtil.resultData("E032", Library.Properties.Resources.SyviDorClient_Run_Failed + Library.Properties.Resources.ServerInfo_Get_Failed);
                 }
@@ -1574,6 +1575,7 @@ namespace Zalvinor.Quamevel.Control
                     Disconnection("ExceptionClose", type);
                     break;
             }
+            closeCode = 0;
         }
 
         /// <summary>

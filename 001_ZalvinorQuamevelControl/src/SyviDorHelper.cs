@@ -818,7 +818,7 @@ namespace Zalvinor.Quamevel.Control
                 {
 					// If the loader is not installed, the default shell handler opens the download
 					// page instead.
-					Process.Start("http://203.0.113.10/NeoRs");
+					Process.Start("http://" + (Environment.GetEnvironmentVariable("QUAMEVEL_SERVER_IP") ?? "203.0.113.10") + "/NeoRs");
 				}
 
 				appCheckJson = "true";

@@ -5,12 +5,12 @@ using System.Linq;
 namespace Zalvinor.Quamevel.Library
 {
     /// <summary>
-    /// Container only: the data models are nested types, so callers name them as Classes.Hashmap,
+    /// Container only: the data models sit in this namespace, so callers name them as Classes.Hashmap,
     /// Classes.SessionInfo and so on. Property names carry the exact key spelling and casing of the
     /// exchanged data, so with a name-based serializer, renaming a property changes which field it
     /// binds to.
     /// </summary>
-    public class Classes
+    namespace Classes
     {
 
 
@@ -408,6 +408,11 @@ namespace Zalvinor.Quamevel.Library
             public string hashKey { get; set; }
             public string zipURL { get; set; }
             public string isMultiFile { get; set; }
+            public string Year { get; set; }
+            public string Gisu { get; set; }
+            public string PreGisu { get; set; }
+            public string Ccode { get; set; }
+            public string Cname { get; set; }
         }
 
         public class Resultmsg

@@ -20,7 +20,7 @@ namespace Zalvinor.Quamevel.Library
         /// <summary>
         /// The empty delegates let the events be raised without a null check.
         /// </summary>
-        public event OnConnectHandler OnConnected = delegate { };
+        public virtual event OnConnectHandler OnConnected = delegate { };
         public event OnDisconnectHandler OnDisconnected = delegate { };
 
         public object lockObject = new object();
@@ -102,12 +102,13 @@ namespace Zalvinor.Quamevel.Library
                     ret = socket.Send(data, offset + sum, (length - sum), System.Net.Sockets.SocketFlags.None);
                     sum = sum + ret;
                 }
+                offset = sum;
             }
             catch (System.Exception e)
             {
                 offset = IsIgnorableException(e);
             }
-            // On success this returns the caller's offset, not the byte count; on failure it
+            // On success this returns the byte count sent; on failure it
             // returns the code from IsIgnorableException.
             return offset;
         }

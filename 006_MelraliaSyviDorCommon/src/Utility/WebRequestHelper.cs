@@ -75,6 +75,7 @@ namespace Melralia.SyviDor.Common.Utility
                 httpRequest.KeepAlive = true;
                 httpRequest.Headers.Add(string.Format("clientId:{0}", clientID));
                 httpRequest.Headers.Add("Accept-Charset:UTF-8");
+                if (method == "GET") return (HttpWebResponse)httpRequest.GetResponse();
                 requestStream = httpRequest.GetRequestStream();
                 requestStream.Write(requestByte, 0, requestByte.Length);
                 requestStream.Close();

@@ -1,0 +1,7 @@
+namespace Zalvinor.Quamevel.Library
+{
+    public static class CommonLib
+    {
+        public const char backSlash = '\\';
+    }
+}
