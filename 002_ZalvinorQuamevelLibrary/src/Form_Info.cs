@@ -1,40 +1,14 @@
-using System;
-using System.Windows.Forms;
-
 namespace Zalvinor.Quamevel.Library
 {
     /// <summary>
-    /// 알림 창. msg를 보여주고 확인을 누르면 닫힙니다.
+    /// 알림 창. 오류 안내 창과 같은 모양으로 msg를 보여주고 확인을 누르면 닫힙니다.
     /// </summary>
-    public partial class Form_Info : Form
+    public class Form_Info : Form_Warning
     {
-        protected override CreateParams CreateParams
+        public Form_Info(string msg, string serverDomain) : base(string.Empty, msg, serverDomain)
         {
-            get
-            {
-                CreateParams cp = base.CreateParams;
-                cp.ExStyle = cp.ExStyle | 0x00000008;   // Turn on WS_EX_TOPMOST 
-                return cp;
-            }
-        }
-
-        public Form_Info(string msg, string serverDomain)
-        {
-            try
-            {
-                GlobalSettingUtil.GlobalTypeWrite(serverDomain);
-
-                InitializeComponent();
-
-                label_Msg.Text = msg;
-
-                TopLevel = true;
-                TopMost = true;
-            }
-            catch (Exception)
-            {
-
-            }
+            label_Title.Text = "알림";
+            Text = "Info";
         }
     }
 }

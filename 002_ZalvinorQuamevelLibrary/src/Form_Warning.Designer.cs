@@ -115,7 +115,7 @@ namespace Zalvinor.Quamevel.Library
 
         #endregion
         private System.Windows.Forms.Panel panel_Main;
-        private System.Windows.Forms.Label label_Title;
+        protected System.Windows.Forms.Label label_Title;
         private System.Windows.Forms.Label label_Msg;
         private System.Windows.Forms.Label label_Code;
         private System.Windows.Forms.Button button_OK;
