@@ -43,7 +43,8 @@ namespace Zalvinor.Quamevel.Control
                 if (form_CloudApp != null)
                 {
                     form_CloudApp.MSTSCStop();
-                    form_CloudApp.Close();
+                    // On the form's own thread; Hide ends its modal loop also when another modal window keeps Close from acting.
+                    form_CloudApp.Invoke(new MethodInvoker(() => { form_CloudApp.Close(); form_CloudApp.Hide(); }));
 
                     System.Threading.Thread.Sleep(1000);
 

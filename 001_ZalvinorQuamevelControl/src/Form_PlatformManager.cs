@@ -500,9 +500,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient10.AdvancedSettings9.keepAliveInterval = 100;
 
 
-                    rdpClient10.AdvancedSettings9.RedirectClipboard = (connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient10.AdvancedSettings9.RedirectDrives = (connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient10.AdvancedSettings9.RedirectPrinters = (connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient10.AdvancedSettings9.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient10.AdvancedSettings9.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient10.AdvancedSettings9.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
                     rdpClient10.AdvancedSettings9.RedirectDevices = true;
                     rdpClient10.AdvancedSettings9.RedirectPOSDevices = true;
                     rdpClient10.AdvancedSettings9.RedirectPorts = true;
@@ -1216,6 +1216,7 @@ namespace Zalvinor.Quamevel.Control
                         VC_ReceiveTimerStop();
                         //close AnnocerForm
                         ExecuteForm.CloseAnnocerForm();
+                        connectionInfo.IsPlatformManagerRun = true;
                         connectionInfo.quamevelLog.logger.Info("플랫폼 관리자 실행을 완료했습니다.");
                         connectionInfo.LogSystemSend("플랫폼 관리자 실행을 완료했습니다.");
                         break;

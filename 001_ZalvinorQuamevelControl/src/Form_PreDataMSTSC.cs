@@ -334,7 +334,7 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient61.Server = SERVER_IP;
                         rdpClient61.UserName = connectionInfo.ADInfo.id_PreData;
                         rdpClient61.AdvancedSettings6.ClearTextPassword = connectionInfo.ADInfo.password_PreData;
-                        rdpClient61.AdvancedSettings6.RDPPort = connectionInfo.MSTSCPort;
+                        rdpClient61.AdvancedSettings6.RDPPort = connectionInfo.PreDataPort;
                         rdpClient61.AdvancedSettings6.SmartSizing = true;
                         rdpClient61.DesktopWidth = SystemInformation.VirtualScreen.Width;
                         rdpClient61.DesktopHeight = SystemInformation.VirtualScreen.Height;
@@ -384,7 +384,7 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient70.Server = SERVER_IP;
                         rdpClient70.UserName = connectionInfo.ADInfo.id_PreData;
                         rdpClient70.AdvancedSettings6.ClearTextPassword = connectionInfo.ADInfo.password_PreData;
-                        rdpClient70.AdvancedSettings6.RDPPort = connectionInfo.MSTSCPort;
+                        rdpClient70.AdvancedSettings6.RDPPort = connectionInfo.PreDataPort;
                         rdpClient70.AdvancedSettings6.SmartSizing = true;
                         rdpClient70.DesktopWidth = SystemInformation.VirtualScreen.Width;
                         rdpClient70.DesktopHeight = SystemInformation.VirtualScreen.Height;
@@ -434,7 +434,7 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient71.Server = SERVER_IP;
                         rdpClient71.UserName = connectionInfo.ADInfo.id_PreData;
                         rdpClient71.AdvancedSettings7.ClearTextPassword = connectionInfo.ADInfo.password_PreData;
-                        rdpClient71.AdvancedSettings7.RDPPort = connectionInfo.MSTSCPort;
+                        rdpClient71.AdvancedSettings7.RDPPort = connectionInfo.PreDataPort;
                         rdpClient71.AdvancedSettings7.SmartSizing = true;
                         rdpClient71.DesktopWidth = SystemInformation.VirtualScreen.Width;
                         rdpClient71.DesktopHeight = SystemInformation.VirtualScreen.Height;
@@ -484,7 +484,7 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient80.Server = SERVER_IP;
                         rdpClient80.UserName = connectionInfo.ADInfo.id_PreData;
                         rdpClient80.AdvancedSettings8.ClearTextPassword = connectionInfo.ADInfo.password_PreData;
-                        rdpClient80.AdvancedSettings8.RDPPort = connectionInfo.MSTSCPort;
+                        rdpClient80.AdvancedSettings8.RDPPort = connectionInfo.PreDataPort;
                         rdpClient80.AdvancedSettings8.SmartSizing = true;
                         rdpClient80.DesktopWidth = SystemInformation.VirtualScreen.Width;
                         rdpClient80.DesktopHeight = SystemInformation.VirtualScreen.Height;
@@ -535,7 +535,7 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient81.Server = SERVER_IP;
                         rdpClient81.UserName = connectionInfo.ADInfo.id_PreData;
                         rdpClient81.AdvancedSettings9.ClearTextPassword = connectionInfo.ADInfo.password_PreData;
-                        rdpClient81.AdvancedSettings9.RDPPort = connectionInfo.MSTSCPort;
+                        rdpClient81.AdvancedSettings9.RDPPort = connectionInfo.PreDataPort;
                         rdpClient81.AdvancedSettings9.SmartSizing = true;
                         rdpClient81.DesktopWidth = SystemInformation.VirtualScreen.Width;
                         rdpClient81.DesktopHeight = SystemInformation.VirtualScreen.Height;
@@ -586,7 +586,7 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient10.Server = SERVER_IP;
                         rdpClient10.UserName = connectionInfo.ADInfo.id_PreData;
                         rdpClient10.AdvancedSettings9.ClearTextPassword = connectionInfo.ADInfo.password_PreData;
-                        rdpClient10.AdvancedSettings9.RDPPort = connectionInfo.MSTSCPort;
+                        rdpClient10.AdvancedSettings9.RDPPort = connectionInfo.PreDataPort;
                         rdpClient10.AdvancedSettings9.SmartSizing = true;
                         rdpClient10.DesktopWidth = SystemInformation.VirtualScreen.Width;
                         rdpClient10.DesktopHeight = SystemInformation.VirtualScreen.Height;
@@ -637,7 +637,7 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient61.Server = SERVER_IP;
                         rdpClient61.UserName = connectionInfo.ADInfo.id_PreData;
                         rdpClient61.AdvancedSettings6.ClearTextPassword = connectionInfo.ADInfo.password_PreData;
-                        rdpClient61.AdvancedSettings6.RDPPort = connectionInfo.MSTSCPort;
+                        rdpClient61.AdvancedSettings6.RDPPort = connectionInfo.PreDataPort;
                         rdpClient61.AdvancedSettings6.SmartSizing = true;
                         rdpClient61.DesktopWidth = SystemInformation.VirtualScreen.Width;
                         rdpClient61.DesktopHeight = SystemInformation.VirtualScreen.Height;

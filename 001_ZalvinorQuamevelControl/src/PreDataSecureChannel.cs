@@ -348,8 +348,8 @@ namespace Zalvinor.Quamevel.Control
 
         /// <summary>
         /// Local-to-remote pump. When a read returns zero or less, for example 0 after the desktop
-        /// client closes, it waits 100 ms and raises Disconnected(0). CloseChannel(-1) then closes
-        /// both sockets and raises Disconnected(-1).
+        /// client closes, it waits 100 ms, and CloseChannel(-1) then closes both sockets and raises
+        /// Disconnected(-1).
         /// </summary>
         private void DeliveryMSTSCData()
         {
@@ -370,7 +370,6 @@ namespace Zalvinor.Quamevel.Control
                     {
                         //mstscServer에서 받은 데이터의 길이가 0보다 작으면 mstscClient의 접속이 끊어졌으므로 close
                         Thread.Sleep(100);
-                        Disconnection(nlength);
                         break;
                     }
 
@@ -385,8 +384,8 @@ namespace Zalvinor.Quamevel.Control
         }
 
         /// <summary>
-        /// Remote-to-local pump. A read of zero or less raises Disconnected with that length, and
-        /// CloseChannel(-2) then raises Disconnected(-2).
+        /// Remote-to-local pump. A read of zero or less ends it, and CloseChannel(-2) raises
+        /// Disconnected(-2).
         /// </summary>
         private void DeliverySCData()
         {
@@ -404,7 +403,6 @@ namespace Zalvinor.Quamevel.Control
                 if (nlength <= 0)
                 {
                     //scClient에서 받은 데이터의 길이가 0보다 작으면 RDPGateway의 접속이 끊어졌으므로 close
-                    Disconnection(nlength);
                     break;
                 }
 

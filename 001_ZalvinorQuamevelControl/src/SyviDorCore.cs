@@ -796,8 +796,8 @@ namespace Zalvinor.Quamevel.Control
                 // 클라우드앱 연결에 필요한 정보를 syviDor.API로 전송
                 if (syvidorHelper.SetCloudAppConnectionInfo("PreData", "").Equals("true"))
                 {
-                    RunPreDataMstsc();
                     isPreDataInitSuccess = true;
+                    RunPreDataMstsc();
                 }
             }
             catch (Exception ex)
@@ -1127,6 +1127,7 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         private void PreDataLogoffChannel_OnConnected(object sender)
         {
+            SyvidorHelper_CloseEvent(2);
         }
 
         /// <summary>
@@ -1372,7 +1373,8 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 // 클라우드앱 상태원복
-                connectionInfo.IsPreDataVirtualChannelConnection = false;
+                connectionInfo.IsPlatformManagerVirtualChannelConnection = false;
+                connectionInfo.IsPlatformManagerRun = false;
                 isPlatformManagerInitSuccess = false;
 
                 // 클라우드앱 종료시 수행작업 시작
@@ -1419,6 +1421,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 connectionInfo.IsPreDataSmartARun = false;
+                isPreDataInitSuccess = false;
                 switch (discReasonCode)
                 {
                     case -1: // PreDataMstsc Disconnection 이벤트 미처리
@@ -1633,8 +1636,8 @@ namespace Zalvinor.Quamevel.Control
 
                         closeCode = 1014;
 
-                        cloudAppStarter?.form_CloudApp?.Close();
-                        cloudAppStarter?.Dispose();
+                        platformManagerStarter?.form_PlatformManager?.Close();
+                        platformManagerStarter?.Dispose();
                     }
                     else
                     {

@@ -5,7 +5,7 @@ using System.IO;
 using Zalvinor.Quamevel.Control;
 using Zalvinor.Quamevel.Library;
 using Zalvinor.Quamevel.Log;
-using Zalvinor.Quamevel.Starter.Classes;
+using Zalvinor.Quamevel.Library.Classes;
 using System.Security.Cryptography;
 using System.Text;
 using System.Drawing;
@@ -76,6 +76,7 @@ namespace Zalvinor.Quamevel.Starter
             }
 
             InitializeComponent();
+            this.remoteApp.SyviDorCore.DisconnectionEvent += SyviDorCore_disconnectionEvent;
         }
 
         public string FunctionProxy(string value)
@@ -165,7 +166,7 @@ namespace Zalvinor.Quamevel.Starter
                             if (jsonObject.Params.UserID == null)
                                 isSuccess = this.IsIDChecked_Old(jsonObject.Params.TokenID, jsonObject.Params.PortalURL, jsonObject.Params.CompanyNo);
                             else
-                                isSuccess = this.IsIDChecked(jsonObject.Params.UserID, jsonObject.Params.PortalURL, jsonObject.Params.CompanyNo);
+                                isSuccess = this.IsIDChecked(jsonObject.Params.UserID, jsonObject.Params.TokenID, jsonObject.Params.PortalURL, jsonObject.Params.CompanyNo);
 
                             result = JsonUtil.resultData("0000", isSuccess.ToString());
                             break;
@@ -233,7 +234,7 @@ namespace Zalvinor.Quamevel.Starter
                             string networkInfo = this.GetUserIPMac();
                             string[] netInfoArr = networkInfo.Split('|');
                             Resultmsg nwClass = new Resultmsg();
-                            if (netInfoArr != null && netInfoArr.Length > 0)
+                            if (netInfoArr != null && netInfoArr.Length >= 2)
                             {
                                 resultObject.resultCode = "0000";
                                 nwClass.IP = netInfoArr[0];
@@ -303,13 +304,14 @@ namespace Zalvinor.Quamevel.Starter
 
         public string Init(string randomKey, string sequenceNumber, string tokenID, string url, string userID, string autoConnection, string companyNo, string employeeNo, bool isCompanyChange, string hashKey)
         {
-            return this.remoteApp.SyviDorCore.Init(randomKey, sequenceNumber, tokenID, url, userID, autoConnection, companyNo, employeeNo, hashKey);
+            return this.remoteApp.SyviDorCore.Init(randomKey, sequenceNumber, tokenID, url, userID, companyNo, employeeNo, hashKey);
         }
 
         void SyviDorCore_disconnectionEvent()
         {
             RemoteApp.Close();
             this.remoteApp = RemoteApp.Instance();
+            this.remoteApp.SyviDorCore.DisconnectionEvent += SyviDorCore_disconnectionEvent;
         }
 
         public string InitPreData(string randomKey, string sequenceNumber, string tokenID, string url, string userID, string autoConnection, string companyNo, string employeeNo, bool isCompanyChange, string hashKey, string year, string defaultGisu, string preDataGisu, string ccode, string cname)
@@ -319,12 +321,12 @@ namespace Zalvinor.Quamevel.Starter
 
         public string InitPlatformManager(string randomKey, string sequenceNumber, string tokenID, string url, string userID, string autoConnection, string companyNo, string employeeNo, bool isCompanyChange, string hashKey, string appID)
         {
-            return this.remoteApp.SyviDorCore.InitPlatformManager(randomKey, sequenceNumber, tokenID, url, userID, autoConnection, companyNo, employeeNo, hashKey, appID);
+            return this.remoteApp.SyviDorCore.InitPlatformManager(randomKey, sequenceNumber, tokenID, url, userID, companyNo, employeeNo, hashKey, appID);
         }
 
         public string RunVirtualApplication(string appID, string fileLocation, string filePath, string randomKey, string sequenceNumber, string tokenID, string url, string userID, string autoConnection, string companyNo, string employeeNo, string hashKey)
         {
-            return this.remoteApp.SyviDorCore.RunVirtualApplication(appID, fileLocation, filePath, randomKey, sequenceNumber, tokenID, url, userID, autoConnection, companyNo, employeeNo, hashKey);
+            return this.remoteApp.SyviDorCore.RunVirtualApplication(appID, fileLocation, filePath, randomKey, sequenceNumber, tokenID, url, userID, companyNo, employeeNo, hashKey);
         }
 
         public bool GetFileDownLoad(string zipUrl, string param, string isMultiFile)
@@ -411,12 +413,12 @@ namespace Zalvinor.Quamevel.Starter
             return result;
         }
 
-        public bool IsIDChecked(string userID, string serverDomain, string companyNo)
+        public bool IsIDChecked(string userID, string tokenID, string serverDomain, string companyNo)
         {
             bool result = false;
             try
             {
-                result = this.remoteApp.SyviDorCore.IsIDChecked(userID, serverDomain, companyNo);
+                result = this.remoteApp.SyviDorCore.IsIDChecked(userID, tokenID, serverDomain, companyNo);
             }
             catch (Exception er)
             {
@@ -446,7 +448,8 @@ namespace Zalvinor.Quamevel.Starter
         {
             try
             {
-                this.remoteApp.SyviDorCore?.Disconnection(isIEClose, isLogRemove, closeType, mainAgent);
+                if (ConnectionInfo.Instance() != null) { ConnectionInfo.Instance().IeClose = isIEClose; ConnectionInfo.Instance().IeHistoryDel = isLogRemove; }
+                this.remoteApp.SyviDorCore?.Disconnection(closeType, mainAgent);
             }
             catch (Exception er)
             {
