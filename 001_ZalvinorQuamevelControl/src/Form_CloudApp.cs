@@ -1593,8 +1593,9 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.SESSION_EXPIRED:
                         {
                             this.VC_ReceiveTimerStop();
-                            ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
+                            // 창을 먼저 닫는다 (모달 팝업이 떠 있는 동안 Mono는 다른 폼의 Close를 무시한다)
                             SecureChannel_OnDisconnected(this, (int)CHANNEL_ERROR.SESSION_EXPIRED);
+                            ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
                         }
                         break;
                     case MSG_TYPE.HANDLE_INFO:

@@ -1301,8 +1301,9 @@ namespace Zalvinor.Quamevel.Control
                         break;
                     case MSG_TYPE.EXPIRED_SESSION:
                         VC_ReceiveTimerStop();
-                        ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
+                        // 창을 먼저 닫는다 (모달 팝업이 떠 있는 동안 Mono는 다른 폼의 Close를 무시한다)
                         PlatformManagerSecureChannel_OnDisconnected(this, 1009);
+                        ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
                         break;
                     case MSG_TYPE.SM_DRAG_N_DROP:
                         var remoteInfo = new RemoteHandleInfo();
