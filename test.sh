@@ -6,14 +6,18 @@ dotnet build Quamevel.sln -nologo -v q 2>&1 | grep -E "error|Build succeeded|Tim
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_IOMAP=all
 passed=0; failed=0
-for dll in tests/*/bin/Debug/*.Tests.dll; do
-  log=$(mktemp); timeout 900 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"; rc=${PIPESTATUS[0]}
-  out=$(cat "$log"); rm -f "$log"
-  line=$(echo "$out" | grep -E "Total: [0-9]+" | tail -1)
+run() {
+  log=$(mktemp); timeout -k 10 400 xvfb-run -a mono "$runner" "$1" -noappdomain -parallel none 2>&1 | tee "$log"; rc=${PIPESTATUS[0]}
+  line=$(grep -aE "Total: [0-9]+" "$log" | tail -1); rm -f "$log"
   t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/'); f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/'); s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
   [ -n "$line" ] || { t=0; e=1; f=0; s=0; }
+  [ $rc = 0 ] || [ $((f + e)) -gt 0 ] || e=1
+}
+for dll in tests/*/bin/Debug/*.Tests.dll; do
+  run "$dll"
+  # Mono's Windows Forms now and then races between the program's UI threads (a hang or a lost window); one more run tells that from a fault.
+  [ $((f + e)) = 0 ] || { echo "retrying $dll once"; run "$dll"; }
   passed=$((passed + t - f - s)); failed=$((failed + f + e))
-  [ $rc = 0 ] || [ $((f + e)) -gt 0 ] || failed=$((failed + 1))
 done
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

@@ -115,7 +115,7 @@ namespace Zalvinor.Quamevel.Control
                 if (form_PlatformManager != null)
                 {
                     form_PlatformManager.MSTSCStop();
-                    form_PlatformManager.Close();
+                    form_PlatformManager.Invoke(new MethodInvoker(form_PlatformManager.Close));
                     form_PlatformManager.Dispose();
                     form_PlatformManager = null;
                 }
@@ -152,7 +152,7 @@ namespace Zalvinor.Quamevel.Control
                 if (form_VDI != null)
                 {
                     form_VDI.MSTSCStop();
-                    form_VDI.Close();
+                    form_VDI.Invoke(new MethodInvoker(form_VDI.Close));
                     form_VDI.Dispose();
                     form_VDI = null;
                 }

@@ -50,7 +50,8 @@ namespace Zalvinor.Quamevel.Control
                 // MSTSC가 시작 상태인지 확인하고 MSTSC 종료
                 form_PreDataMSTSC?.MSTSCStop();
 
-                // 원본 폼이 생성되었는지 체크하고 폼 Dispose
+                // 원본 폼이 생성되었는지 체크하고 폼 Dispose (창의 스레드에서 먼저 닫아 ShowDialog를 끝낸다)
+                form_PreDataMSTSC?.Invoke(new MethodInvoker(form_PreDataMSTSC.Close));
                 form_PreDataMSTSC?.Dispose();
 
                 // 이 폼(MSTSCStarterForm) 자체를 Dispose

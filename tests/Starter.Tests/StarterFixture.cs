@@ -155,6 +155,9 @@ namespace Starter.Tests
         {
             try { Disconnect(); } catch (Exception) { }
             CloseForms(f => true);
+            // A modal window that Mono's Close skipped (another modal one was up) would keep its thread, and the process, alive.
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList())
+                try { form.Invoke(new MethodInvoker(() => form.DialogResult = DialogResult.Cancel)); } catch (Exception) { }
             foreach (Process process in new[] { portal, vmAgent })
             {
                 try { process.Kill(); } catch (Exception) { }
