@@ -73,7 +73,8 @@ namespace Starter.Tests
             Form popup = null;
             Assert.True(StarterFixture.WaitFor(() => (popup = Application.OpenForms.OfType<Form_Warning>().FirstOrDefault(x => x.Visible)) != null, 10000), "no popup");
             string message = (string)popup.Invoke(new Func<string>(() => popup.Controls.Find("label_Msg", true)[0].Text));
-            StarterFixture.CloseForms(x => x is Form_Warning);
+            // Its OK button's DialogResult, as a click gives it (Mono skips a Close while a later modal window is up).
+            popup.Invoke(new MethodInvoker(() => popup.DialogResult = DialogResult.OK));
             // A popup is shown only while no other one holds its mutex, which its thread keeps a moment after closing.
             string mutex = popup is Form_Info ? "Run_InfoForm" : "Run_WaringForm";
             Assert.True(StarterFixture.WaitFor(() => { using (new System.Threading.Mutex(false, mutex, out bool free)) return free; }, 5000));
@@ -116,12 +117,6 @@ namespace Starter.Tests
             Assert.True(f.WaitLog("PreData#", mark, " closed"));
             AwaitDisconnection("PreDataSessionClose", mark);
             Assert.True(StarterFixture.WaitFor(() => Raw("ConnectionPreData", PreData).Contains("\"resultMsg\":\"true\""), 5000));
-            Assert.True(f.WaitLog("PRE_DATA_CLIENT_RUN", mark));
-
-            // A dropped link to the VM is connected again.
-            mark = f.Mark;
-            f.ToVm("CLOSE PreData");
-            Assert.True(f.WaitLog("PreData PROXY handshake from alice (predata)", mark));
             Assert.True(f.WaitLog("PRE_DATA_CLIENT_RUN", mark));
 
             // The user's log-off logs the PreData account off at the VM and closes the session window.

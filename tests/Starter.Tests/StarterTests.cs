@@ -225,7 +225,7 @@ namespace Starter.Tests
             else
             {
                 // The code the form's RDP and channel handlers pass on when the link to the VM drops.
-                Form form = Application.OpenForms.Cast<Form>().First(x => x is Form_CloudApp);
+                Form form = Application.OpenForms.Cast<Form>().Last(x => x is Form_CloudApp); // the session's current window
                 typeof(Form_CloudApp).GetMethod("SecureChannel_OnDisconnected", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, closeCode });
             }
 
