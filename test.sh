@@ -7,7 +7,9 @@ runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.conso
 export MONO_IOMAP=all
 passed=0; failed=0
 run() {
-  log=$(mktemp); timeout -k 10 400 xvfb-run -a mono "$runner" "$1" -noappdomain -parallel none 2>&1 | tee "$log"; rc=${PIPESTATUS[0]}
+  log=$(mktemp); timeout -k 10 400 xvfb-run -a mono "$runner" "$1" -noappdomain -parallel none > "$log" 2>&1; rc=$?; cat "$log"
+  # Stand-ins a crashed test process left behind.
+  pkill -f "$PWD/stubs/" || true
   line=$(grep -aE "Total: [0-9]+" "$log" | tail -1); rm -f "$log"
   t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/'); f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/'); s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
   [ -n "$line" ] || { t=0; e=1; f=0; s=0; }
