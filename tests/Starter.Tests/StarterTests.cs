@@ -225,7 +225,9 @@ namespace Starter.Tests
             else
             {
                 // The code the form's RDP and channel handlers pass on when the link to the VM drops.
-                Form form = Application.OpenForms.Cast<Form>().Last(x => x is Form_CloudApp); // the session's current window
+                // The session's current window, as the program holds it (Mono can keep a closed one listed in OpenForms).
+                object starter = typeof(SyviDorCore).GetField("cloudAppStarter", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Form form = (Form)starter.GetType().GetField("form_CloudApp").GetValue(starter);
                 typeof(Form_CloudApp).GetMethod("SecureChannel_OnDisconnected", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, closeCode });
             }
 
