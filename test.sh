@@ -17,7 +17,7 @@ run() {
 }
 for dll in tests/*/bin/Debug/*.Tests.dll; do
   run "$dll"
-  # Mono's Windows Forms now and then races between the program's UI threads (a hang or a lost window); one more run tells that from a fault.
+  # Mono's Windows Forms now and then races between the program's UI threads (a window that does not close, a crash in its X11 drawing); one more run tells that from a fault.
   [ $((f + e)) = 0 ] || { echo "retrying $dll once"; run "$dll"; }
   passed=$((passed + t - f - s)); failed=$((failed + f + e))
 done

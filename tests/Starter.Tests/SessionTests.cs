@@ -19,14 +19,10 @@ namespace Starter.Tests
     [Collection("Starter")]
     public class SessionTests : IDisposable
     {
-        /// <summary>
-        /// A PreData window whose session ended stays open (only a log-off closes it), and its thread would keep the
-        /// process alive; Mono's Close skips a form while another modal form is active, so it is ended as a dialog.
-        /// </summary>
+        /// <summary>A PreData window whose session ended stays open (only a log-off closes it).</summary>
         public void Dispose()
         {
-            foreach (Form window in Application.OpenForms.OfType<Form_PreDataMSTSC>().ToList())
-                window.Invoke(new MethodInvoker(() => window.DialogResult = DialogResult.Cancel));
+            StarterFixture.CloseForms(x => x is Form_PreDataMSTSC);
         }
 
         private static readonly string Tools = Path.Combine(Path.GetTempPath(), "session-tests-" + Guid.NewGuid().ToString("N"));

@@ -141,12 +141,15 @@ namespace Starter.Tests
             return condition();
         }
 
-        /// <summary>Closes every form still open (popups included) on its own thread.</summary>
+        /// <summary>
+        /// Closes every form still open (popups included) on its own thread; a modal one is ended as a dialog,
+        /// since Mono's Close skips a form while a later modal form is up, and its thread would keep the process alive.
+        /// </summary>
         public static void CloseForms(Func<Form, bool> which)
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(which).ToList())
             {
-                try { form.Invoke(new MethodInvoker(form.Close)); }
+                try { form.Invoke(new MethodInvoker(() => { if (form.Modal) form.DialogResult = DialogResult.Cancel; else form.Close(); })); }
                 catch (Exception) { }
             }
         }
@@ -155,9 +158,6 @@ namespace Starter.Tests
         {
             try { Disconnect(); } catch (Exception) { }
             CloseForms(f => true);
-            // A modal window that Mono's Close skipped (another modal one was up) would keep its thread, and the process, alive.
-            foreach (Form form in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList())
-                try { form.Invoke(new MethodInvoker(() => form.DialogResult = DialogResult.Cancel)); } catch (Exception) { }
             foreach (Process process in new[] { portal, vmAgent })
             {
                 try { process.Kill(); } catch (Exception) { }
