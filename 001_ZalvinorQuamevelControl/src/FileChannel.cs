@@ -169,7 +169,7 @@ namespace Zalvinor.Quamevel.Control
                     fileByte.result_Length = file_Client.ReceiveData(fileByte.fileLength_Buf, 4);
                     fileChannel_Info.FileLength = BitConverter.ToInt32(fileByte.fileLength_Buf, 0);
 
-                    FileInfo fileInfo = new FileInfo(fileChannel_Info.Path);
+                    FileInfo fileInfo = new FileInfo(fileChannel_Info.Path.Replace('\\', '/'));
                     DirectoryInfo fileDirInfo = new DirectoryInfo(fileInfo.DirectoryName);
 
                     if (!fileDirInfo.Exists)

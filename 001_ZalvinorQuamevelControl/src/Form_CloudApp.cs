@@ -1613,7 +1613,7 @@ namespace Zalvinor.Quamevel.Control
                         {
                             String filePath = String.Format("{0}:\\DRDesigner\\VirturePrint\\DRD_VP_UPDATE.txt", ResourcesUtil.GetSystemDriveLabel());
 
-                            if (new System.IO.FileInfo(filePath).Exists)
+                            if (new System.IO.FileInfo(filePath.Replace('\\', '/')).Exists)
                             {
                                 System.IO.StreamReader drd_Update_Date_File = new System.IO.StreamReader(filePath);
                                 DateTime fileRealUpdateDate = Convert.ToDateTime(receiveVirtualChannelData.msgDRdesigner[1]);

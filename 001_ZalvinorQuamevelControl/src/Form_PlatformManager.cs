@@ -1317,7 +1317,7 @@ namespace Zalvinor.Quamevel.Control
                         break;
                     case MSG_TYPE.SM_RES_UPDATEDRDESIGNER:
                         var drPath = $"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\DRD_VP_UPDATE.txt";
-                        if (new FileInfo(drPath).Exists)
+                        if (new FileInfo(drPath.Replace('\\', '/')).Exists)
                         {
                             StreamReader reader = new StreamReader(drPath);
                             DateTime StoD = Convert.ToDateTime(receiveVirtualChannelData.msgDRdesigner[1]);

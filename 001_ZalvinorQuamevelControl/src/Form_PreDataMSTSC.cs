@@ -1510,7 +1510,7 @@ namespace Zalvinor.Quamevel.Control
 
                     case MSG_TYPE.DRDESIGNER_UPDATE:
                         string txt_change = string.Format(@"{0}:\DRDesigner\VirturePrint\DRD_VP_UPDATE.txt", ResourcesUtil.GetSystemDriveLabel());
-                        FileInfo fInfo = new FileInfo(txt_change);
+                        FileInfo fInfo = new FileInfo(txt_change.Replace('\\', '/'));
 
                         if (fInfo.Exists)
                         {

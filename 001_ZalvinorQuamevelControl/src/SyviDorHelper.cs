@@ -777,7 +777,7 @@ namespace Zalvinor.Quamevel.Control
 				connectionInfo.quamevelLog.logger.Info(MainReStr);
 
 				string targetPath = string.Format(@"{0}:\LorraBex\NeoRS\NeoRSDeskLoader.exe", ResourcesUtil.GetSystemDriveLabel());
-				FileInfo NeoRSLoader = new FileInfo(targetPath);
+				FileInfo NeoRSLoader = new FileInfo(targetPath.Replace('\\', '/'));
 
 				ApiGateWayObject hashmaptest = JsonUtil.DeserializeJson<ApiGateWayObject>(MainReStr);
 
@@ -812,7 +812,7 @@ namespace Zalvinor.Quamevel.Control
 
 				if (NeoRSLoader.Exists)
                 {
-					Process.Start(targetPath, runStr);
+					ProcessUtil.ProcessStart(targetPath, runStr, false);
 				}
                 else
                 {

@@ -49,17 +49,18 @@ namespace Zalvinor.Quamevel.Library
     public enum CLIENT_TYPE { DEF, SS, SYVIDOR }
 
     /// <summary>
-    /// 파일채널 전송 종류. FileChannel 은 ServerToClient / ClientToServer 이름만 받으므로 같은 방향의 이름은 같은 값.
+    /// 파일채널 전송 종류. 폼마다 자기 이름으로 비교하므로 (ToString) 이름마다 값이 다릅니다.
+    /// FileChannel 은 이름의 ServerToClient / ClientToServer 접두어로 방향을 정합니다.
     /// </summary>
     public enum FileChannelType
     {
-        ServerToClient = 0, SERVERTOCLIENT_PRINT_FILECHANNEL = 0, ServerToClientPrint = 0,
-        ClientToServer = 1, CLIENTTOSERVER_PRINT_FILECHANNEL_EX = 1,
-        VirtualPrint = 2, CLIENTTOSERVER_PRINT_FILECHANNEL = 2,
-        VirtualDRF = 3, DRF_PRINT_FILECHANNEL = 3, DrfPrint = 3,
-        VirtualPDF = 4, RDF_PRINT_FILECHANNEL = 4, RdfPrint = 4,
-        TsclientPDF = 5, WEP_PRINT_FILECHANNEL = 5, claimReceiptPrint = 5,
-        PrintFileDelete = 6
+        ServerToClient, SERVERTOCLIENT_PRINT_FILECHANNEL, ServerToClientPrint,
+        ClientToServer, CLIENTTOSERVER_PRINT_FILECHANNEL_EX,
+        VirtualPrint, CLIENTTOSERVER_PRINT_FILECHANNEL,
+        VirtualDRF, DRF_PRINT_FILECHANNEL, DrfPrint,
+        VirtualPDF, RDF_PRINT_FILECHANNEL, RdfPrint,
+        TsclientPDF, WEP_PRINT_FILECHANNEL, claimReceiptPrint,
+        PrintFileDelete
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace Zalvinor.Quamevel.Library
 {
@@ -15,12 +16,14 @@ namespace Zalvinor.Quamevel.Library
 
         /// <summary>
         /// 파일 실행 시 \ 경로는 이 시스템의 파일 API 와 같은 곳을 가리키도록 구분자를 바꿉니다 (Linux).
+        /// 인자의 \ 도 같이 바꾸되 따옴표 이스케이프 \" 는 그대로 둡니다 (Mono 는 인자를 셸 규칙으로 나눕니다).
         /// </summary>
         public static void ProcessStart(string fileName, string arguments, bool useShellExecute)
         {
             if (!useShellExecute && Path.DirectorySeparatorChar == '/')
             {
                 fileName = Path.GetFullPath(fileName.Replace('\\', '/'));
+                arguments = Regex.Replace(arguments, @"\\(?!"")", "/");
             }
             Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = useShellExecute });
         }

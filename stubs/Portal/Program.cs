@@ -42,7 +42,7 @@ namespace Portal
             while (true)
             {
                 HttpListenerContext ctx = listener.GetContext();
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+                ThreadPool.QueueUserWorkItem(_ => { try { Handle(ctx); } catch (Exception ex) { Log("request dropped: " + ex.Message); } });
             }
         }
 

@@ -221,12 +221,13 @@ namespace Starter.Tests
 
         /// <summary>
         /// Each form's names for what the VM asks: open a URL, start a program, print through \\tsclient, print a file
-        /// sent through FileChannel, send files to print, check the DRDesigner files; then the popups.
+        /// sent through FileChannel, send files to print or view (with the form's own file-channel type names), check the
+        /// DRDesigner files; then the popups. The prints go through the built PDFPrinter and its gsprint stand-in.
         /// </summary>
         [Theory]
-        [InlineData("CloudApp", "OPEN_URL PROSESS_START CC_DOWNLOAD_START SYVIDOR_PRINT_FILECHANNEL SEND_TO_CLIENT DRD_UPDATE_CHECK PROGRAM_UNAUTHORIZED PROGRAM_NOT_SETUP APPLICATION_RUN_ERROR CC_PRINT_UNAUTHORIZED SESSION_EXPIRED HANDLE_INFO")]
-        [InlineData("PreData", "PROGRAM_RUN_URL PROGRAM_RUN_PROCESS POST_Tsprint_Data_CLIENT POST_PDF_Data_CLIENT FILE_TRANSFER_PROTOCOL DRDESIGNER_UPDATE UNAUTHORIZED SETUP APPLICATION_RUN_ERROR UnAuthorized_Print SESSION_EXPIRED DROP_HANDLE")]
-        [InlineData("PlatformManager", "OEM_AUNTHENTICATION_URL SERVER_FILE_EXCUTE SERVER_FILE_PRINT_CMD SERVER_REPORT_PRINT_INFO CM_BEGIN_UPDATEDRDESIGNER SM_RES_UPDATEDRDESIGNER SM_ERR_HASH SM_ERR_REQAPPDOWN CM_REQ_APP_DOWN_FAIL SERVER_ERR_REPORT_PRINT_INFO EXPIRED_SESSION SM_DRAG_N_DROP")]
+        [InlineData("CloudApp", "OPEN_URL PROSESS_START CC_DOWNLOAD_START SYVIDOR_PRINT_FILECHANNEL SEND_TO_CLIENT DRD_UPDATE_CHECK PROGRAM_UNAUTHORIZED PROGRAM_NOT_SETUP APPLICATION_RUN_ERROR CC_PRINT_UNAUTHORIZED SESSION_EXPIRED HANDLE_INFO RDF_PRINT_FILECHANNEL DRF_PRINT_FILECHANNEL")]
+        [InlineData("PreData", "PROGRAM_RUN_URL PROGRAM_RUN_PROCESS POST_Tsprint_Data_CLIENT POST_PDF_Data_CLIENT FILE_TRANSFER_PROTOCOL DRDESIGNER_UPDATE UNAUTHORIZED SETUP APPLICATION_RUN_ERROR UnAuthorized_Print SESSION_EXPIRED DROP_HANDLE VirtualPDF VirtualDRF")]
+        [InlineData("PlatformManager", "OEM_AUNTHENTICATION_URL SERVER_FILE_EXCUTE SERVER_FILE_PRINT_CMD SERVER_REPORT_PRINT_INFO CM_BEGIN_UPDATEDRDESIGNER SM_RES_UPDATEDRDESIGNER SM_ERR_HASH SM_ERR_REQAPPDOWN CM_REQ_APP_DOWN_FAIL SERVER_ERR_REPORT_PRINT_INFO EXPIRED_SESSION SM_DRAG_N_DROP RdfPrint DrfPrint")]
         public void ServerMessagesAreHandledOnTheClient(string kind, string names)
         {
             string[] n = names.Split(' ');
@@ -245,8 +246,17 @@ namespace Starter.Tests
             string url = Recorder(Path.Combine(dir, "http:/127.0.0.1/notice?a=1&b=2"));
             string file = Recorder(Path.Combine(dir, "file:/etc/passwd"));
             string tool = Recorder(Path.Combine(dir, "tool.sh"));
-            string printer = Recorder(Path.Combine(dir, "C:/MelraliaBizon/DUZONiPLUS/Virtualprinter/PDFPrinter.exe"));
-            Func<int, bool> printed = count => StarterFixture.WaitFor(() => File.Exists(printer) && File.ReadAllLines(printer).Length == count, 10000);
+            string viewer = Recorder(Path.Combine(dir, "C:/DRDesigner/VirturePrint/ViewerStarter.exe"));
+            string printerDir = Path.Combine(dir, "C:/MelraliaBizon/DUZONiPLUS/Virtualprinter");
+            Directory.CreateDirectory(printerDir);
+            foreach (string built in Directory.GetFiles(Path.Combine(StarterFixture.Root, "008_PDFPrinter/bin/Debug")))
+                File.Copy(built, Path.Combine(printerDir, Path.GetFileName(built)));
+            string sample = Path.Combine(StarterFixture.Root, "stubs/VmAgent/files/sample.pdf");
+            File.Copy(sample, Path.Combine(dir, "job.pdf"));
+            Directory.CreateDirectory(Path.Combine(dir, "C:/Users/alice"));
+            File.Copy(sample, Path.Combine(dir, "C:/Users/alice/winjob.pdf"));
+            Environment.SetEnvironmentVariable("GSPRINT_OUT", Path.Combine(dir, "out"));
+            Func<string, bool> printed = page => StarterFixture.WaitFor(() => File.Exists(Path.Combine(dir, "out", page + "_1-end_portrait_01.png")), 20000);
             string cwd = Environment.CurrentDirectory;
             try
             {
@@ -263,17 +273,19 @@ namespace Starter.Tests
                 Assert.Equal("-open a.pdf", File.ReadAllText(tool).Trim());
 
                 f.ToVm(kind + " " + n[2] + " {\"msgParameter\":\"job.pdf\"}");
-                Assert.True(printed(1));
+                Assert.True(printed("default/job"));
+                f.ToVm(kind + " " + n[2] + " {\"msgParameter\":\"C:\\\\Users\\\\alice\\\\winjob.pdf\"}");
+                Assert.True(printed("default/winjob"));
                 f.ToVm(kind + " " + n[3] + " {\"msgParameter\":\"C:\\\\reports\\\\sample.pdf\"}");
-                Assert.True(printed(2));
-                Assert.Equal(File.ReadAllBytes(Path.Combine(StarterFixture.Root, "stubs/VmAgent/files/sample.pdf")), File.ReadAllBytes(Path.Combine(dir, "C:/print_temp/sample.pdf")));
-                f.ToVm(kind + " " + n[4] + " {\"fileChannelType\":\"" + FileChannelType.RdfPrint + "\",\"msgParameter\":\"-printer Office \",\"fileChannelInfoList\":[{\"Type\":\"ServerToClient\",\"File\":\"C:\\\\reports\\\\sample.pdf\",\"Path\":\":\\\\print_temp\\\\report.pdf\"}]}");
-                Assert.True(printed(3));
-                Assert.True(File.Exists(Path.Combine(dir, "C:/print_temp/report.pdf")));
-                string[] lines = File.ReadAllLines(printer);
-                Assert.Matches("^-noprinter .*job\\.pdf", lines[0]);
-                Assert.Matches("^-noprinter .*sample\\.pdf", lines[1]);
-                Assert.Matches("^-printer Office .*report\\.pdf", lines[2]);
+                Assert.True(printed("default/sample"));
+                Assert.Equal(File.ReadAllBytes(sample), File.ReadAllBytes(Path.Combine(dir, "C:/print_temp/sample.pdf")));
+                // The VM's print options end in an opening \" that the form closes after the path.
+                string sent = "{\"msgParameter\":\"-printer \\\\\\\"Office\\\\\\\" -colour \\\\\\\"\",\"fileChannelInfoList\":[{\"Type\":\"ServerToClient\",\"File\":\"C:\\\\reports\\\\sample.pdf\",\"Path\":\":\\\\print_temp\\\\";
+                f.ToVm(kind + " " + n[4] + " " + sent + "report.pdf\"}],\"fileChannelType\":\"" + n[12] + "\"}");
+                Assert.True(printed("Office/report"));
+                f.ToVm(kind + " " + n[4] + " " + sent + "drf.pdf\"}],\"fileChannelType\":\"" + n[13] + "\"}");
+                Assert.True(StarterFixture.WaitFor(() => File.Exists(viewer), 10000));
+                Assert.Equal("C:/print_temp/drf.pdf", File.ReadAllText(viewer).Trim());
 
                 // DRDesigner: the listed files and the update date file come through FileChannel, then the VM is told.
                 int mark = f.Mark;
@@ -281,6 +293,11 @@ namespace Starter.Tests
                 Assert.True(f.WaitLog("<- 15|", mark, "\"msgResult\":\"true\""));
                 Assert.Equal("2024-01-01", File.ReadAllText(Path.Combine(dir, "C:/DRDesigner/VirturePrint/DRD_VP_UPDATE.txt")).Trim());
                 Assert.True(File.Exists(Path.Combine(dir, "C:/DRDesigner/VirturePrint/sample.pdf")));
+                // Up to date: an older date on the VM fetches nothing.
+                mark = f.Mark;
+                f.ToVm(kind + " " + n[5] + " {\"msgDRdesigner\":[\"C:\\\\drd\",\"2023-06-01\",\"sample.pdf\"]}");
+                Assert.True(f.WaitLog("<- 15|", mark, "\"msgResult\":\"true\""));
+                Assert.DoesNotContain(f.LogFrom(mark), l => l.Contains("FileChannel"));
             }
             finally
             {

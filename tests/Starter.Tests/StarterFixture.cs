@@ -42,6 +42,7 @@ namespace Starter.Tests
             for (int i = 0; i < 4; i++)
                 data = data.Replace((13389 + i).ToString(), (VmPort + i).ToString());
             JObject json = JObject.Parse(data);
+            json["users"][0]["secondCertification"] = "T"; // alice's ApplicationRun carries the token
             // erin: a user whose VM record the client cannot read (PORT is not a number).
             ((JArray)json["vms"]).Add(JObject.Parse("{'name':'bad1','kind':'CloudApp','IP':'127.0.0.1','PORT':'none','UseGateway':0}"));
             ((JArray)json["users"]).Add(JObject.Parse("{'userID':'erin','tokenID':'tok-erin','randomKey':'rk-alice-0001','companyNo':'1000','employeeNo':'1001','vms':['bad1'],'ad':{'id':'QUAMEVEL\\\\erin','password':'pw'}}"));
@@ -120,6 +121,8 @@ namespace Starter.Tests
         }
 
         public int Mark { get { lock (log) return log.Count; } }
+
+        public string[] LogFrom(int from) { lock (log) return log.Skip(from).ToArray(); }
 
         /// <summary>Waits until a line logged by the portal or the VM side at or after <paramref name="from"/> contains every text.</summary>
         public bool WaitLog(string text, int from, params string[] more)

@@ -163,13 +163,27 @@ namespace Starter.Tests
         }
 
         [Fact]
-        public void ApplicationRunAsksThePortalForTheUserInfo()
+        public void ApplicationRunStartsTheInstalledLoaderWithTheSecondCertificationToken()
         {
             f.Connect();
             int mark = f.Mark;
+            string folder = Path.Combine(Path.GetTempPath(), "starter-loader-" + f.PortalPort);
+            string args = Recorder(Path.Combine(folder, "C:/LorraBex/NeoRS/NeoRSDeskLoader.exe"));
+            string cwd = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = folder;
+                Assert.Equal("true", (string)f.Call("ApplicationRun", "AppID=neors")["resultMsg"]);
+                Assert.True(StarterFixture.WaitFor(() => File.Exists(args), 10000));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
 
-            Assert.Equal("true", (string)f.Call("ApplicationRun", "AppID=neors")["resultMsg"]);
             Assert.True(f.WaitLog("POST /ctx/api/userInfo?AUTH_A_TOKEN=tok-alice", mark));
+            Assert.Matches("^DubleSecretDesk[A-Za-z0-9+/=]+$", File.ReadAllText(args).Trim());
+            Directory.Delete(folder, true);
         }
 
         [Fact]
