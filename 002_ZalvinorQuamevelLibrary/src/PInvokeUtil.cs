@@ -19,6 +19,29 @@ namespace Zalvinor.Quamevel.Library
         [DllImport("user32.dll", EntryPoint = "GetLastInputInfo")]
         private static extern bool NativeGetLastInputInfo(ref LASTINPUTINFO plii);
 
+        [StructLayout(LayoutKind.Sequential)]
+        private struct XScreenSaverInfo
+        {
+            public IntPtr window;
+            public int state;
+            public int kind;
+            public UIntPtr til_or_since;
+            public UIntPtr idle;
+            public UIntPtr eventMask;
+        }
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(IntPtr name);
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XDefaultRootWindow(IntPtr display);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XCloseDisplay(IntPtr display);
+
+        [DllImport("libXss.so.1")]
+        private static extern int XScreenSaverQueryInfo(IntPtr display, IntPtr drawable, ref XScreenSaverInfo info);
+
         [DllImport("user32.dll", EntryPoint = "GetWindowLong")]
         private static extern int NativeGetWindowLong(IntPtr hWnd, int nIndex);
 
@@ -29,7 +52,8 @@ namespace Zalvinor.Quamevel.Library
         private static extern void NativeSHChangeNotify(int wEventId, int uFlags, IntPtr dwItem1, IntPtr dwItem2);
 
         /// <summary>
-        /// 마지막 입력 시간. user32 가 없으면 지금 입력한 것으로 봅니다 (dwTime = 현재 TickCount).
+        /// 마지막 입력 시간. user32 가 없으면 X 디스플레이의 화면보호기 확장이 알려주는 유휴 시간으로 구합니다
+        /// (dwTime = 현재 TickCount - 유휴 ms). 디스플레이나 libXss 가 없으면 지금 입력한 것으로 봅니다.
         /// </summary>
         public static bool GetLastInputInfo(ref LASTINPUTINFO plii)
         {
@@ -39,7 +63,36 @@ namespace Zalvinor.Quamevel.Library
             }
             catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
             {
-                plii.dwTime = (uint)Environment.TickCount;
+                uint idle;
+                bool known = XIdleTime(out idle);
+                plii.dwTime = (uint)Environment.TickCount - idle;
+                return known;
+            }
+        }
+
+        private static bool XIdleTime(out uint idle)
+        {
+            idle = 0;
+            try
+            {
+                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                if (display == IntPtr.Zero)
+                    return false;
+                try
+                {
+                    XScreenSaverInfo info = new XScreenSaverInfo();
+                    if (XScreenSaverQueryInfo(display, XDefaultRootWindow(display), ref info) == 0)
+                        return false;
+                    idle = (uint)info.idle.ToUInt64();
+                    return true;
+                }
+                finally
+                {
+                    XCloseDisplay(display);
+                }
+            }
+            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+            {
                 return false;
             }
         }

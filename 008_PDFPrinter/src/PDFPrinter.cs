@@ -347,9 +347,7 @@ namespace PDFPrinter
                 int from = argument.ToLower().IndexOf("-printer");
                 from = argument.ToLower().IndexOf("\"", from);
                 from++;
-                // The closing quote is searched from two characters past the start of the name, so
-                // a name is always read as at least two characters long.
-                int to = argument.ToLower().IndexOf("\"", from + 2);
+                int to = argument.ToLower().IndexOf("\"", from);
                 string result = argument.Substring(from, to - from);
                 return result;
             }

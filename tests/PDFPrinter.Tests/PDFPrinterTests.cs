@@ -94,12 +94,12 @@ public class PDFPrinterTests : IDisposable
     public void PrinterListedInExceptionPrinterTxt_IsMatchedWithoutCase()
     {
         string list = Path.Combine(Bin, "ExceptionPrinter.txt");
-        File.WriteAllLines(list, new[] { "Office Laser" });
+        File.WriteAllLines(list, new[] { "Office Laser", "Z" });
         AppDomain d = AppDomain.CreateDomain("bin", null, new AppDomainSetup { ApplicationBase = Bin }); // the program reads the list beside itself
         try
         {
             d.DoCallBack(MatchPrinters);
-            Assert.Equal("True False", d.GetData("listed"));
+            Assert.Equal("True False True", d.GetData("listed"));
         }
         finally { AppDomain.Unload(d); File.Delete(list); }
     }
@@ -108,6 +108,6 @@ public class PDFPrinterTests : IDisposable
     {
         MethodInfo name = typeof(GsPrinter).GetMethod("GetPrinterName", BindingFlags.NonPublic | BindingFlags.Instance);
         Func<string, bool> listed = a => new ExceptionPrinter().Contains(((string)name.Invoke(new GsPrinter(), new object[] { a })).ToLower());
-        AppDomain.CurrentDomain.SetData("listed", listed(" -printer \"OFFICE laser\" \"/t/a.pdf\"") + " " + listed(" -printer \"Other\" \"/t/a.pdf\""));
+        AppDomain.CurrentDomain.SetData("listed", listed(" -printer \"OFFICE laser\" \"/t/a.pdf\"") + " " + listed(" -printer \"Other\" \"/t/a.pdf\"") + " " + listed(" -printer \"z\" \"/t/a.pdf\""));
     }
 }

@@ -102,10 +102,14 @@ namespace Starter.Tests
         [Fact]
         public void GetLastInputTimeAnswersTheMomentOfTheLastInput()
         {
-            string time = (string)f.Call("GetLastInputTime")["resultMsg"];
+            Func<DateTime> answer = () => DateTime.ParseExact((string)f.Call("GetLastInputTime")["resultMsg"], "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+            Process.Start("xdotool", "key shift").WaitForExit();
+            System.Threading.Thread.Sleep(3000);
 
-            DateTime last = DateTime.ParseExact(time, "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
-            Assert.InRange(last, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+            DateTime last = answer();
+            Assert.InRange((DateTime.Now - last).TotalSeconds, 2, 5);
+            Process.Start("xdotool", "key shift").WaitForExit();
+            Assert.True(answer() > last);
         }
 
         [Fact]
