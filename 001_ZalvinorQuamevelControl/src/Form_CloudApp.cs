@@ -1345,7 +1345,9 @@ namespace Zalvinor.Quamevel.Control
                         this.connectionInfo.quamevelLog.logger.Error(string.Format("Form_CloudApp 실행명령 전송에 실패하였습니다. vcGuid : {0}", quamevelTimer.TimerGuid));
                         connectionInfo.LogSystemSend("E041", "Form_CloudApp 실행명령 전송에 실패하였습니다.");
                         this.DisconnectionEvent?.Invoke((int)CHANNEL_ERROR.RETURN_RUNAPPLICATION_TIMEOUT);
-                        this.Invoke(new MethodInvoker(delegate () { this.Close(); }));
+                        // 상태 팝업을 먼저 닫는다 (모달 팝업이 이 창을 비활성으로 둔 동안 Mono는 Close를 무시한다)
+                        ExecuteForm.CloseAnnocerForm();
+                        this.Invoke(new MethodInvoker(delegate () { this.Enabled = true; this.Close(); }));
                     }
                     else
                     {

@@ -5,7 +5,8 @@
 // as the MSG_TYPE name) to the client. It sends the init a form waits for, answers init replies and run
 // requests, takes the LOGOFF and RDPClient (FileChannel) connections, and logs every message.
 // Server-initiated messages: lines on standard input or in files dropped into the drop folder, each
-// "[Kind] [MSG_TYPE] [{json}]" (or CLOSE [Kind] to drop the sessions), sent to the live sessions.
+// "[Kind] [MSG_TYPE] [{json}]" (or CLOSE [Kind] to drop the sessions, HOLD [Kind] to leave the next run
+// request unanswered), sent to the live sessions.
 // Start: mono VmAgent.exe [--port 13389] [--files dir] [--received dir] [--drop dir] [--log file]
 // (or env VMAGENT_PORT, VMAGENT_FILES, VMAGENT_RECEIVED, VMAGENT_DROP, VMAGENT_LOG).
 using System;
@@ -38,6 +39,7 @@ namespace VmAgent
         static readonly Dictionary<string, string> initMsg = new Dictionary<string, string> { ["CloudApp"] = "SERVER_INIT", ["PlatformManager"] = "INIT", ["PreData"] = "VC_INIT_INFO" };
         static readonly Dictionary<string, string> runDone = new Dictionary<string, string> { ["CloudApp"] = "APPLICATION_COMPLETE", ["PlatformManager"] = "SM_END", ["PreData"] = "PRE_DATA_CLIENT_RUN" };
         static readonly List<Session> sessions = new List<Session>();
+        static readonly HashSet<string> held = new HashSet<string>();
         static readonly object logLock = new object();
         static string filesDir, receivedDir, dropDir, logFile;
         static int lastId;
@@ -206,6 +208,8 @@ namespace VmAgent
             else if ((isInit && s.Kind == "PlatformManager" && !string.IsNullOrEmpty((string)vc["appID"]))
                 || (!isInit && (!string.IsNullOrEmpty((string)vc["appID"]) || !string.IsNullOrEmpty((string)vc["vcGuid"]))))
             {
+                lock (held)
+                    if (!isInit && held.Remove(s.Kind)) { Log(string.Format("{0}#{1} run request held, no answer", s.Kind, s.Id)); return; }
                 Reply(s, new JObject { ["msgType"] = runDone[s.Kind], ["vcGuid"] = vc["vcGuid"], ["appID"] = vc["appID"], ["fileName"] = vc["fileName"] });
             }
         }
@@ -310,6 +314,12 @@ namespace VmAgent
             List<Session> targets;
             lock (sessions) targets = sessions.Where(s => kind == null || s.Kind == kind).ToList();
 
+            if (msgType == "HOLD")
+            {
+                lock (held) held.Add(kind ?? "CloudApp");
+                Log(string.Format("HOLD {0}: the next run request goes unanswered", kind ?? "CloudApp"));
+                return;
+            }
             if (msgType == "CLOSE")
             {
                 targets.ForEach(s => s.Client.Close());

@@ -167,6 +167,22 @@ namespace Starter.Tests
         }
 
         [Fact]
+        public void ExecuteAppUnansweredForFifteenSecondsReconnectsAndSendsTheRunAgain()
+        {
+            f.Connect();
+            int mark = f.Mark;
+            f.ToVm("CloudApp HOLD");
+
+            Assert.Equal("true", (string)f.Call("ExecuteApp", f.Alice.Concat(new[] { "AppID=app3", "Location=cloud" }).ToArray())["resultMsg"]);
+            Assert.True(f.WaitLog("run request held", mark));
+            Assert.True(StarterFixture.WaitFor(() => f.LogFrom(mark).Any(l => l.Contains("closeType : VirtualChannelMsgSendFail")), 30000));
+            Assert.True(f.WaitLog("E041", mark));
+            Assert.True(f.WaitLog("CloudApp PROXY handshake from alice (alice)", mark));
+            Assert.True(f.WaitLog("APPLICATION_COMPLETE", mark, "\"appID\":\"app3\""));
+            Assert.True(StarterFixture.WaitFor(() => f.Connected, 10000));
+        }
+
+        [Fact]
         public void ApplicationRunStartsTheInstalledLoaderWithTheSecondCertificationToken()
         {
             f.Connect();
