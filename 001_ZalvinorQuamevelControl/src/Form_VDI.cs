@@ -216,7 +216,8 @@ namespace Zalvinor.Quamevel.Control
         }
 
         /// <summary>
-        /// 채널이나 원격 데스크톱이 끊기면 창을 닫습니다.
+        /// 채널이나 원격 데스크톱이 끊기면 창을 닫습니다. 채널은 CloseChannel의 잠금 안에서 부르므로 창 스레드를 기다리지 않고,
+        /// 둘이 함께 끊겨도 먼저 도착한 쪽만 닫습니다.
         /// </summary>
         private void CloseByDisconnection()
         {
@@ -224,8 +225,12 @@ namespace Zalvinor.Quamevel.Control
             {
                 if (!this.closeState)
                 {
-                    this.Invoke(new MethodInvoker(delegate ()
+                    this.BeginInvoke(new MethodInvoker(delegate ()
                     {
+                        if (this.closeState)
+                        {
+                            return;
+                        }
                         this.MSTSCStop();
                         this.Close();
                     }));

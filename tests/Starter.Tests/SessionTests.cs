@@ -211,6 +211,16 @@ namespace Starter.Tests
             Assert.Equal("true", (string)f.Call("ExecuteVDI", "VmIP=127.0.0.1")["resultMsg"]);
             Assert.True(f.WaitLog("VDI PROXY handshake from alice (alice)", mark));
 
+            // The VM dropping the session (remote desktop and channel at once) closes it; the Starter still answers and reopens it.
+            vdi = OpenForm<Form_VDI>(x => !x.IsDisposed);
+            toolbar = OpenForm<Form_VDIToolbar>(x => !x.IsDisposed);
+            f.ToVm("CLOSE VDI");
+            Assert.True(StarterFixture.WaitFor(() => vdi.IsDisposed && toolbar.IsDisposed, 10000));
+            Assert.True(f.Connected);
+            mark = f.Mark;
+            Assert.Equal("true", (string)f.Call("ExecuteVDI", "VmIP=127.0.0.1")["resultMsg"]);
+            Assert.True(f.WaitLog("VDI PROXY handshake from alice (alice)", mark));
+
             // Ending the session closes the Cloud PC too.
             vdi = OpenForm<Form_VDI>(x => !x.IsDisposed);
             mark = f.Mark;
