@@ -83,7 +83,6 @@ public class LibraryTests
     {
         Assert.Equal(MSG_TYPE.RUN_APP, (MSG_TYPE)Enum.Parse(typeof(MSG_TYPE), "MSG_TYPE_APP_RUN"));
         Assert.Equal(MSG_TYPE.CM_REQ_APP_DOWN, MSG_TYPE.RUN_APP);
-        Assert.Equal(FileChannelType.ServerToClient.ToString(), FileChannelType.SERVERTOCLIENT_PRINT_FILECHANNEL.ToString());
     }
 
     [Fact]

@@ -169,6 +169,8 @@ namespace Starter.Tests
         [Fact]
         public void ExecuteAppUnansweredForFifteenSecondsReconnectsAndSendsTheRunAgain()
         {
+            // No other session window open: under Mono one left by another test keeps the closed window's modal loop running.
+            f.Call("Disconnection", "Type=UserDisconnect", "Agent=CloudApp");
             f.Connect();
             int mark = f.Mark;
             f.ToVm("CloudApp HOLD");
