@@ -178,7 +178,8 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                if (form_Connection?.IsHandleCreated ?? false)
+                // 숨긴 창의 스레드는 끝나므로 보이는 동안만 (끝난 스레드에 Invoke 하면 돌아오지 않는다)
+                if ((form_Connection?.IsHandleCreated ?? false) && form_Connection.Visible)
                 {
                     form_Connection?.Invoke(
                         new MethodInvoker(() =>
