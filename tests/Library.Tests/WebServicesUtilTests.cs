@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -86,5 +87,9 @@ public class WebServicesUtilTests : IDisposable
             WebServicesUtil.VSBMethods.getUserDistVmList2, "tok1", "{}", "hash", Web_ContentType.APPLICATION_JSON_UTF8, "1"));
         Assert.False(WebServicesUtil.IsInternetConnected());
         WebServicesUtil.RequestLogSystem(closed, "user1", "tok1", "0000", "never throws", "hash");
+
+        // An https portal address leaves the server certificate checked: a certificate with errors is refused.
+        Assert.Equal("NetworkError", WebServicesUtil.RequestApiGateway("https" + closed.Substring(4), WebServicesUtil.QuamevelEndPoint.isSessionEndPoint, "tok1", "", "GET", "hash", Web_ContentType.APPLICATION_JSON));
+        Assert.False(ServicePointManager.ServerCertificateValidationCallback?.Invoke(this, null, null, SslPolicyErrors.RemoteCertificateChainErrors) ?? false);
     }
 }

@@ -50,6 +50,7 @@ namespace Melralia.SyviDor.Common.Utility
             }
 
             registryKeySub.SetValue(name, value, registryValueKind);
+            registryKeySub.Close();
         }
 
         /// <summary>
@@ -65,6 +66,7 @@ namespace Melralia.SyviDor.Common.Utility
             if ((registryKeySub = OpenSubKey(registryKey, subKey)) != null)
             {
                 value = registryKeySub.GetValue(name);
+                registryKeySub.Close();
             }
 
             return value;

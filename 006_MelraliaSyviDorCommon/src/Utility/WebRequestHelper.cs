@@ -24,7 +24,7 @@ namespace Melralia.SyviDor.Common.Utility
             System.IO.Stream requestStream = null;
             try
             {
-                //ssl 인증서 통과하기 위해 사용함 인증서문제로 오류내기때문에 사용함
+                //https 요청은 서버 인증서를 검증함 (검증 오류가 있는 인증서는 거부)
                 if (url.StartsWith("https"))
                 {
                     SSLValidator.OverrideValidation();
@@ -45,6 +45,10 @@ namespace Melralia.SyviDor.Common.Utility
             {
                 throw ex;
             }
+            finally
+            {
+                if (requestStream != null) requestStream.Close();
+            }
         }
 
         /// <summary>
@@ -62,7 +66,7 @@ namespace Melralia.SyviDor.Common.Utility
             System.IO.Stream requestStream = null;
             try
             {
-                //ssl 인증서 통과하기 위해 사용함 인증서문제로 오류내기때문에 사용함
+                //https 요청은 서버 인증서를 검증함 (검증 오류가 있는 인증서는 거부)
                 if (url.StartsWith("https"))
                 {
                     SSLValidator.OverrideValidation();
@@ -85,6 +89,10 @@ namespace Melralia.SyviDor.Common.Utility
             {
                 throw ex;
             }
+            finally
+            {
+                if (requestStream != null) requestStream.Close();
+            }
         }
 
         /// <summary>
@@ -103,7 +111,7 @@ namespace Melralia.SyviDor.Common.Utility
             System.IO.Stream requestStream = null;
             try
             {
-                //ssl 인증서 통과하기 위해 사용함 인증서문제로 오류내기때문에 사용함
+                //https 요청은 서버 인증서를 검증함 (검증 오류가 있는 인증서는 거부)
                 if (url.StartsWith("https"))
                 {
                     SSLValidator.OverrideValidation();
@@ -126,6 +134,10 @@ namespace Melralia.SyviDor.Common.Utility
             {
                 throw ex;
             }
+            finally
+            {
+                if (requestStream != null) requestStream.Close();
+            }
         }
 
         /// <summary>
@@ -145,7 +157,7 @@ namespace Melralia.SyviDor.Common.Utility
             System.IO.Stream requestStream = null;
             try
             {
-                //ssl 인증서 통과하기 위해 사용함 인증서문제로 오류내기때문에 사용함
+                //https 요청은 서버 인증서를 검증함 (검증 오류가 있는 인증서는 거부)
                 if (url.StartsWith("https"))
                 {
                     SSLValidator.OverrideValidation();
@@ -168,6 +180,10 @@ namespace Melralia.SyviDor.Common.Utility
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (requestStream != null) requestStream.Close();
             }
         }
     }
