@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Downloadfile;
 using Downloadfile.Common.EndPointHelper;
+using Downloadfile.Common.StreamHelper;
 using Microsoft.Win32;
 using Xunit;
 
@@ -168,5 +169,14 @@ public class DownloadfileTests
         Assert.False(EndPointHelper.readreg());
         SetProductVersion("1.0");
         Assert.True(EndPointHelper.readreg());
+    }
+
+    [Fact]
+    public void LineReader_ReturnsOddLengthLastLinesAsTheyAre()
+    {
+        using (var reader = new LineReader(new MemoryStream(Encoding.ASCII.GetBytes("ab\r\nabc")), Encoding.ASCII))
+            Assert.Equal(new[] { "ab", "abc", null }, new[] { reader.ReadLine(), reader.ReadLine(), reader.ReadLine() });
+        using (var reader = new LineReader(new MemoryStream(Encoding.ASCII.GetBytes("ab\r\nc\r")), Encoding.ASCII))
+            Assert.Equal(new[] { "ab", "c", null }, new[] { reader.ReadLine(), reader.ReadLine(), reader.ReadLine() });
     }
 }

@@ -153,6 +153,8 @@ namespace Downloadfile
             this.ok_button.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.ok_button.DoubleClick += new System.EventHandler(this.ok_button_DoubleClick);
             this.ok_button.Click += new System.EventHandler(this.ok_button_Click);
+            this.ok_button.MouseLeave += new System.EventHandler(this.ok_MouseLeave);
+            this.ok_button.MouseHover += new System.EventHandler(this.ok_MouseHover);
             // 
             // panel_buttoncover1
             // 

@@ -60,6 +60,10 @@ namespace Downloadfile.Common.EndPointHelper
                 form3.Dispose();
                 return false;
             }
+            finally
+            {
+                form.Dispose();
+            }
             return true;
         }
         /// <summary>
@@ -76,6 +80,7 @@ namespace Downloadfile.Common.EndPointHelper
                 if (regKey != null)
                 {
                     Object obj = regKey.GetValue("ProductVersion");
+                    regKey.Close();
                     if (obj != null)
                     {
                         if (obj.ToString() != "")
@@ -84,6 +89,7 @@ namespace Downloadfile.Common.EndPointHelper
                         }
                     }
                 }
+                localKey.Close();
             }
             catch (Exception e)
             {

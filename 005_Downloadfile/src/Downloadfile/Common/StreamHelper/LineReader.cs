@@ -31,17 +31,19 @@ namespace Downloadfile.Common.StreamHelper
             char[] readChar = new char[2]; //Buffer.
             StringBuilder builder = null;
             Boolean IsEoLFound = false;
+            int readCount;
             // Reads two chars per pass; with an odd character count the last pass may fill only
-            // readChar[0], leaving readChar[1] from the previous pass.
-            while (Read(readChar, 0, 2) > 0) //Try to read the line 2 chars at the time, avoid one by one
+            // readChar[0], leaving readChar[1] from the previous pass, so only readCount chars
+            // are kept.
+            while ((readCount = Read(readChar, 0, 2)) > 0) //Try to read the line 2 chars at the time, avoid one by one
             {
 
                 // "ab\r\n" reads "ab", then "\r\n" hits the else-if; "a\r\n" reads "a\r", keeps
-                // 'a' and ReadChar consumes the '\n'.
+                // 'a' and Read consumes the '\n' (or finds the end of stream after a last "a\r").
                 if (readChar[1] == '\r') //Check if we did find EOL.  
                 {
                     _LineBuffer[indexBuffer++] = readChar[0]; //No, If so, save the current char in the  buffer and
-                    ReadChar();                               // skip the EoL (\r\n).
+                    Read();                                   // skip the EoL (\r\n).
                     IsEoLFound = true;
                 }
                 else if (readChar[0] == '\r')
@@ -53,9 +55,9 @@ namespace Downloadfile.Common.StreamHelper
                 {
                     _LineBuffer[indexBuffer] = readChar[0];     //Filling the buffer with the first char.
                     _LineBuffer[indexBuffer + 1] = readChar[1]; //Filling the buffer with the second char.
-                    indexBuffer += 2;                           //Move the buffer Index of 2.
-                    // The index moves by 2 from 0 and bufferSize is even, so it reaches exactly
-                    // 1024 and the flush never overruns.
+                    indexBuffer += readCount;                   //Move the buffer Index of the chars read.
+                    // The index moves by 2 from 0 (by 1 only on the last pass of the stream) and
+                    // bufferSize is even, so it reaches exactly 1024 and the flush never overruns.
                     if (indexBuffer >= bufferSize)              //If the buffer is full , array is too small.
                     {
                         if (builder == null)
