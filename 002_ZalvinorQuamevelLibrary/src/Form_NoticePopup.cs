@@ -39,7 +39,7 @@ namespace Zalvinor.Quamevel.Library {
 
             label_NoticeTitle.Text = resultTitle;
             TitleWidthChange();
-            richTextBox_NoticeBody.Text = resultNoticeBody;
+            richTextBox_NoticeBody.Text = resultNoticeBody == "ERROR" ? "공지사항 내용을 가져오지 못하였습니다." : resultNoticeBody;
 
             this.noticeNum = noticeNum;
 
