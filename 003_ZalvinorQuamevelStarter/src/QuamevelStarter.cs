@@ -293,6 +293,7 @@ namespace Zalvinor.Quamevel.Starter
                 catch (Exception er)
                 {
                     this.quamevelLog.logger.Error(string.Format("FunctionProxy 오류 발생 : {0}", er.ToString()));
+                    result = JsonUtil.resultData("E046", Zalvinor.Quamevel.Library.Properties.Resources.Application_Run_Error);
                     remoteApp.SyviDorCore.CloseMessageBox();
                 }
 

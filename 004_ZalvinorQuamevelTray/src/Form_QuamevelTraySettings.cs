@@ -322,7 +322,7 @@ namespace Zalvinor.Quamevel.Tray
             {
                 string a = $"Software\\Microsoft\\Windows\\CurrentVersion\\Run";
                 string b = $"SyviDorClient";
-                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(a, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
+                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(a, Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree);
                 if (regKey == null)
                 {
                     result = false;
@@ -332,6 +332,7 @@ namespace Zalvinor.Quamevel.Tray
                 // A missing value reads as "NULL" through the default. Any other data, whatever it
                 // says, counts as registered.
                 string autoRun = regKey.GetValue($"{b}", "NULL").ToString();
+                regKey.Close();
                 if (autoRun == "NULL")
                 {
                     result = false;
@@ -514,9 +515,10 @@ namespace Zalvinor.Quamevel.Tray
                     {
                         foreach (string appCode in appCodeList)
                         {
-                            // Tags are matched to shortcut arguments without regard to case. A tag
-                            // found twice still just leaves the row checked.
-                            if (item.SubItems[0].Tag.ToString().Equals(appCode, StringComparison.CurrentCultureIgnoreCase))
+                            // Tags (for the " neors" row its name, as CreateShortCut writes it) are
+                            // matched to shortcut arguments without regard to case. A tag found twice
+                            // still just leaves the row checked.
+                            if ((item.SubItems[0].Text.Equals(" neors", StringComparison.CurrentCultureIgnoreCase) ? item.SubItems[0].Text.Trim() : item.SubItems[0].Tag.ToString()).Equals(appCode, StringComparison.CurrentCultureIgnoreCase))
                             {
                                 item.SubItems[0].Checked = true;
                             }
@@ -640,7 +642,7 @@ namespace Zalvinor.Quamevel.Tray
                             shortCut.TargetPath = $"{connectionInfo.SetupPath}\\SyviDorLink.exe";
                             if (item.SubItems[0].Text.Equals(" neors", StringComparison.CurrentCultureIgnoreCase))
                             {
-                                shortCut.Arguments = $"{item.SubItems[0].Text} {connectionInfo.ServerURL}";
+                                shortCut.Arguments = $"{item.SubItems[0].Text.Trim()} {connectionInfo.ServerURL}";
                             }
                             else
                             {
@@ -1034,6 +1036,8 @@ namespace Zalvinor.Quamevel.Tray
 
                 g.FillRectangle(backgroundBrush, e.Bounds);
                 e.Graphics.DrawString(comboBox_GlobalLaguage.Items[e.Index].ToString(), e.Font, textBrush, e.Bounds.X, e.Bounds.Y + 3, StringFormat.GenericDefault);
+                backgroundBrush.Dispose();
+                textBrush.Dispose();
 
                 e.DrawFocusRectangle();
             }

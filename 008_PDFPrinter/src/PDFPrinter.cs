@@ -133,20 +133,23 @@ namespace PDFPrinter
     public class Global
     {
         /// <summary>
-        /// Reads the whole file and compares its last four bytes, taken from the end backwards,
-        /// with four fixed values. A file shorter than four bytes, or one the writer still holds
-        /// locked, throws inside the try, returns false, and so keeps the caller polling.
+        /// Reads the whole file and compares its last three bytes before any closing CR or LF
+        /// bytes, taken from the end backwards, with "EOF". A file too short for that, or one the
+        /// writer still holds locked, throws inside the try, returns false, and so keeps the
+        /// caller polling.
         /// </summary>
         public static bool IsSafetyDocument(string fileName)
         {
             try
             {
                 byte[] buff = File.ReadAllBytes(fileName);
-                byte end1 = (byte)buff[buff.Length - 1];
-                byte end2 = (byte)buff[buff.Length - 2];
-                byte end3 = (byte)buff[buff.Length - 3];
-                byte end4 = (byte)buff[buff.Length - 4];
-                if (end1 == 0x0a && end2 == 0x46 && end3 == 0x4f && end4 == 0x45)
+                int last = buff.Length - 1;
+                while (last > 0 && (buff[last] == 0x0a || buff[last] == 0x0d))
+                    last--;
+                byte end1 = (byte)buff[last];
+                byte end2 = (byte)buff[last - 1];
+                byte end3 = (byte)buff[last - 2];
+                if (end1 == 0x46 && end2 == 0x4f && end3 == 0x45)
                     return true;
 
                 return false;
@@ -208,10 +211,10 @@ namespace PDFPrinter
         private string GetComplexWithoutArgument(string arguments)
         {
             // The +2 skips the "}" and the one character after it, which is expected to be a
-            // space. Everything before the brace is dropped, including "-complex" and a debug
-            // "-query" prefix.
+            // space. Everything before the brace is dropped, including "-complex"; a debug
+            // "-query" prefix from OutPut is kept.
             int from = arguments.ToLower().IndexOf("}") + 2;
-            return arguments.Substring(from, arguments.Length - from);
+            return (arguments.StartsWith("-query ") ? "-query " : "") + arguments.Substring(from, arguments.Length - from);
         }
         public void OutPut(string arguments)
         {

@@ -77,6 +77,20 @@ public class TraySettingsTests : IDisposable
         Assert.All(rows, item => Assert.True(item.SubItems[0].Checked));
     }
 
+    [Theory]
+    [InlineData("listView_RunAutoApp", "listView_RunAutoApp_Click")]
+    [InlineData("listView_ShortCutApp", "listView_ShortCut_Setting_Click")]
+    public void ClickTogglesThePressedRowAndAClickBelowTheRowsChangesNothing(string list, string handler)
+    {
+        var form = new Form_QuamevelTraySettings();
+        var rows = Get<GlacialList>(form, list);
+        Action<int> click = y => { typeof(GlacialList).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, y, 0) }); Raise(form, handler); };
+        click(1);
+        Assert.True(rows.Items[0].SubItems[0].Checked);
+        click(500);
+        Assert.True(rows.Items[0].SubItems[0].Checked);
+    }
+
     [Fact]
     public void DesktopShortcutsAreCreatedOnOkAndDeletedWhenUnticked()
     {
