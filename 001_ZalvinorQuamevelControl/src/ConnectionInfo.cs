@@ -324,6 +324,11 @@ namespace Zalvinor.Quamevel.Control
                             URL = string.Format("http://{0}", URL);
                         }
                         var remainString = URL.Substring(URL.IndexOf("://") + 3);
+                        // A URL with no path ("host" or "host:8443") gets an empty context root.
+                        if (!remainString.Contains("/"))
+                        {
+                            remainString += "/";
+                        }
 
                         var serverPort = string.Empty;
                         var contextRoot = string.Empty;
@@ -331,9 +336,7 @@ namespace Zalvinor.Quamevel.Control
                         if (remainString.Contains(":"))
                         {
                             serverPort = remainString.Substring(remainString.IndexOf(":") + 1);
-                            // Needs a '/' after the port. For "host:8443" with no path, IndexOf
-                            // returns -1, Substring throws, the catch below traces it, and null is
-                            // returned because no instance was built.
+                            // The port ends at the '/' that starts the path.
                             serverPort = serverPort.Substring(0, serverPort.IndexOf("/"));
 
                             // Takes everything after the first '/', so "host:8443/app/main" gives
@@ -345,8 +348,7 @@ namespace Zalvinor.Quamevel.Control
                         else
                         {
                             // Without a port, "host/app" gives context root "app" and domain
-                            // "host". If there is no '/', IndexOf gives -1, the whole "host"
-                            // becomes the context root, and the next line throws.
+                            // "host".
                             contextRoot = remainString.Substring(remainString.IndexOf("/") + 1);
 
                             remainString = remainString.Substring(0, remainString.IndexOf("/"));

@@ -199,18 +199,24 @@ namespace Zalvinor.Quamevel.Control
                                 totalSize += fileByte.result_Length;
                             }
 
-                            byte[] successHeader = BitConverter.GetBytes(1122);
-                            fileByte.result_Length = file_Client.SendData(successHeader, 0, 4);
+                            // 연결이 끊겨 알려준 길이를 다 받지 못했으면 성공 코드를 보내지 않는다.
+                            if (fileSize <= 0)
+                            {
+                                byte[] successHeader = BitConverter.GetBytes(1122);
+                                fileByte.result_Length = file_Client.SendData(successHeader, 0, 4);
+                            }
                         }
                     }
 
-                    if (fileInfo.Exists)
+                    if (fileInfo.Exists && fileInfo.Length >= fileChannel_Info.FileLength)
                     {
                         connectionInfo.quamevelLog.logger.Info($"{fileChannel_Info.Path} 받기 완료");
                         connectionInfo.LogSystemSend($"{fileChannel_Info.Path} 받기 완료");
                     }
                     else
                     {
+                        // 덜 받은 파일은 남기지 않는다.
+                        fileInfo.Delete();
                         connectionInfo.quamevelLog.logger.Error($"{fileChannel_Info.Path} 받기 실패");
                     }
                     CloseChannel(0);
@@ -218,6 +224,7 @@ namespace Zalvinor.Quamevel.Control
                 catch (Exception ex)
                 {
                     connectionInfo.quamevelLog.logger.Error(ex.ToString());
+                    CloseChannel(0);
                 }
             }
             else
@@ -266,7 +273,8 @@ namespace Zalvinor.Quamevel.Control
                         }
                     }
 
-                    if (fileChannel_Info.Remove)
+                    // 서버가 다 받았다는 1122 를 보냈을 때만 원본을 지운다.
+                    if (fileChannel_Info.Remove && fileByte.result_Length >= 4 && BitConverter.ToInt32(fileByte.file_Buf, 0) == 1122)
                     {
                         fileInfo.Delete();
                     }
@@ -278,6 +286,7 @@ namespace Zalvinor.Quamevel.Control
                 catch (Exception ex)
                 {
                     connectionInfo.quamevelLog.logger.Error(ex.ToString());
+                    CloseChannel(0);
                 }
             }
             else

@@ -47,6 +47,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception ex)
             {
                 connectionInfo.quamevelLog.logger.Error(ex.ToString());
+                fileClientSocket?.Close();
                 fileClientSocket = null;
             }
             finally

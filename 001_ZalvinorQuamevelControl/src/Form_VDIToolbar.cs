@@ -56,7 +56,8 @@ namespace Zalvinor.Quamevel.Control
                 if (fadeInTimer != null)
                 {
                     fadeInTimer.Stop();
-                    FadeOut();
+                    // Elapsed fires on a thread-pool thread, so the whole step runs on the UI thread.
+                    this.Invoke(new MethodInvoker(FadeOut));
                 }
             }
             catch (Exception)
@@ -72,8 +73,6 @@ namespace Zalvinor.Quamevel.Control
 
             if (this.Opacity > 0 && !isFadeOut)
             {
-                // Elapsed fires on a thread-pool thread, so the opacity change is marshalled to
-                // the UI thread.
                 this.Invoke(
                     new MethodInvoker(delegate () {
                         this.Opacity -= .1;

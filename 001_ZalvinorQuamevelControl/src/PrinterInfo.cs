@@ -311,8 +311,8 @@ namespace Zalvinor.Quamevel.Control
 
                 // If no paper size qualifies, the string is empty and Substring throws. The catch
                 // below then logs it and still sets resPrint, leaving the section header and the
-                // Port and Default lines in the report.
-                paperStr = paperStr.Substring(1);
+                // Port and Default lines in the report. Drops the leading ",,," separator.
+                paperStr = paperStr.Substring(3);
                 printInfoText.AppendLine("Paper=" + paperStr);
 
                 // Drops the leading comma, so ",9,1" becomes "9,1".

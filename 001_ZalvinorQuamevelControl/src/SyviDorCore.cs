@@ -677,6 +677,8 @@ namespace Zalvinor.Quamevel.Control
                         // 시스템 종료 이벤트 등록
                         if (!isCloudAppInitSuccess && !isPreDataInitSuccess)
                         {
+                            Microsoft.Win32.SystemEvents.SessionEnding -= new Microsoft.Win32.SessionEndingEventHandler(SystemEvents_SessionEnding);
+                            Microsoft.Win32.SystemEvents.PowerModeChanged -= new Microsoft.Win32.PowerModeChangedEventHandler(SystemEvents_PowerModeChanged);
                             Microsoft.Win32.SystemEvents.SessionEnding += new Microsoft.Win32.SessionEndingEventHandler(SystemEvents_SessionEnding);
                             Microsoft.Win32.SystemEvents.PowerModeChanged += new Microsoft.Win32.PowerModeChangedEventHandler(SystemEvents_PowerModeChanged);
                         }
@@ -734,6 +736,8 @@ namespace Zalvinor.Quamevel.Control
                         // 시스템 종료 이벤트 등록
                         if (!isCloudAppInitSuccess && !isPlatformManagerInitSuccess)
                         {
+                            Microsoft.Win32.SystemEvents.SessionEnding -= new Microsoft.Win32.SessionEndingEventHandler(SystemEvents_SessionEnding);
+                            Microsoft.Win32.SystemEvents.PowerModeChanged -= new Microsoft.Win32.PowerModeChangedEventHandler(SystemEvents_PowerModeChanged);
                             Microsoft.Win32.SystemEvents.SessionEnding += new Microsoft.Win32.SessionEndingEventHandler(SystemEvents_SessionEnding);
                             Microsoft.Win32.SystemEvents.PowerModeChanged += new Microsoft.Win32.PowerModeChangedEventHandler(SystemEvents_PowerModeChanged);
                         }
@@ -984,7 +988,7 @@ namespace Zalvinor.Quamevel.Control
 
                 string fileName = string.Format(@"syviDor.explorer.Client_{0}.exe", connectionInfo.ClientType);
 
-                if (System.Diagnostics.Process.GetProcessesByName(fileName).Length == 0)
+                if (System.Diagnostics.Process.GetProcessesByName(System.IO.Path.GetFileNameWithoutExtension(fileName)).Length == 0)
                 {
                     var path = string.Format(@"{0}\{1}", connectionInfo.SetupPath, fileName);
                     string arg = string.Format("{0} {1} {2} {3}", connectionInfo.RandomKey, connectionInfo.SequenceNum, connectionInfo.TokenID, connectionInfo.ServerURL);
@@ -1761,9 +1765,11 @@ namespace Zalvinor.Quamevel.Control
             Library.Classes.VirtualChannelData vcPrinterData = syvidorHelper.GetPrinterInfo();
             vcPrinterData.type = @"QUAMEVEL ACE";
             RequestSendData(Library.MSG_TYPE.MSG_TYPE_PRINTERLIST_SEND, vcPrinterData);
-            GetPrinterInfoThread.Abort();
-            GetPrinterInfoThread.Join();
-            GetPrinterInfoThread = null;
+            // 이 스레드는 여기서 끝난다. 다음 연결이 새 스레드를 넣지 않았을 때만 비운다.
+            if (GetPrinterInfoThread == System.Threading.Thread.CurrentThread)
+            {
+                GetPrinterInfoThread = null;
+            }
         }
 
         /// <summary>

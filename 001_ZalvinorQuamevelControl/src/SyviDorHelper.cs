@@ -690,9 +690,8 @@ namespace Zalvinor.Quamevel.Control
 
 				// EnableRaisingEvents must be true for Exited to be raised.
 				System.Diagnostics.Process proc = new System.Diagnostics.Process() { StartInfo = processStart, EnableRaisingEvents = true };
-				proc.Start();
-
 				proc.Exited += new EventHandler(Process_Exited);
+				proc.Start();
 			}
 			catch (Exception ex)
             {

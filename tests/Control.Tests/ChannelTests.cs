@@ -145,6 +145,15 @@ namespace Control.Tests
             Assert.Equal(1000, code);
         }
 
+        [Theory]
+        [InlineData("http://portal.example", "portal.example")]
+        [InlineData("127.0.0.1:8443", "127.0.0.1")]
+        public void ConnectionInfoTakesAServerUrlWithNoPath(string url, string domain)
+        {
+            ConnectionInfo.Close();
+            Assert.Equal(domain, ConnectionInfo.Instance("rk", "7", "token", url, "user", "co", "1", "hash")?.ServerDomain);
+        }
+
         [Fact]
         public void FileChannelReceivesAFileSentFromTheServerAndAcknowledgesIt()
         {
@@ -197,6 +206,73 @@ namespace Control.Tests
                 Assert.True(closed.Wait(5000));
             }
             Assert.False(File.Exists(file));
+        }
+
+        [Fact]
+        public void FileChannelKeepsNoPartOfAFileWhoseSenderStopsEarlyAndSendsNoSuccess()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "print.pdf");
+            FileChannel channel = new FileChannel(new FileChannelInfo { Type = "ServerToClient", File = @"C:\print_temp\print.pdf", Path = path });
+            ManualResetEventSlim closed = new ManualResetEventSlim();
+            channel.OnDisconnected += (sender, disCode) => closed.Set();
+            channel.OpenChannel();
+
+            using (Socket socket = Accept())
+            {
+                ReadJsonObject(socket);
+                ReadExactly(socket, BitConverter.ToInt32(ReadExactly(socket, 4), 0));
+                // 100 bytes announced, 5 sent, then the connection ends.
+                socket.Send(new byte[] { 1, 100, 0, 0, 0, 1, 2, 3, 4, 5 });
+                socket.Shutdown(SocketShutdown.Send);
+                Assert.True(closed.Wait(5000));
+                Assert.Equal(0, socket.Receive(new byte[4]));
+            }
+            Assert.False(File.Exists(path));
+        }
+
+        [Fact]
+        public void FileChannelKeepsTheLocalFileWhenTheServerDropsTheUpload()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, new byte[20000]);
+            FileChannel channel = new FileChannel(new FileChannelInfo { Type = "ClientToServer", File = file, Path = @"C:\upload\a.bin", Remove = true });
+            ManualResetEventSlim closed = new ManualResetEventSlim();
+            channel.OnDisconnected += (sender, disCode) => closed.Set();
+            channel.OpenChannel();
+
+            using (Socket socket = Accept())
+            {
+                ReadJsonObject(socket);
+                ReadExactly(socket, BitConverter.ToInt32(ReadExactly(socket, 4), 0));
+                ReadExactly(socket, 5 + 100);
+            }
+            Assert.True(closed.Wait(5000));
+            Assert.True(File.Exists(file));
+            File.Delete(file);
+        }
+
+        [Theory]
+        [InlineData("ServerToClient")]
+        [InlineData("ClientToServer")]
+        public void FileChannelClosesWhenItsLocalFileIsInUse(string type)
+        {
+            string file = Path.GetTempFileName();
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                FileChannel channel = new FileChannel(new FileChannelInfo { Type = type, File = file, Path = file });
+                ManualResetEventSlim closed = new ManualResetEventSlim();
+                channel.OnDisconnected += (sender, disCode) => closed.Set();
+                channel.OpenChannel();
+
+                using (Socket socket = Accept())
+                {
+                    ReadJsonObject(socket);
+                    ReadExactly(socket, BitConverter.ToInt32(ReadExactly(socket, 4), 0));
+                    socket.Send(new byte[] { 1, 5, 0, 0, 0, 1, 2, 3, 4, 5 });
+                    Assert.True(closed.Wait(5000));
+                }
+            }
+            File.Delete(file);
         }
     }
 }

@@ -228,6 +228,17 @@ namespace Starter.Tests
 
             Assert.True(StarterFixture.WaitFor(() => File.Exists(args), 5000));
             Assert.Matches("^rk-alice-0001 [0-9]+ tok-alice http://127.0.0.1:" + f.PortalPort + "/ctx$", File.ReadAllText(args).Trim());
+
+            // While an explorer runs, a second request starts none.
+            string running = Path.Combine(folder, "syviDor.explorer.Client_SS.exe");
+            File.Copy("/bin/sleep", running);
+            using (Process explorer = Process.Start(running, "30"))
+            {
+                int mark = f.Mark;
+                Assert.Equal("True", (string)f.Call("ExecuteSyviDorExplorer")["resultMsg"]);
+                Assert.True(f.WaitLog("StorageExplorer가 이미 실행되어 있습니다.", mark));
+                explorer.Kill();
+            }
             Directory.Delete(folder, true);
         }
 
