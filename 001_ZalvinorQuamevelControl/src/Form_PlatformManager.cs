@@ -53,19 +53,20 @@ namespace Zalvinor.Quamevel.Control
         private System.ComponentModel.IContainer components = null;
         private ConnectionInfo connectionInfo;
         private SyviDorChannel platformManagerSecureChannel;
-        private VirtualChannelData sendVirtualChannelData;
+        [ThreadStatic] private static VirtualChannelData sendVirtualChannelData;
         private Type classType = typeof(Form_PlatformManager);
         private static string ownerHandle = string.Empty;
         private IMsRdpClientNonScriptable5 ocx;
         private CountdownEvent countEvent;
         private System.Timers.Timer vcReceiveTimer;
         private Queue<RemoteHandleInfo> remoteHandleQueue = new Queue<RemoteHandleInfo>();
-        private Queue<string> fileInfoQueue = new Queue<string>();
+        private System.Collections.Concurrent.ConcurrentQueue<string> fileInfoQueue = new System.Collections.Concurrent.ConcurrentQueue<string>();
         private Dictionary<nint, string> captionByHandle = new Dictionary<nint, string>();
         private object vcTimerObj = new object();
         private readonly object vcObject = new object();
         private readonly object closeObject = new object();
         private bool closeState;
+        private string driveInfo = string.Empty;
         private string osBit = string.Empty;
         private RDP_PROTOCOL mstscVer = ResourcesUtil.MSTSC_VersionCheck();
 
@@ -279,8 +280,8 @@ namespace Zalvinor.Quamevel.Control
 
         public void MSTSCStart()
         {
-            connectionInfo.quamevelLog.logger.Info($"RemoteApp 연결 시작. 클립보드 : {connectionInfo.AppVMSecurityInfo.ClipSetUp} / 드라이브 : {connectionInfo.AppVMSecurityInfo.StorageSetUp} / 프린터 : {connectionInfo.AppVMSecurityInfo.PrintSetUp}");
-            connectionInfo.LogSystemSend($"RemoteApp 연결 시작. 클립보드 : {connectionInfo.AppVMSecurityInfo.ClipSetUp} / 드라이브 : {connectionInfo.AppVMSecurityInfo.StorageSetUp} / 프린터 : {connectionInfo.AppVMSecurityInfo.PrintSetUp}");
+            connectionInfo.quamevelLog.logger.Info($"RemoteApp 연결 시작. 클립보드 : {connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp} / 드라이브 : {connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp} / 프린터 : {connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp}");
+            connectionInfo.LogSystemSend($"RemoteApp 연결 시작. 클립보드 : {connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp} / 드라이브 : {connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp} / 프린터 : {connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp}");
 
             closeState = false;
 
@@ -586,9 +587,10 @@ namespace Zalvinor.Quamevel.Control
                 platformManagerSecureChannel.OnConnected -= PlatformManagerSecureChannel_OnConnected;
                 platformManagerSecureChannel.OnDisconnected -= PlatformManagerSecureChannel_OnDisconnected;
 
-                ServerConncetion();
-
                 RDPDisConnection();
+                Init();
+
+                ServerConncetion();
             }
             catch (Exception ex)
             {
@@ -860,6 +862,9 @@ namespace Zalvinor.Quamevel.Control
                         break;
                     case RDP_PROTOCOL.RDP_V81:
                         ((IMsRdpClientNonScriptable5)this.rdpClient81?.GetOcx()).NotifyRedirectDeviceChange((uint)(int)m.WParam, (int)m.LParam);
+                        break;
+                    case RDP_PROTOCOL.RDP_V10:
+                        ((IMsRdpClientNonScriptable5)this.rdpClient10?.GetOcx()).NotifyRedirectDeviceChange((uint)(int)m.WParam, (int)m.LParam);
                         break;
                     default:
                         ((IMsRdpClientNonScriptable5)this.rdpClient71?.GetOcx()).NotifyRedirectDeviceChange((uint)(int)m.WParam, (int)m.LParam);
@@ -1135,7 +1140,6 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                var driveInfo = string.Empty;
                 var recheckExternalDrive = false;
                 var externalDrives = GetExternalDisk();
 
@@ -1434,7 +1438,8 @@ namespace Zalvinor.Quamevel.Control
                     try
                     {
                         Thread.Sleep(100);
-                        ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\ViewerStarter.exe", fileInfoQueue.Dequeue(), false);
+                        fileInfoQueue.TryDequeue(out string drfFile);
+                        ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\ViewerStarter.exe", drfFile, false);
                     }
                     catch (Exception ex)
                     {
@@ -1447,7 +1452,8 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.LogSystemSend($"RDF 인쇄를 시작합니다.");
                     try
                     {
-                        ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\PDFPrinter.exe", fileInfoQueue.Dequeue(), false);
+                        fileInfoQueue.TryDequeue(out string rdfFile);
+                        ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\PDFPrinter.exe", rdfFile, false);
                     }
                     catch (Exception ex)
                     {
@@ -1457,7 +1463,7 @@ namespace Zalvinor.Quamevel.Control
                     break;
                 case FileChannelType.claimReceiptPrint:
                     VirtualPrinter virtualPrinter = new VirtualPrinter();
-                    virtualPrinter.filepath = fileInfoQueue.Dequeue();
+                    fileInfoQueue.TryDequeue(out virtualPrinter.filepath);
                     Thread tsclientPrint = new Thread(new ThreadStart(virtualPrinter.PrintStart));
                     tsclientPrint.SetApartmentState(ApartmentState.STA);
                     tsclientPrint.IsBackground = false;

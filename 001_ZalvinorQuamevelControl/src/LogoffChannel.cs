@@ -56,8 +56,7 @@ namespace Zalvinor.Quamevel.Control
 
                     Connected();
 
-                    // Closing comes last because logoff_Client is null afterwards. Exceptions in
-                    // this handler are not passed on.
+                    // Closing comes last because logoff_Client is null afterwards.
                     CloseChannel(0);
                 }
                 else
@@ -68,6 +67,9 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception)
             {
+                // A failed handshake closes the socket and is reported like a failed connect.
+                CloseChannel(0);
+                Disconnected(null, -3);
             }
         }
         #endregion

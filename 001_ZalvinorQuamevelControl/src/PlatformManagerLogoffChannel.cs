@@ -69,6 +69,9 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception)
             {
+                // A failed handshake closes the socket and is reported like a failed connect.
+                CloseChannel(0);
+                Disconnected(null, -3);
             }
         }
         #endregion

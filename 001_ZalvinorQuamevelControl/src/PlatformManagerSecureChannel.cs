@@ -115,6 +115,10 @@ namespace Zalvinor.Quamevel.Control
                     // 1000; only RECEIVE_FAIL also writes the error log.
                     if (handShakeResult.Equals(HANDSHAKE_SUCCESS, StringComparison.CurrentCultureIgnoreCase))
                     {
+                        // Reset before the relay starts: a relay that ends at once closes the channel,
+                        // and a reset after that would let the next CloseChannel tear it down again.
+                        IsClose = false;
+
                         Thread deliverySCServerThread = new Thread(new ThreadStart(DeliverySCData))
                         {
                             IsBackground = true
@@ -123,8 +127,6 @@ namespace Zalvinor.Quamevel.Control
                         deliverySCServerThread.Start();
 
                         Connected();
-
-                        IsClose = false;
                     }
                     else
                     {

@@ -168,6 +168,18 @@ namespace Starter.Tests
             Assert.True(f.WaitLog("\"appID\":\"pm-app2\"", mark, "<- 24|"));
             Assert.True(f.WaitLog("-> {\"msgType\":\"SM_END\",\"appID\":\"pm-app2\"}", mark));
 
+            // The platform manager's own policy (drives not redirected) applies, not the app VM's; a reconnection ends
+            // the remote desktop, then the same window opens a new channel and remote desktop.
+            Form_PlatformManager pm = OpenForm<Form_PlatformManager>();
+            Func<bool> redirectDrives = () => ((AxMSTSCLib.AxMsRdpClient9NotSafeForScripting)typeof(Form_PlatformManager)
+                .GetField("rdpClient10", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pm)).AdvancedSettings9.RedirectDrives;
+            Assert.False(redirectDrives());
+            mark = f.Mark;
+            Assert.True(pm.BeginInvoke(new MethodInvoker(pm.RDPReConnection)).AsyncWaitHandle.WaitOne(20000));
+            Assert.True(f.WaitLog("PlatformManager SC handshake from alice (alice)", mark));
+            Assert.True(f.WaitLog("-> {\"msgType\":\"SM_END\",\"appID\":\"pm-app\"}", mark));
+            Assert.False(pm.IsDisposed || redirectDrives());
+
             // FIN from the VM closes it; the next request opens it again.
             mark = f.Mark;
             f.ToVm("PlatformManager FIN");
