@@ -62,7 +62,8 @@ namespace Zalvinor.Quamevel.Control
         private System.ComponentModel.IContainer components = null;
 
         private SyviDorChannel preSecureChannel = null;
-        private VirtualChannelData sendVirtualChannelData = null;
+        // 보낼 메시지를 만드는 스레드마다 따로 둔다 (파일 전송 대기 스레드와 UI 스레드가 동시에 보냄)
+        [ThreadStatic] private static VirtualChannelData sendVirtualChannelData;
         private static string ownerHandle = string.Empty;
 
         /// <summary>
@@ -72,7 +73,7 @@ namespace Zalvinor.Quamevel.Control
 
         private IMsRdpClientNonScriptable5 ocx = null;
         private Queue<RemoteHandleInfo> remoteHandleQueue = new Queue<RemoteHandleInfo>();
-        private Queue<string> fileInfoQueue = new Queue<string>();
+        private System.Collections.Concurrent.ConcurrentQueue<string> fileInfoQueue = new System.Collections.Concurrent.ConcurrentQueue<string>();
         private CountdownEvent countEvent = null;
 
         private Dictionary<IntPtr, string> captionByHandle = new Dictionary<IntPtr, string>();
@@ -83,6 +84,8 @@ namespace Zalvinor.Quamevel.Control
 
         private bool closeState = false;
         private string osBit = string.Empty;
+        // VM에 알린 USB 드라이브 (제거를 알리기 위해 장치 변경 사이에 유지)
+        private string externalDrive = string.Empty;
 
         private RDP_PROTOCOL mstscVer = RDP_PROTOCOL.MP61;
 
@@ -753,7 +756,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 closeState = true;
-                this.sendVirtualChannelData = new VirtualChannelData();
+                sendVirtualChannelData = new VirtualChannelData();
                 this.SendData(MSG_TYPE.DISCONNECTION_CLIENT, SerializeVCData());
                 this.preSecureChannel.OnConnected -= new SyviDorChannel.OnConnectHandler(PreSecureChannel_OnConnected);
                 this.preSecureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(PreSecureChannel_OnDisconnected);
@@ -786,7 +789,7 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                this.sendVirtualChannelData = new VirtualChannelData();
+                sendVirtualChannelData = new VirtualChannelData();
                 this.SendData(MSG_TYPE.DISCONNECTION_CLIENT, SerializeVCData());
                 this.preSecureChannel.OnConnected -= new SyviDorChannel.OnConnectHandler(PreSecureChannel_OnConnected);
                 this.preSecureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(PreSecureChannel_OnDisconnected);
@@ -901,7 +904,7 @@ namespace Zalvinor.Quamevel.Control
                 connectionInfo.quamevelLog.logger.Info(string.Format("DragDrop 파일 : {0}", resultPath));
                 connectionInfo.LogSystemSend(string.Format("DragDrop 파일 : {0}", resultPath));
 
-                this.sendVirtualChannelData = new Library.Classes.VirtualChannelData();
+                sendVirtualChannelData = new Library.Classes.VirtualChannelData();
                 sendVirtualChannelData.dropPath = resultPath;
                 sendVirtualChannelData.Handle = ownerHandle;
 
@@ -1208,7 +1211,7 @@ namespace Zalvinor.Quamevel.Control
         private string SerializeVCData()
         {
             sendVirtualChannelData.osType = ResourcesUtil.GetOSInfo();
-            string result = Library.JsonUtil.SerializeJSon(this.sendVirtualChannelData);
+            string result = Library.JsonUtil.SerializeJSon(sendVirtualChannelData);
             sendVirtualChannelData = null;
 
             return result;
@@ -1326,7 +1329,6 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                string externalDrive = string.Empty;
                 bool check = false;
                 List<string> driveList = GetExternalDisk();
 
@@ -1424,14 +1426,21 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.PROGRAM_RUN_URL:
                         string url = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
 
-                        if (url.Contains("http://") || url.Contains("https://"))  //url만 접근 허용
+                        if (url.StartsWith("http://") || url.StartsWith("https://"))  //url만 접근 허용
                         {
                             ProcessUtil.ProcessStart(url, true);
                         }
                         break;
 
                     case MSG_TYPE.PROGRAM_RUN_PROCESS:
-                        ProcessUtil.ProcessStart(receiveVirtualChannelData.msgPath, (receiveVirtualChannelData.msgParameter + receiveVirtualChannelData.msgPrintFile), true);
+                        // VM이 실행시킬 수 있는 것은 이 폼이 인쇄에 쓰는 로컬 프로그램(인쇄 도우미, DRF 뷰어)뿐이며, 셸을 거치지 않고 인자와 함께 실행함
+                        string[] printPrograms = { string.Format(@"{0}:\MelraliaBizon\DUZONiPLUS\Virtualprinter\PDFPrinter.exe", ResourcesUtil.GetSystemDriveLabel()), string.Format(@"{0}:\DRDesigner\VirturePrint\ViewerStarter.exe", ResourcesUtil.GetSystemDriveLabel()) };
+
+                        if (printPrograms.Contains(receiveVirtualChannelData.msgPath, StringComparer.OrdinalIgnoreCase))
+                        {
+                            ProcessUtil.ProcessStart(receiveVirtualChannelData.msgPath, (receiveVirtualChannelData.msgParameter + receiveVirtualChannelData.msgPrintFile), false);
+                        }
+
                         connectionInfo.quamevelLog.logger.Info(string.Format("sendFileExcutePath : {0} / param : {1}", receiveVirtualChannelData.msgPath, receiveVirtualChannelData.msgParameter));
                         connectionInfo.LogSystemSend(string.Format("sendFileExcutePath : {0} / param : {1}", receiveVirtualChannelData.msgPath, receiveVirtualChannelData.msgParameter));
                         break;
@@ -1524,8 +1533,8 @@ namespace Zalvinor.Quamevel.Control
                             {
                                 connectionInfo.quamevelLog.logger.Info(string.Format("drDesigner 버전이 서버와 일치합니다. : {0}", dDate.ToString()));
                                 connectionInfo.LogSystemSend(string.Format("drDesigner 버전이 서버와 일치합니다. : {0}", dDate.ToString()));
-                                this.sendVirtualChannelData = new VirtualChannelData();
-                                this.sendVirtualChannelData.msgResult = "true";
+                                sendVirtualChannelData = new VirtualChannelData();
+                                sendVirtualChannelData.msgResult = "true";
                                 this.SendData(MSG_TYPE.DRDESIGNER_UPDATE, SerializeVCData());
                                 break;
                             }
@@ -1540,6 +1549,12 @@ namespace Zalvinor.Quamevel.Control
 
                         foreach (string fileChannelInfo in receiveVirtualChannelData.msgDRdesigner)
                         {
+                            // 업데이트 파일은 VirturePrint 폴더 안에만 받음 (상위 폴더로 나가는 이름은 건너뜀)
+                            if (fileChannelInfo.Split('\\', '/').Contains(".."))
+                            {
+                                continue;
+                            }
+
                             FileChannelInfo fileChannel_info = new FileChannelInfo()
                             {
                                 Type = FileChannelType.ServerToClient.ToString(),
@@ -1623,8 +1638,8 @@ namespace Zalvinor.Quamevel.Control
                 case FileChannelType.VirtualPrint:
                     connectionInfo.quamevelLog.logger.Info(string.Format("drDesigner 업데이트가 완료되었습니다."));
                     connectionInfo.LogSystemSend("drDesigner 업데이트가 완료되었습니다.");
-                    this.sendVirtualChannelData = new VirtualChannelData();
-                    this.sendVirtualChannelData.msgResult = "true";
+                    sendVirtualChannelData = new VirtualChannelData();
+                    sendVirtualChannelData.msgResult = "true";
                     this.SendData(MSG_TYPE.DRDESIGNER_UPDATE, SerializeVCData());
                     break;
 
@@ -1638,7 +1653,10 @@ namespace Zalvinor.Quamevel.Control
                         Thread.Sleep(100);
                         string dr_filePath = string.Format(@"{0}:\DRDesigner\VirturePrint\ViewerStarter.exe", ResourcesUtil.GetSystemDriveLabel());
 
-                        ProcessUtil.ProcessStart(dr_filePath, this.fileInfoQueue.Dequeue(), false);
+                        if (this.fileInfoQueue.TryDequeue(out string drfFile))
+                        {
+                            ProcessUtil.ProcessStart(dr_filePath, drfFile, false);
+                        }
                     }
                     catch (Exception ex1)
                     {
@@ -1655,7 +1673,10 @@ namespace Zalvinor.Quamevel.Control
                     {
                         string rdf2pdf_filePath = string.Format(@"{0}:\MelraliaBizon\DUZONiPLUS\Virtualprinter\PDFPrinter.exe", ResourcesUtil.GetSystemDriveLabel());
 
-                        ProcessUtil.ProcessStart(rdf2pdf_filePath, this.fileInfoQueue.Dequeue(), false);
+                        if (this.fileInfoQueue.TryDequeue(out string rdfArguments))
+                        {
+                            ProcessUtil.ProcessStart(rdf2pdf_filePath, rdfArguments, false);
+                        }
                     }
                     catch (Exception ex1)
                     {
@@ -1665,7 +1686,12 @@ namespace Zalvinor.Quamevel.Control
                     break;
 
                 case FileChannelType.TsclientPDF:
-                    VirtualPrinter print = new VirtualPrinter() { filepath = this.fileInfoQueue.Dequeue() };
+                    if (!this.fileInfoQueue.TryDequeue(out string tsclientFile))
+                    {
+                        break;
+                    }
+
+                    VirtualPrinter print = new VirtualPrinter() { filepath = tsclientFile };
                     Thread mainThread = new Thread(new ThreadStart(print.PrintStart));
                     mainThread.SetApartmentState(ApartmentState.STA);
                     mainThread.IsBackground = true;
@@ -1675,16 +1701,16 @@ namespace Zalvinor.Quamevel.Control
                 case FileChannelType.ServerToClient:
                     connectionInfo.quamevelLog.logger.Info(string.Format("ServerToClient 전송 완료되었습니다."));
                     connectionInfo.LogSystemSend("ServerToClient 전송 완료되었습니다.");
-                    this.sendVirtualChannelData = new VirtualChannelData();
-                    this.sendVirtualChannelData.msgResult = "true";
+                    sendVirtualChannelData = new VirtualChannelData();
+                    sendVirtualChannelData.msgResult = "true";
                     this.SendData(MSG_TYPE.DRDESIGNER_UPDATE, SerializeVCData());
                     break;
 
                 case FileChannelType.ClientToServer:
                     connectionInfo.quamevelLog.logger.Info(string.Format("ClientToServer 전송 완료되었습니다."));
                     connectionInfo.LogSystemSend("ClientToServer 전송 완료되었습니다.");
-                    this.sendVirtualChannelData = new VirtualChannelData();
-                    this.sendVirtualChannelData.msgResult = "true";
+                    sendVirtualChannelData = new VirtualChannelData();
+                    sendVirtualChannelData.msgResult = "true";
                     this.SendData(MSG_TYPE.DRDESIGNER_UPDATE, SerializeVCData());
                     break;
             }

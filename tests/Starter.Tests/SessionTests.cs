@@ -278,9 +278,12 @@ namespace Starter.Tests
                 Assert.True(StarterFixture.WaitFor(() => File.Exists(url), 10000));
                 Assert.False(File.Exists(file));
 
-                f.ToVm(kind + " " + n[1] + " {\"msgPath\":\"" + dir + "/tool.sh\",\"msgParameter\":\"-open \",\"msgPrintFile\":\"a.pdf\"}");
-                Assert.True(StarterFixture.WaitFor(() => File.Exists(tool), 10000));
-                Assert.Equal("-open a.pdf", File.ReadAllText(tool).Trim());
+                // PreData starts only its own print programs, named by their Windows paths.
+                string run = kind == "PreData" ? "C:\\\\DRDesigner\\\\VirturePrint\\\\ViewerStarter.exe" : dir + "/tool.sh", ran = kind == "PreData" ? viewer : tool;
+                f.ToVm(kind + " " + n[1] + " {\"msgPath\":\"" + run + "\",\"msgParameter\":\"-open \",\"msgPrintFile\":\"a.pdf\"}");
+                Assert.True(StarterFixture.WaitFor(() => File.Exists(ran), 10000));
+                Assert.Equal("-open a.pdf", File.ReadAllText(ran).Trim());
+                File.Delete(ran);
 
                 f.ToVm(kind + " " + n[2] + " {\"msgParameter\":\"job.pdf\"}");
                 Assert.True(printed("default/job"));
