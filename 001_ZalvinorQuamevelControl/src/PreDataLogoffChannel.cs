@@ -66,9 +66,10 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                // Failures after connecting are only traced and are not raised to the code that
-                // fired the event.
+                // A failure after connecting is traced, closes the socket and is reported once as
+                // Disconnected(-3), like a socket that did not connect.
                 System.Diagnostics.Trace.WriteLine(ex.ToString());
+                CloseChannel(-3);
             }
         }
         #endregion
@@ -77,10 +78,17 @@ namespace Zalvinor.Quamevel.Control
 
         public override void CloseChannel(int dis_Code)
         {
+            // Code 0 closes silently; any other code is reported, once, since a second call finds
+            // no socket.
             if (logoff_Client != null)
             {
                 logoff_Client.Close();
                 logoff_Client = null;
+
+                if (dis_Code != 0)
+                {
+                    Disconnected(null, dis_Code);
+                }
             }
         }
 

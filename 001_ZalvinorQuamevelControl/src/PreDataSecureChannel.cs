@@ -5,7 +5,7 @@
  * JSON handshake, and only a "true" result starts the remote-to-local pump and raises Connected.
  * Each accepted local connection starts the local-to-remote pump, and each pump reuses its own
  * 8192-byte buffer. Both pumps end in CloseChannel, which closes both sockets and raises
- * Disconnected for any nonzero code.
+ * Disconnected for any nonzero code, once per channel: the first call does the work.
  */
 using Zalvinor.Quamevel.Library;
 using Zalvinor.Quamevel.Library.Classes;
@@ -69,10 +69,21 @@ namespace Zalvinor.Quamevel.Control
         /// <summary>
         /// Code 0 closes both sockets without raising Disconnected. The "connected" handshake
         /// result uses it because that path shows its own notice. Any other code, such as -4 after
-        /// a rejected handshake, reaches subscribers.
+        /// a rejected handshake, reaches subscribers. Only the first call does this, so both pumps
+        /// ending, or a failed read followed by the rejected result, report one disconnect.
         /// </summary>
         public override void CloseChannel(int dis_Code)
         {
+            lock (closeObject)
+            {
+                if (IsClose)
+                {
+                    return;
+                }
+
+                IsClose = true;
+            }
+
             sc_Client?.Close();
             preData_Server?.Close();
 
@@ -87,7 +98,7 @@ namespace Zalvinor.Quamevel.Control
         /// Connected. "preData" looks up who holds the machine and then closes with -10.
         /// "connected" closes silently and shows the already-connected notice. Anything else closes
         /// with -4. A socket that is not connected raises Disconnected(-3) without closing
-        /// anything, and exceptions are absorbed.
+        /// anything, and an exception, such as an account without a domain, closes with -3.
         /// </summary>
         private void Sc_Client_OnConnected(object sender)
         {
@@ -124,6 +135,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception)
             {
+                CloseChannel(-3);
             }
         }
 
@@ -349,7 +361,7 @@ namespace Zalvinor.Quamevel.Control
         /// <summary>
         /// Local-to-remote pump. When a read returns zero or less, for example 0 after the desktop
         /// client closes, it waits 100 ms, and CloseChannel(-1) then closes both sockets and raises
-        /// Disconnected(-1).
+        /// Disconnected(-1), unless the channel was closed already.
         /// </summary>
         private void DeliveryMSTSCData()
         {
@@ -385,7 +397,7 @@ namespace Zalvinor.Quamevel.Control
 
         /// <summary>
         /// Remote-to-local pump. A read of zero or less ends it, and CloseChannel(-2) raises
-        /// Disconnected(-2).
+        /// Disconnected(-2), unless the channel was closed already.
         /// </summary>
         private void DeliverySCData()
         {

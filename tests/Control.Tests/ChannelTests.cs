@@ -145,6 +145,46 @@ namespace Control.Tests
             Assert.Equal(1000, code);
         }
 
+        private SyviDorChannel NewPreDataChannel(string name, string account)
+        {
+            connectionInfo.ADInfo.id_PreData = account;
+            connectionInfo.PreDataVmInfo = new Vminfo { IP = "10.0.0.7", PORT = 3389, UseGateway = 1 };
+            connectionInfo.PreDataVMGatewayInfo = new System.Collections.Generic.List<Gatewayinfo> { new Gatewayinfo { ip = "127.0.0.1", port = ((IPEndPoint)vm.LocalEndpoint).Port.ToString() } };
+            return (SyviDorChannel)Activator.CreateInstance(typeof(ConnectionInfo).Assembly.GetType("Zalvinor.Quamevel.Control." + name), true);
+        }
+
+        [Fact]
+        public void PreDataSecureChannelClosesWithMinus3WhenItsAccountHasNoDomain()
+        {
+            SyviDorChannel channel = NewPreDataChannel("PreDataSecureChannel", "predata");
+            int code = 0;
+            ManualResetEventSlim closed = new ManualResetEventSlim();
+            channel.OnDisconnected += (sender, disCode) => { code = disCode; closed.Set(); };
+            channel.OpenChannel();
+
+            using (Socket socket = Accept())
+            {
+                Assert.True(closed.Wait(5000));
+                Assert.Equal(0, socket.Receive(new byte[16]));
+            }
+            Assert.Equal(-3, code);
+        }
+
+        [Fact]
+        public void PreDataLogoffChannelNamesThePastDataVmAndAccountToTheGateway()
+        {
+            NewPreDataChannel("PreDataLogoffChannel", @"DOM\predata").OpenChannel();
+
+            using (Socket socket = Accept())
+            {
+                JObject hello = Receive(socket);
+                Assert.Equal("LOGOFF", (string)hello["connectType"]);
+                Assert.Equal("predata", (string)hello["adUserName"]);
+                Assert.Equal("10.0.0.7", (string)hello["VMIP"]);
+                Assert.Equal("3389", (string)hello["VMPORT"]);
+            }
+        }
+
         [Fact]
         public void FileChannelReceivesAFileSentFromTheServerAndAcknowledgesIt()
         {
