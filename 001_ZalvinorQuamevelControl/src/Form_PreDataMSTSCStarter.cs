@@ -55,7 +55,11 @@ namespace Zalvinor.Quamevel.Control
                 form_PreDataMSTSC?.Dispose();
 
                 // 이 폼(MSTSCStarterForm) 자체를 Dispose
-                base.Dispose();
+                //  - Display 변화로 재시작하는 중에는 새 세션 창의 owner로 다시 쓰므로 Dispose하지 않음
+                if (!displayCheck)
+                {
+                    base.Dispose();
+                }
 
             }
             catch (Exception e)
