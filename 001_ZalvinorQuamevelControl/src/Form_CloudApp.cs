@@ -28,16 +28,18 @@ namespace Zalvinor.Quamevel.Control
         private IMsRdpClientNonScriptable5 ocx5;
         private IMsRdpClientNonScriptable7 ocx7;
         private ConnectionInfo connectionInfo = null;
-        private Queue<String> fileInfoQueue = new Queue<String>();
+        private System.Collections.Concurrent.ConcurrentQueue<String> fileInfoQueue = new System.Collections.Concurrent.ConcurrentQueue<String>();
         private Queue<RemoteHandleInfo> remoteHandleQueue = new Queue<RemoteHandleInfo>();
         private Dictionary<IntPtr, String> captionByHandle = new Dictionary<IntPtr, String>();
         private SyviDorChannel secureChannel = null;
         private readonly int VC_SEND_RETURN_VALUE_TIME = 15000;
-        private VirtualChannelData sendVirtualChannelData = null;
+        [ThreadStatic]
+        private static VirtualChannelData sendVirtualChannelData;
         private object vcTimerObj = new object();
         private readonly object vcObject = new object();
         private readonly object closeObject = new object();
         private CountdownEvent countEvent = null;
+        private int drdUpdateReply = 0;
         private System.Threading.Timer balloonTipTimer = null;
         private static bool closeState;
         private static bool displayChange;
@@ -714,7 +716,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 Form_CloudApp.closeState = true;
-                this.sendVirtualChannelData = new VirtualChannelData();
+                sendVirtualChannelData = new VirtualChannelData();
                 this.SendData(MSG_TYPE.RDP_DISCONNECTION, this.SerializeVCData());
                 this.secureChannel.OnConnected -= new SyviDorChannel.OnConnectHandler(SecureChannel_OnConnected);
                 this.secureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(SecureChannel_OnDisconnected);
@@ -741,7 +743,7 @@ namespace Zalvinor.Quamevel.Control
                     this.secureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(SecureChannel_OnDisconnected);
                 }
                 Form_CloudApp.closeState = true;
-                this.sendVirtualChannelData = new VirtualChannelData();
+                sendVirtualChannelData = new VirtualChannelData();
                 this.SendData(MSG_TYPE.RDP_DISCONNECTION, this.SerializeVCData());
 
                 if (this.secureChannel != null)
@@ -1251,7 +1253,7 @@ namespace Zalvinor.Quamevel.Control
                 vcDataObj.vcGuid = vcGuidKey;
                 vcData = JsonUtil.SerializeJSon(vcDataObj);
 
-                lock (this.vcObject)
+                lock (this.vcTimerObj)
                 {
                     this.connectionInfo.VCDictionary.Add(vcGuidKey, msg_type.ToString());
                 }
@@ -1527,7 +1529,7 @@ namespace Zalvinor.Quamevel.Control
                         {
                             string openURL = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
 
-                            if (openURL.Contains("http://") || openURL.Contains("https://"))
+                            if (Uri.TryCreate(openURL, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                             {
                                 ProcessUtil.ProcessStart(openURL, true);
                             }
@@ -1535,7 +1537,15 @@ namespace Zalvinor.Quamevel.Control
                         break;
                     case MSG_TYPE.PROSESS_START:
                         {
-                            ProcessUtil.ProcessStart(receiveVirtualChannelData.msgPath, receiveVirtualChannelData.msgParameter + receiveVirtualChannelData.msgPrintFile, true);
+                            // 인쇄 프로그램(Virtualprinter)과 DRF 뷰어(VirturePrint) 폴더 안의 프로그램만 셸을 거치지 않고 실행한다
+                            String processPath = System.IO.Path.GetFullPath(receiveVirtualChannelData.msgPath.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                            foreach (String folder in new String[] { "MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\", "DRDesigner\\VirturePrint\\" })
+                            {
+                                if (processPath.StartsWith(System.IO.Path.GetFullPath(String.Format("{0}:\\{1}", ResourcesUtil.GetSystemDriveLabel(), folder).Replace('\\', System.IO.Path.DirectorySeparatorChar)), StringComparison.OrdinalIgnoreCase))
+                                {
+                                    ProcessUtil.ProcessStart(processPath, receiveVirtualChannelData.msgParameter + receiveVirtualChannelData.msgPrintFile, false);
+                                }
+                            }
                             this.connectionInfo.quamevelLog.logger.Info(string.Format("sendFileExcutePath : {0} / param : {1}", receiveVirtualChannelData.msgPath, receiveVirtualChannelData.msgParameter));
                             connectionInfo.LogSystemSend(string.Format("sendFileExcutePath : {0} / param : {1}", receiveVirtualChannelData.msgPath, receiveVirtualChannelData.msgParameter));
                         }
@@ -1647,7 +1657,7 @@ namespace Zalvinor.Quamevel.Control
                                     Type = FileChannelType.SERVERTOCLIENT_PRINT_FILECHANNEL.ToString(),
                                     File = String.Format(@"{0}\{1}", sendfilePath, msgParameter),
                                     FileLength = 0,
-                                    Path = String.Format("{0}:\\DRDesigner\\VirturePrint\\{1}", ResourcesUtil.GetSystemDriveLabel(), msgParameter),
+                                    Path = String.Format("{0}:\\DRDesigner\\VirturePrint\\{1}", ResourcesUtil.GetSystemDriveLabel(), System.IO.Path.GetFileName(msgParameter)),
                                     Remove = false
                                 };
                                 drdInfo.Add(fileChannel_Info);
@@ -1656,6 +1666,7 @@ namespace Zalvinor.Quamevel.Control
                             connectionInfo.quamevelLog.logger.Info(string.Format("drDesigner 파일수 : {0}", drdInfo.Count));
                             connectionInfo.LogSystemSend(string.Format("drDesigner 파일수 : {0}", drdInfo.Count));
                             countEvent = new CountdownEvent(drdInfo.Count);
+                            drdUpdateReply = 1;
 
                             Parallel.ForEach(drdInfo, delegate (FileChannelInfo item)
                             {
@@ -1670,13 +1681,13 @@ namespace Zalvinor.Quamevel.Control
                             {
                                 if (receiveVirtualChannelData.fileChannelType.Equals(FileChannelType.DRF_PRINT_FILECHANNEL.ToString(),StringComparison.CurrentCultureIgnoreCase))
                                 {
-                                    fileChannelInfo.Path = String.Format("{0}{1}", ResourcesUtil.GetSystemDriveLabel(), fileChannelInfo.Path);
+                                    fileChannelInfo.Path = String.Format("{0}:\\print_temp\\{1}", ResourcesUtil.GetSystemDriveLabel(), System.IO.Path.GetFileName(fileChannelInfo.Path));
                                     this.File_Send(fileChannelInfo, FileChannelType.DRF_PRINT_FILECHANNEL);
                                     fileInfoQueue.Enqueue(fileChannelInfo.Path);
                                 }
                                 else if (receiveVirtualChannelData.fileChannelType.Equals(FileChannelType.RDF_PRINT_FILECHANNEL.ToString(), StringComparison.CurrentCultureIgnoreCase))
                                 {
-                                    fileChannelInfo.Path = String.Format("{0}{1}", ResourcesUtil.GetSystemDriveLabel(), fileChannelInfo.Path);
+                                    fileChannelInfo.Path = String.Format("{0}:\\print_temp\\{1}", ResourcesUtil.GetSystemDriveLabel(), System.IO.Path.GetFileName(fileChannelInfo.Path));
                                     this.File_Send(fileChannelInfo, FileChannelType.RDF_PRINT_FILECHANNEL);
                                     fileInfoQueue.Enqueue(String.Format("{0}{1}\\\"", receiveVirtualChannelData.msgParameter, fileChannelInfo.Path));
                                 }
@@ -1723,6 +1734,11 @@ namespace Zalvinor.Quamevel.Control
             switch ((FileChannelType)fileChannelType)
             {
                 case FileChannelType.CLIENTTOSERVER_PRINT_FILECHANNEL:
+                    // 파일마다 대기 스레드가 있으므로 완료 응답은 한 스레드만 보낸다
+                    if (Interlocked.Exchange(ref drdUpdateReply, 0) == 0)
+                    {
+                        break;
+                    }
                     connectionInfo.quamevelLog.logger.Info("drDesigner 업데이트가 완료되었습니다.");
                     connectionInfo.LogSystemSend("drDesigner 업데이트가 완료되었습니다.");
                     sendVirtualChannelData = new VirtualChannelData();
@@ -1736,7 +1752,10 @@ namespace Zalvinor.Quamevel.Control
                         try
                         {
                             System.Threading.Thread.Sleep(100);
-                            ProcessUtil.ProcessStart(String.Format("{0}:\\DRDesigner\\VirturePrint\\ViewerStarter.exe", ResourcesUtil.GetSystemDriveLabel()), fileInfoQueue.Dequeue(),false);
+                            if (fileInfoQueue.TryDequeue(out String drfFile))
+                            {
+                                ProcessUtil.ProcessStart(String.Format("{0}:\\DRDesigner\\VirturePrint\\ViewerStarter.exe", ResourcesUtil.GetSystemDriveLabel()), drfFile, false);
+                            }
                         }
                         catch (Exception ex)
                         {
@@ -1750,7 +1769,10 @@ namespace Zalvinor.Quamevel.Control
                         connectionInfo.LogSystemSend("RDF 인쇄를 시작합니다.");
                         try
                         {
-                            ProcessUtil.ProcessStart(String.Format("{0}:\\MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\PDFPrinter.exe", ResourcesUtil.GetSystemDriveLabel()), fileInfoQueue.Dequeue(), false);
+                            if (fileInfoQueue.TryDequeue(out String rdfFile))
+                            {
+                                ProcessUtil.ProcessStart(String.Format("{0}:\\MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\PDFPrinter.exe", ResourcesUtil.GetSystemDriveLabel()), rdfFile, false);
+                            }
                         }
                         catch (Exception ex)
                         {
@@ -1761,7 +1783,10 @@ namespace Zalvinor.Quamevel.Control
                 case FileChannelType.WEP_PRINT_FILECHANNEL:
                     {
                         VirtualPrinter v = new VirtualPrinter();
-                        v.filepath = fileInfoQueue.Dequeue();
+                        if (!fileInfoQueue.TryDequeue(out v.filepath))
+                        {
+                            break;
+                        }
                         Thread t = new Thread(new ThreadStart(v.PrintStart));
                         t.SetApartmentState(ApartmentState.STA);
                         t.IsBackground = false;

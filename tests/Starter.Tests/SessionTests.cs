@@ -255,7 +255,7 @@ namespace Starter.Tests
             // so a recorder named as the URL under the working folder sees the URL opened.
             string url = Recorder(Path.Combine(dir, "http:/127.0.0.1/notice?a=1&b=2"));
             string file = Recorder(Path.Combine(dir, "file:/etc/passwd"));
-            string tool = Recorder(Path.Combine(dir, "tool.sh"));
+            string tool = Recorder(Path.Combine(dir, "C:/MelraliaBizon/DUZONiPLUS/Virtualprinter/tool.sh"));
             string viewer = Recorder(Path.Combine(dir, "C:/DRDesigner/VirturePrint/ViewerStarter.exe"));
             string printerDir = Path.Combine(dir, "C:/MelraliaBizon/DUZONiPLUS/Virtualprinter");
             Directory.CreateDirectory(printerDir);
@@ -278,7 +278,7 @@ namespace Starter.Tests
                 Assert.True(StarterFixture.WaitFor(() => File.Exists(url), 10000));
                 Assert.False(File.Exists(file));
 
-                f.ToVm(kind + " " + n[1] + " {\"msgPath\":\"" + dir + "/tool.sh\",\"msgParameter\":\"-open \",\"msgPrintFile\":\"a.pdf\"}");
+                f.ToVm(kind + " " + n[1] + " {\"msgPath\":\"" + dir + "/C:/MelraliaBizon/DUZONiPLUS/Virtualprinter/tool.sh\",\"msgParameter\":\"-open \",\"msgPrintFile\":\"a.pdf\"}");
                 Assert.True(StarterFixture.WaitFor(() => File.Exists(tool), 10000));
                 Assert.Equal("-open a.pdf", File.ReadAllText(tool).Trim());
 
