@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Management;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -58,6 +59,7 @@ namespace Zalvinor.Quamevel.Control
         private static string ownerHandle = string.Empty;
         private IMsRdpClientNonScriptable5 ocx;
         private CountdownEvent countEvent;
+        private int drdUpdateReply = 0;
         private System.Timers.Timer vcReceiveTimer;
         private Queue<RemoteHandleInfo> remoteHandleQueue = new Queue<RemoteHandleInfo>();
         private System.Collections.Concurrent.ConcurrentQueue<string> fileInfoQueue = new System.Collections.Concurrent.ConcurrentQueue<string>();
@@ -1242,13 +1244,18 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.OEM_AUNTHENTICATION_URL:
                         //OEM인증페이지
                         var aunthenticationURL = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
-                        if (aunthenticationURL.Contains("http://") || aunthenticationURL.Contains("https://"))
+                        if (Uri.TryCreate(aunthenticationURL, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                         {
                             ProcessUtil.ProcessStart(aunthenticationURL, true);
                         }
                         break;
                     case MSG_TYPE.SERVER_FILE_EXCUTE:
-                        ProcessUtil.ProcessStart(receiveVirtualChannelData.msgPath, receiveVirtualChannelData.msgParameter + receiveVirtualChannelData.msgPrintFile, true);
+                        // VM이 실행시킬 수 있는 것은 이 폼이 인쇄에 쓰는 로컬 프로그램(인쇄 도우미, DRF 뷰어)뿐이며, 셸을 거치지 않고 인자와 함께 실행함
+                        string[] printPrograms = { $"{ResourcesUtil.GetSystemDriveLabel()}:\\MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\PDFPrinter.exe", $"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\ViewerStarter.exe" };
+                        if (printPrograms.Contains(receiveVirtualChannelData.msgPath, StringComparer.OrdinalIgnoreCase))
+                        {
+                            ProcessUtil.ProcessStart(receiveVirtualChannelData.msgPath, receiveVirtualChannelData.msgParameter + receiveVirtualChannelData.msgPrintFile, false);
+                        }
 
                         connectionInfo.quamevelLog.logger.Info($"sendFileExcutePath : {receiveVirtualChannelData.msgPath}" +
                             $" / param : {receiveVirtualChannelData.msgParameter}");
@@ -1351,7 +1358,7 @@ namespace Zalvinor.Quamevel.Control
                                 Type = FileChannelType.ServerToClientPrint.ToString(),
                                 File = $"{fileFullPath}\\{item}",
                                 FileLength = 0,
-                                Path = $"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\{item}",
+                                Path = $"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\{Path.GetFileName(item)}",
                                 Remove = false
                             };
                             drDesignList.Add(drData);
@@ -1359,6 +1366,7 @@ namespace Zalvinor.Quamevel.Control
                         connectionInfo.quamevelLog.logger.Info($"drDesigner 파일수 : {drDesignList.Count}");
                         connectionInfo.LogSystemSend($"drDesigner 파일수 : {drDesignList.Count}");
                         countEvent = new CountdownEvent(drDesignList.Count);
+                        drdUpdateReply = 1;
                         Parallel.ForEach(drDesignList, item =>
                         {
                             File_Send(item, FileChannelType.ClientToServer);
@@ -1370,14 +1378,14 @@ namespace Zalvinor.Quamevel.Control
                         {
                             if (receiveVirtualChannelData.fileChannelType.Equals(FileChannelType.DrfPrint.ToString(), StringComparison.CurrentCultureIgnoreCase))
                             {
-                                fileChannelInfo.Path = $"{ResourcesUtil.GetSystemDriveLabel()}{fileChannelInfo.Path}";
+                                fileChannelInfo.Path = $"{ResourcesUtil.GetSystemDriveLabel()}:\\print_temp\\{Path.GetFileName(fileChannelInfo.Path)}";
 
                                 File_Send(fileChannelInfo, FileChannelType.DrfPrint);
                                 fileInfoQueue.Enqueue(fileChannelInfo.Path);
                             }
                             else if (receiveVirtualChannelData.fileChannelType.Equals(FileChannelType.RdfPrint.ToString(), StringComparison.CurrentCultureIgnoreCase))
                             {
-                                fileChannelInfo.Path = $"{ResourcesUtil.GetSystemDriveLabel()}{fileChannelInfo.Path}";
+                                fileChannelInfo.Path = $"{ResourcesUtil.GetSystemDriveLabel()}:\\print_temp\\{Path.GetFileName(fileChannelInfo.Path)}";
 
                                 File_Send(fileChannelInfo, FileChannelType.RdfPrint);
                                 fileInfoQueue.Enqueue($"{receiveVirtualChannelData.msgParameter}{fileChannelInfo.Path}\\\"");
@@ -1426,6 +1434,11 @@ namespace Zalvinor.Quamevel.Control
             switch ((FileChannelType)fileChannelType)
             {
                 case FileChannelType.ClientToServer:
+                    // 파일마다 대기 스레드가 있으므로 완료 응답은 한 스레드만 보낸다
+                    if (Interlocked.Exchange(ref drdUpdateReply, 0) == 0)
+                    {
+                        break;
+                    }
                     connectionInfo.quamevelLog.logger.Info($"drDesigner 업데이트가 완료되었습니다.");
                     connectionInfo.LogSystemSend($"drDesigner 업데이트가 완료되었습니다.");
                     sendVirtualChannelData = new VirtualChannelData();
@@ -1438,8 +1451,10 @@ namespace Zalvinor.Quamevel.Control
                     try
                     {
                         Thread.Sleep(100);
-                        fileInfoQueue.TryDequeue(out string drfFile);
-                        ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\ViewerStarter.exe", drfFile, false);
+                        if (fileInfoQueue.TryDequeue(out string drfFile))
+                        {
+                            ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\DRDesigner\\VirturePrint\\ViewerStarter.exe", drfFile, false);
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -1452,8 +1467,10 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.LogSystemSend($"RDF 인쇄를 시작합니다.");
                     try
                     {
-                        fileInfoQueue.TryDequeue(out string rdfFile);
-                        ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\PDFPrinter.exe", rdfFile, false);
+                        if (fileInfoQueue.TryDequeue(out string rdfFile))
+                        {
+                            ProcessUtil.ProcessStart($"{ResourcesUtil.GetSystemDriveLabel()}:\\MelraliaBizon\\DUZONiPLUS\\Virtualprinter\\PDFPrinter.exe", rdfFile, false);
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -1463,7 +1480,10 @@ namespace Zalvinor.Quamevel.Control
                     break;
                 case FileChannelType.claimReceiptPrint:
                     VirtualPrinter virtualPrinter = new VirtualPrinter();
-                    fileInfoQueue.TryDequeue(out virtualPrinter.filepath);
+                    if (!fileInfoQueue.TryDequeue(out virtualPrinter.filepath))
+                    {
+                        break;
+                    }
                     Thread tsclientPrint = new Thread(new ThreadStart(virtualPrinter.PrintStart));
                     tsclientPrint.SetApartmentState(ApartmentState.STA);
                     tsclientPrint.IsBackground = false;

@@ -75,6 +75,7 @@ namespace Zalvinor.Quamevel.Control
         private Queue<RemoteHandleInfo> remoteHandleQueue = new Queue<RemoteHandleInfo>();
         private System.Collections.Concurrent.ConcurrentQueue<string> fileInfoQueue = new System.Collections.Concurrent.ConcurrentQueue<string>();
         private CountdownEvent countEvent = null;
+        private int drdUpdateReply = 0;
 
         private Dictionary<IntPtr, string> captionByHandle = new Dictionary<IntPtr, string>();
 
@@ -1426,7 +1427,7 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.PROGRAM_RUN_URL:
                         string url = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
 
-                        if (url.StartsWith("http://") || url.StartsWith("https://"))  //url만 접근 허용
+                        if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))  //url만 접근 허용
                         {
                             ProcessUtil.ProcessStart(url, true);
                         }
@@ -1549,18 +1550,12 @@ namespace Zalvinor.Quamevel.Control
 
                         foreach (string fileChannelInfo in receiveVirtualChannelData.msgDRdesigner)
                         {
-                            // 업데이트 파일은 VirturePrint 폴더 안에만 받음 (상위 폴더로 나가는 이름은 건너뜀)
-                            if (fileChannelInfo.Split('\\', '/').Contains(".."))
-                            {
-                                continue;
-                            }
-
                             FileChannelInfo fileChannel_info = new FileChannelInfo()
                             {
                                 Type = FileChannelType.ServerToClient.ToString(),
                                 File = string.Format(@"{0}\{1}", src, fileChannelInfo),
                                 FileLength = 0,
-                                Path = string.Format(@"{0}:\DRDesigner\VirturePrint\{1}", ResourcesUtil.GetSystemDriveLabel(), fileChannelInfo),
+                                Path = string.Format(@"{0}:\DRDesigner\VirturePrint\{1}", ResourcesUtil.GetSystemDriveLabel(), System.IO.Path.GetFileName(fileChannelInfo)),
                                 Remove = false
                             };
 
@@ -1570,6 +1565,7 @@ namespace Zalvinor.Quamevel.Control
                         connectionInfo.quamevelLog.logger.Info(string.Format("drDesigner 파일수 : {0}", fileChannelInfoList_dr.Count));
                         connectionInfo.LogSystemSend(string.Format("drDesigner 파일수 : {0}", fileChannelInfoList_dr.Count));
                         countEvent = new CountdownEvent(fileChannelInfoList_dr.Count);
+                        drdUpdateReply = 1;
 
                         Parallel.ForEach(fileChannelInfoList_dr, (item) =>
                         {
@@ -1585,13 +1581,13 @@ namespace Zalvinor.Quamevel.Control
                         {
                             if (receiveVirtualChannelData.fileChannelType.Equals(FileChannelType.VirtualDRF.ToString(), StringComparison.CurrentCultureIgnoreCase))
                             {
-                                fileChannelInfo.Path = string.Format(@"{0}{1}", ResourcesUtil.GetSystemDriveLabel(), fileChannelInfo.Path);
+                                fileChannelInfo.Path = string.Format(@"{0}:\print_temp\{1}", ResourcesUtil.GetSystemDriveLabel(), System.IO.Path.GetFileName(fileChannelInfo.Path));
                                 File_Send(fileChannelInfo, FileChannelType.VirtualDRF);
                                 this.fileInfoQueue.Enqueue(fileChannelInfo.Path);
                             }
                             else if (receiveVirtualChannelData.fileChannelType.Equals(FileChannelType.VirtualPDF.ToString(), StringComparison.CurrentCultureIgnoreCase))
                             {
-                                fileChannelInfo.Path = string.Format(@"{0}{1}", ResourcesUtil.GetSystemDriveLabel(), fileChannelInfo.Path);
+                                fileChannelInfo.Path = string.Format(@"{0}:\print_temp\{1}", ResourcesUtil.GetSystemDriveLabel(), System.IO.Path.GetFileName(fileChannelInfo.Path));
                                 File_Send(fileChannelInfo, FileChannelType.VirtualPDF);
                                 this.fileInfoQueue.Enqueue(string.Format(@"{0}{1}\""", receiveVirtualChannelData.msgParameter , fileChannelInfo.Path));
                             }
@@ -1636,6 +1632,11 @@ namespace Zalvinor.Quamevel.Control
             switch (fileChannelType)
             {
                 case FileChannelType.VirtualPrint:
+                    // 파일마다 대기 스레드가 있으므로 완료 응답은 한 스레드만 보낸다
+                    if (Interlocked.Exchange(ref drdUpdateReply, 0) == 0)
+                    {
+                        break;
+                    }
                     connectionInfo.quamevelLog.logger.Info(string.Format("drDesigner 업데이트가 완료되었습니다."));
                     connectionInfo.LogSystemSend("drDesigner 업데이트가 완료되었습니다.");
                     sendVirtualChannelData = new VirtualChannelData();

@@ -290,12 +290,13 @@ namespace Starter.Tests
                 Assert.True(StarterFixture.WaitFor(() => File.Exists(url), 10000));
                 Assert.False(File.Exists(file));
 
-                // PreData starts only its own print programs, named by their Windows paths.
-                string run = kind == "PreData" ? "C:\\\\DRDesigner\\\\VirturePrint\\\\ViewerStarter.exe" : dir + "/tool.sh", ran = kind == "PreData" ? viewer : tool;
-                f.ToVm(kind + " " + n[1] + " {\"msgPath\":\"" + run + "\",\"msgParameter\":\"-open \",\"msgPrintFile\":\"a.pdf\"}");
-                Assert.True(StarterFixture.WaitFor(() => File.Exists(ran), 10000));
-                Assert.Equal("-open a.pdf", File.ReadAllText(ran).Trim());
-                File.Delete(ran);
+                // A form starts only the print programs it uses itself, named by their Windows paths.
+                f.ToVm(kind + " " + n[1] + " {\"msgPath\":\"" + dir + "/tool.sh\",\"msgParameter\":\"-open \",\"msgPrintFile\":\"a.pdf\"}");
+                f.ToVm(kind + " " + n[1] + " {\"msgPath\":\"C:\\\\DRDesigner\\\\VirturePrint\\\\ViewerStarter.exe\",\"msgParameter\":\"-open \",\"msgPrintFile\":\"a.pdf\"}");
+                Assert.True(StarterFixture.WaitFor(() => File.Exists(viewer), 10000));
+                Assert.Equal("-open a.pdf", File.ReadAllText(viewer).Trim());
+                Assert.False(File.Exists(tool));
+                File.Delete(viewer);
 
                 f.ToVm(kind + " " + n[2] + " {\"msgParameter\":\"job.pdf\"}");
                 Assert.True(printed("default/job"));
