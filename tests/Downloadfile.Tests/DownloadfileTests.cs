@@ -160,6 +160,30 @@ public class DownloadfileTests
         }
         finally { Environment.SetEnvironmentVariable("CYNEBEX_AGENT_CONNECTED", null); }
         Assert.DoesNotContain(slow, File.Exists(Record) ? File.ReadAllLines(Record) : new string[0]);
+
+        // The agent not installed: alramForm(2), whose link opens the agent installer's download over https
+        // (Mono runs a shell-opened name that is a program at that path, so a recorder there sees it opened).
+        string link = Path.Combine(Dir, "https:/www.zalvinor.com/download/inhouse/CRPIMON_Agent_Setup.exe");
+        Directory.CreateDirectory(Path.GetDirectoryName(link));
+        File.WriteAllText(link, "#!/bin/sh\necho opened > \"$0.args\"\n");
+        System.Diagnostics.Process.Start("chmod", "+x \"" + link + "\"").WaitForExit();
+        SetProductVersion(string.Copy(""));
+        string cwd = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = Dir;
+        try
+        {
+            t = new Thread(() => EndPointHelper.CheckEndPoint(""));
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            var f = WaitForm<alramForm>();
+            var label = f.Controls.Find("label_add_txt", true)[0];
+            f.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty })));
+            for (int i = 0; i < 100 && !File.Exists(link + ".args"); i++) Thread.Sleep(100);
+            Assert.True(File.Exists(link + ".args"));
+            ConfirmAlram();
+            Assert.True(t.Join(30000));
+        }
+        finally { Environment.CurrentDirectory = cwd; }
     }
 
     [Fact]

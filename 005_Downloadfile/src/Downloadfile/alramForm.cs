@@ -160,7 +160,7 @@ namespace Downloadfile
             // dialog stays open.
             try
             {
-                System.Diagnostics.ProcessStartInfo sInfo = new System.Diagnostics.ProcessStartInfo("http://www.zalvinor.com/download/inhouse/CRPIMON_Agent_Setup.exe");
+                System.Diagnostics.ProcessStartInfo sInfo = new System.Diagnostics.ProcessStartInfo("https://www.zalvinor.com/download/inhouse/CRPIMON_Agent_Setup.exe");
                 Process.Start(sInfo);
             }
             catch (Exception) { }
