@@ -194,14 +194,21 @@ namespace Control.Tests
             }
         }
 
+        /// <summary>Opens a FileChannel; the event is set when it reports its close.</summary>
+        private static ManualResetEventSlim OpenFileChannel(FileChannelInfo info)
+        {
+            FileChannel channel = new FileChannel(info);
+            ManualResetEventSlim closed = new ManualResetEventSlim();
+            channel.OnDisconnected += (sender, disCode) => closed.Set();
+            channel.OpenChannel();
+            return closed;
+        }
+
         [Fact]
         public void FileChannelReceivesAFileSentFromTheServerAndAcknowledgesIt()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "print.pdf");
-            FileChannel channel = new FileChannel(new FileChannelInfo { Type = "ServerToClient", File = @"C:\print_temp\print.pdf", Path = path });
-            ManualResetEventSlim closed = new ManualResetEventSlim();
-            channel.OnDisconnected += (sender, disCode) => closed.Set();
-            channel.OpenChannel();
+            ManualResetEventSlim closed = OpenFileChannel(new FileChannelInfo { Type = "ServerToClient", File = @"C:\print_temp\print.pdf", Path = path });
 
             byte[] content = Encoding.ASCII.GetBytes("%PDF-1.4 placeholder");
             using (Socket socket = Accept())
@@ -230,10 +237,7 @@ namespace Control.Tests
             byte[] content = new byte[20000];
             new Random(1).NextBytes(content);
             File.WriteAllBytes(file, content);
-            FileChannel channel = new FileChannel(new FileChannelInfo { Type = "ClientToServer", File = file, Path = @"C:\upload\a.bin", Remove = true });
-            ManualResetEventSlim closed = new ManualResetEventSlim();
-            channel.OnDisconnected += (sender, disCode) => closed.Set();
-            channel.OpenChannel();
+            ManualResetEventSlim closed = OpenFileChannel(new FileChannelInfo { Type = "ClientToServer", File = file, Path = @"C:\upload\a.bin", Remove = true });
 
             using (Socket socket = Accept())
             {
@@ -252,10 +256,7 @@ namespace Control.Tests
         public void FileChannelKeepsNoPartOfAFileWhoseSenderStopsEarlyAndSendsNoSuccess()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "print.pdf");
-            FileChannel channel = new FileChannel(new FileChannelInfo { Type = "ServerToClient", File = @"C:\print_temp\print.pdf", Path = path });
-            ManualResetEventSlim closed = new ManualResetEventSlim();
-            channel.OnDisconnected += (sender, disCode) => closed.Set();
-            channel.OpenChannel();
+            ManualResetEventSlim closed = OpenFileChannel(new FileChannelInfo { Type = "ServerToClient", File = @"C:\print_temp\print.pdf", Path = path });
 
             using (Socket socket = Accept())
             {
@@ -275,10 +276,7 @@ namespace Control.Tests
         {
             string file = Path.GetTempFileName();
             File.WriteAllBytes(file, new byte[20000]);
-            FileChannel channel = new FileChannel(new FileChannelInfo { Type = "ClientToServer", File = file, Path = @"C:\upload\a.bin", Remove = true });
-            ManualResetEventSlim closed = new ManualResetEventSlim();
-            channel.OnDisconnected += (sender, disCode) => closed.Set();
-            channel.OpenChannel();
+            ManualResetEventSlim closed = OpenFileChannel(new FileChannelInfo { Type = "ClientToServer", File = file, Path = @"C:\upload\a.bin", Remove = true });
 
             using (Socket socket = Accept())
             {
@@ -299,10 +297,7 @@ namespace Control.Tests
             string file = Path.GetTempFileName();
             using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
             {
-                FileChannel channel = new FileChannel(new FileChannelInfo { Type = type, File = file, Path = file });
-                ManualResetEventSlim closed = new ManualResetEventSlim();
-                channel.OnDisconnected += (sender, disCode) => closed.Set();
-                channel.OpenChannel();
+                ManualResetEventSlim closed = OpenFileChannel(new FileChannelInfo { Type = type, File = file, Path = file });
 
                 using (Socket socket = Accept())
                 {
