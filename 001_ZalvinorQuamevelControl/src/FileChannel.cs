@@ -178,12 +178,12 @@ namespace Zalvinor.Quamevel.Control
                         System.Threading.Thread.Sleep(100);
                     }
 
+                    int fileSize = fileChannel_Info.FileLength;
                     using (FileStream fs = new FileStream(fileChannel_Info.Path, FileMode.Create))
                     {
                         using (BinaryWriter bw = new BinaryWriter(fs))
                         {
                             int totalSize = 0;
-                            int fileSize = fileChannel_Info.FileLength;
 
                             while (fileSize > 0)
                             {
@@ -208,7 +208,7 @@ namespace Zalvinor.Quamevel.Control
                         }
                     }
 
-                    if (fileInfo.Exists && fileInfo.Length >= fileChannel_Info.FileLength)
+                    if (fileInfo.Exists && fileSize <= 0)
                     {
                         connectionInfo.quamevelLog.logger.Info($"{fileChannel_Info.Path} 받기 완료");
                         connectionInfo.LogSystemSend($"{fileChannel_Info.Path} 받기 완료");
