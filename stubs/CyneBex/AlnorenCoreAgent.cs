@@ -1,5 +1,5 @@
 // A stand-in for the CyneBex.AlnorenCoreAgent COM coclass of the outside endpoint agent (CRPIMON), which Mono cannot create.
-// Compiled into the CyneBex assembly (007_CyneBex/CyneBex.csproj links this file).
+// Compiled into the CyneBex assembly (CyneBex/CyneBex.csproj links this file).
 // IsConnected: false only when the environment variable CYNEBEX_AGENT_CONNECTED is "0" (the agent not running).
 // downloadComplete: appends each path as one line to the file named by CYNEBEX_RECORD (default: <temp>/cynebex-downloads.txt).
 using System;

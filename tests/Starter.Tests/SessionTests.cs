@@ -271,7 +271,7 @@ namespace Starter.Tests
             string viewer = Recorder(Path.Combine(dir, "C:/DRDesigner/VirturePrint/ViewerStarter.exe"));
             string printerDir = Path.Combine(dir, "C:/MelraliaBizon/DUZONiPLUS/Virtualprinter");
             Directory.CreateDirectory(printerDir);
-            foreach (string built in Directory.GetFiles(Path.Combine(StarterFixture.Root, "008_PDFPrinter/bin/Debug")))
+            foreach (string built in Directory.GetFiles(Path.Combine(StarterFixture.Root, "PDFPrinter/bin/Debug")))
                 File.Copy(built, Path.Combine(printerDir, Path.GetFileName(built)));
             string sample = Path.Combine(StarterFixture.Root, "stubs/VmAgent/files/sample.pdf");
             File.Copy(sample, Path.Combine(dir, "job.pdf"));
