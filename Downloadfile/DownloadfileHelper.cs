@@ -54,7 +54,7 @@ namespace Downloadfile
                 catch (Exception e)
                 {
                     Utility.Log(path + " " + e.Message, "Download_error");
-                    using (alramForm form = new alramForm(4))
+                    using (AlarmForm form = new AlarmForm(4))
                         form.ShowDialog();
                     return;
                 }

@@ -20,7 +20,7 @@ namespace Downloadfile.Properties
         }
 
         /// <summary>
-        /// alramForm의 경고 아이콘 (38x38).
+        /// AlarmForm의 경고 아이콘 (38x38).
         /// </summary>
         internal static System.Drawing.Bitmap ico_exc
         {

@@ -105,10 +105,10 @@ public class DownloadfileTests
         throw new TimeoutException(typeof(T).Name);
     }
 
-    /// <summary>Waits for the alramForm, returns its message and presses its OK label as a user does.</summary>
-    static string ConfirmAlram()
+    /// <summary>Waits for the AlarmForm, returns its message and presses its OK label as a user does.</summary>
+    static string ConfirmAlarm()
     {
-        var f = WaitForm<alramForm>();
+        var f = WaitForm<AlarmForm>();
         string text = (string)f.Invoke(new Func<string>(() => f.Controls.Find("label_err_txt", true)[0].Text));
         var ok = f.Controls.Find("ok_button", true)[0];
         f.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ok, new object[] { EventArgs.Empty })));
@@ -132,36 +132,36 @@ public class DownloadfileTests
     }
 
     [Fact]
-    public void CancelledOrRefusedDownload_ShowsItsAlramForm()
+    public void CancelledOrRefusedDownload_ShowsItsAlarmForm()
     {
-        // Cancel, confirmed in alramForm(1): the partial file is removed and not reported.
+        // Cancel, confirmed in AlarmForm(1): the partial file is removed and not reported.
         string slow = Path.Combine(Dir, "slow.bin");
         var t = Start(slow, "slow", "", false);
         var progress = WaitForm<DownloadForm>();
         progress.BeginInvoke(new Action(() => progress.Controls.OfType<Button>().Single().PerformClick()));
-        Assert.Equal("파일 다운로드를 취소하시겠습니까?", ConfirmAlram());
+        Assert.Equal("파일 다운로드를 취소하시겠습니까?", ConfirmAlarm());
         Assert.True(t.Join(30000));
         Assert.False(File.Exists(slow));
 
-        // A path it cannot write (a folder): alramForm(4).
+        // A path it cannot write (a folder): AlarmForm(4).
         t = Start(Dir, "file", "", false);
-        Assert.Equal("해당경로에는 파일을 다운로드할 수 없습니다.", ConfirmAlram());
+        Assert.Equal("해당경로에는 파일을 다운로드할 수 없습니다.", ConfirmAlarm());
         Assert.True(t.Join(30000));
 
-        // The agent not running: alramForm(3), before any request.
+        // The agent not running: AlarmForm(3), before any request.
         Environment.SetEnvironmentVariable("CYNEBEX_AGENT_CONNECTED", "0");
         lastRequest = null;
         try
         {
             t = Start(Path.Combine(Dir, "none.txt"), "file", "", false);
-            Assert.Equal("End-Point 프로그램이 정상실행되지 않았습니다.", ConfirmAlram());
+            Assert.Equal("End-Point 프로그램이 정상실행되지 않았습니다.", ConfirmAlarm());
             Assert.True(t.Join(30000));
             Assert.Null(lastRequest);
         }
         finally { Environment.SetEnvironmentVariable("CYNEBEX_AGENT_CONNECTED", null); }
         Assert.DoesNotContain(slow, File.Exists(Record) ? File.ReadAllLines(Record) : new string[0]);
 
-        // The agent not installed: alramForm(2), whose link opens the agent installer's download over https
+        // The agent not installed: AlarmForm(2), whose link opens the agent installer's download over https
         // (Mono runs a shell-opened name that is a program at that path, so a recorder there sees it opened).
         string link = Path.Combine(Dir, "https:/www.zalvinor.com/download/inhouse/CRPIMON_Agent_Setup.exe");
         Directory.CreateDirectory(Path.GetDirectoryName(link));
@@ -175,12 +175,12 @@ public class DownloadfileTests
             t = new Thread(() => EndPointHelper.CheckEndPoint(""));
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
-            var f = WaitForm<alramForm>();
+            var f = WaitForm<AlarmForm>();
             var label = f.Controls.Find("label_add_txt", true)[0];
             f.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(label, new object[] { EventArgs.Empty })));
             for (int i = 0; i < 100 && !File.Exists(link + ".args"); i++) Thread.Sleep(100);
             Assert.True(File.Exists(link + ".args"));
-            ConfirmAlram();
+            ConfirmAlarm();
             Assert.True(t.Join(30000));
         }
         finally { Environment.CurrentDirectory = cwd; }

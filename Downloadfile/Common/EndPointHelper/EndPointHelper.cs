@@ -39,14 +39,14 @@ namespace Downloadfile.Common.EndPointHelper
                 // warning 2 rather than 3.
                 if (!readreg())
                 {
-                    alramForm form3 = new alramForm(2);
+                    AlarmForm form3 = new AlarmForm(2);
                     form3.ShowDialog(form);
                     form3.Dispose();
                     return false;
                 }
                 if (!alnorenCore.IsConnected)
                 {
-                    alramForm form4 = new alramForm(3);
+                    AlarmForm form4 = new AlarmForm(3);
                     form4.ShowDialog(form);
                     form4.Dispose();
                     return false;
@@ -55,7 +55,7 @@ namespace Downloadfile.Common.EndPointHelper
             catch (Exception e)
             {
                 Trace.WriteLine(e.ToString());
-                alramForm form3 = new alramForm(2);
+                AlarmForm form3 = new AlarmForm(2);
                 form3.ShowDialog(form);
                 form3.Dispose();
                 return false;

@@ -5,7 +5,7 @@ using System.Diagnostics;
 
 namespace Downloadfile
 {
-    public partial class alramForm : Form
+    public partial class AlarmForm : Form
     {
         #region 외부 DLL 호출에 대한 선언
         [DllImport("user32.dll")]//User32.DLL에 들어 있는 SendMessage 함수를 C# 프로그램에서 사용하기 위한 선언이다.
@@ -36,9 +36,9 @@ namespace Downloadfile
         /// <param name="type">
         /// 1. 파일다운로드 취소, 2. 에이전트 부재, 3. 에이전트 부재(재로그인 필요), 4. 해당경로에 파일 다운 불가
         /// </param>
-        public alramForm(int type)
+        public AlarmForm(int type)
         {
-            // This must be set before the form loads, because alramForm_Load reads it to pick the
+            // This must be set before the form loads, because AlarmForm_Load reads it to pick the
             // layout.
             formtype = type;
 
@@ -66,7 +66,7 @@ namespace Downloadfile
         /// Lays out the dialog by type once the form size is final. Any type other than 1 to 4
         /// keeps the designer layout.
         /// </summary>
-        private void alramForm_Load(object sender, EventArgs e)
+        private void AlarmForm_Load(object sender, EventArgs e)
         {
             
             if (this.formtype == 1)

@@ -1,6 +1,6 @@
 namespace Downloadfile
 {
-    partial class alramForm
+    partial class AlarmForm
     {
         /// <summary>
         /// 필수 디자이너 변수입니다.
@@ -28,7 +28,7 @@ namespace Downloadfile
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(alramForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AlarmForm));
             this.outline = new System.Windows.Forms.Panel();
             this.panel1 = new System.Windows.Forms.Panel();
             this.label_err_txt = new System.Windows.Forms.Label();
@@ -227,7 +227,7 @@ namespace Downloadfile
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "alramForm";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.alramForm_Load);
+            this.Load += new System.EventHandler(this.AlarmForm_Load);
             this.outline.ResumeLayout(false);
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
