@@ -14,7 +14,7 @@ namespace Downloadfile.Common.EndPointHelper
         /// Returns true only when the registry check passes and the agent reports a connection;
         /// every failure shows a warning dialog and returns false.
         /// </summary>
-        public static bool CheckEndPoint(string END_FILE)
+        public static bool CheckEndPoint(string zipUrl)
         {
             // Minimized topmost owner so the modal warning comes to the front even without a
             // visible main window.
@@ -26,8 +26,8 @@ namespace Downloadfile.Common.EndPointHelper
                 TopMost = true
             };
             Process[] processes = Process.GetProcesses();
-            Process[] process1 = Process.GetProcessesByName("CRPIMONVAgent");
-            Process[] process2 = Process.GetProcessesByName("AlnorenCom");
+            Process[] agentProcesses = Process.GetProcessesByName("CRPIMONVAgent");
+            Process[] alnorenComProcesses = Process.GetProcessesByName("AlnorenCom");
 
             try
             {
@@ -39,25 +39,25 @@ namespace Downloadfile.Common.EndPointHelper
                 // warning 2 rather than 3.
                 if (!readreg())
                 {
-                    AlarmForm form3 = new AlarmForm(2);
-                    form3.ShowDialog(form);
-                    form3.Dispose();
+                    AlarmForm notInstalledForm = new AlarmForm(2);
+                    notInstalledForm.ShowDialog(form);
+                    notInstalledForm.Dispose();
                     return false;
                 }
                 if (!alnorenCore.IsConnected)
                 {
-                    AlarmForm form4 = new AlarmForm(3);
-                    form4.ShowDialog(form);
-                    form4.Dispose();
+                    AlarmForm notConnectedForm = new AlarmForm(3);
+                    notConnectedForm.ShowDialog(form);
+                    notConnectedForm.Dispose();
                     return false;
                 }
             }
             catch (Exception e)
             {
                 Trace.WriteLine(e.ToString());
-                AlarmForm form3 = new AlarmForm(2);
-                form3.ShowDialog(form);
-                form3.Dispose();
+                AlarmForm notInstalledForm = new AlarmForm(2);
+                notInstalledForm.ShowDialog(form);
+                notInstalledForm.Dispose();
                 return false;
             }
             finally

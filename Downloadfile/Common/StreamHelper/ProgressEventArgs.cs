@@ -26,13 +26,13 @@ namespace Downloadfile.Common.StreamHelper
 
         #endregion Constructor
 
-        #region Properites
+        #region Properties
 
         /// <summary>
         /// Gets the progress statistic.
         /// </summary>
         public ProgressStatistic ProgressStatistic { get; private set; }
 
-        #endregion Properites
+        #endregion Properties
     }
 }
