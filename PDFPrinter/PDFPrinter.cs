@@ -197,7 +197,7 @@ namespace PDFPrinter
                 string[] args = part.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
                 // Only "l", in any case, means landscape. Every other orientation letter falls
                 // back to portrait.
-                cas[i].OrientaionType = args[1].ToLower() == "l" ? OrientaionType.Landscape : OrientaionType.Portrait;
+                cas[i].OrientationType = args[1].ToLower() == "l" ? OrientationType.Landscape : OrientationType.Portrait;
                 string pars = args[0];
                 // A missing "~" or a non-numeric bound throws here. OutPut catches it, so none of
                 // the ranges is printed.
@@ -236,7 +236,7 @@ namespace PDFPrinter
                         string complex = GetComplexWithoutArgument(arguments);
                         string restr = "-to " + ca.To + " " + complex;
                         restr = "-from " + ca.From + " " + restr;
-                        string orientationArgument = ca.OrientaionType != OrientaionType.Landscape ? "-portrait " + restr : "-landscape " + restr;
+                        string orientationArgument = ca.OrientationType != OrientationType.Landscape ? "-portrait " + restr : "-landscape " + restr;
                         Log.Write("[일반] 복합 문서의 변경된 인자는 다음과 같습니다. [" + orientationArgument + "]");
                         Print(orientationArgument);
                     }
@@ -424,7 +424,7 @@ namespace PDFPrinter
     /// <summary>
     /// Chooses between the -portrait and -landscape switches passed to gsprint.
     /// </summary>
-    public enum OrientaionType
+    public enum OrientationType
     {
         Portrait,
         Landscape
@@ -437,7 +437,7 @@ namespace PDFPrinter
     {
         public int From = 0;
         public int To = 0;
-        public OrientaionType OrientaionType = OrientaionType.Portrait;
+        public OrientationType OrientationType = OrientationType.Portrait;
     }
 }
 namespace PDFPrinter.Properties
