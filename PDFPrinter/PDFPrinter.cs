@@ -146,9 +146,9 @@ namespace PDFPrinter
                 int last = buff.Length - 1;
                 while (last > 0 && (buff[last] == 0x0a || buff[last] == 0x0d))
                     last--;
-                byte end1 = (byte)buff[last];
-                byte end2 = (byte)buff[last - 1];
-                byte end3 = (byte)buff[last - 2];
+                byte end1 = buff[last];
+                byte end2 = buff[last - 1];
+                byte end3 = buff[last - 2];
                 if (end1 == 0x46 && end2 == 0x4f && end3 == 0x45)
                     return true;
 
@@ -166,8 +166,7 @@ namespace PDFPrinter
             // throws.
             int to = argument.LastIndexOf("\"");
             int from = argument.LastIndexOf("\"", to - 1);
-            string fileName = argument.Substring(from+1, to - from -1);
-            return fileName;
+            return argument.Substring(from+1, to - from -1);
         }
     }
     public class GsPrinter : IPrinter
@@ -351,8 +350,7 @@ namespace PDFPrinter
                 from = argument.ToLower().IndexOf("\"", from);
                 from++;
                 int to = argument.ToLower().IndexOf("\"", from);
-                string result = argument.Substring(from, to - from);
-                return result;
+                return argument.Substring(from, to - from);
             }
         }
     }
@@ -540,7 +538,7 @@ namespace PDFPrinter.Properties
             }
             set
             {
-                this["CompulsionShowUI"] = (string)value;
+                this["CompulsionShowUI"] = value;
             }
         }
 
@@ -555,7 +553,7 @@ namespace PDFPrinter.Properties
             }
             set
             {
-                this["WaitCount"] = (string)value;
+                this["WaitCount"] = value;
             }
         }
         #endregion
