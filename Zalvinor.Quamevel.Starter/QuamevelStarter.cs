@@ -76,7 +76,7 @@ namespace Zalvinor.Quamevel.Starter
             }
 
             InitializeComponent();
-            this.remoteApp.SyviDorCore.DisconnectionEvent += SyviDorCore_disconnectionEvent;
+            this.remoteApp.SyviDorCore.DisconnectionEvent += SyviDorCore_DisconnectionEvent;
         }
 
         public string FunctionProxy(string value)
@@ -181,7 +181,7 @@ namespace Zalvinor.Quamevel.Starter
                             {
                                 string resultmsg = this.RunApplication(jsonObject.Params.AppID);
                                 if (resultmsg.Equals("true"))
-                                    result = JsonUtil.resultData("0000", resultmsg.ToString());
+                                    result = JsonUtil.resultData("0000", resultmsg);
                                 else
                                     result = resultmsg;
                             }
@@ -192,7 +192,7 @@ namespace Zalvinor.Quamevel.Starter
 
                                 string resultmsg = this.RunVirtualApplication(jsonObject.Params.AppID, jsonObject.Params.Location, jsonObject.Params.Path, jsonObject.Params.RandomKey, jsonObject.Params.SeqNum, jsonObject.Params.TokenID, serverDomain, jsonObject.Params.UserID, "true", jsonObject.Params.CompanyNo, jsonObject.Params.EmployeeNo, jsonObject.Params.hashKey);
                                 if (resultmsg.Equals("true"))
-                                    result = JsonUtil.resultData("0000", resultmsg.ToString());
+                                    result = JsonUtil.resultData("0000", resultmsg);
                                 else
                                     result = resultmsg;
                             }
@@ -308,11 +308,11 @@ namespace Zalvinor.Quamevel.Starter
             return this.remoteApp.SyviDorCore.Init(randomKey, sequenceNumber, tokenID, url, userID, companyNo, employeeNo, hashKey);
         }
 
-        void SyviDorCore_disconnectionEvent()
+        void SyviDorCore_DisconnectionEvent()
         {
             RemoteApp.Close();
             this.remoteApp = RemoteApp.Instance();
-            this.remoteApp.SyviDorCore.DisconnectionEvent += SyviDorCore_disconnectionEvent;
+            this.remoteApp.SyviDorCore.DisconnectionEvent += SyviDorCore_DisconnectionEvent;
         }
 
         public string InitPreData(string randomKey, string sequenceNumber, string tokenID, string url, string userID, string autoConnection, string companyNo, string employeeNo, bool isCompanyChange, string hashKey, string year, string defaultGisu, string preDataGisu, string ccode, string cname)
@@ -458,7 +458,7 @@ namespace Zalvinor.Quamevel.Starter
             }
         }
 
-        string AES_decrypt(string Input)
+        string AES_decrypt(string input)
         {
             var aes = new RijndaelManaged();
             aes.KeySize = 256;
@@ -469,20 +469,19 @@ namespace Zalvinor.Quamevel.Starter
             aes.IV = new byte[16];
 
             var decrypt = aes.CreateDecryptor();
-            byte[] xBuff = null;
+            byte[] plainBytes = null;
             using (var ms = new MemoryStream())
             {
                 using (var cs = new CryptoStream(ms, decrypt, CryptoStreamMode.Write))
                 {
-                    byte[] xXml = Convert.FromBase64String(Input);
-                    cs.Write(xXml, 0, xXml.Length);
+                    byte[] cipherBytes = Convert.FromBase64String(input);
+                    cs.Write(cipherBytes, 0, cipherBytes.Length);
                 }
 
-                xBuff = ms.ToArray();
+                plainBytes = ms.ToArray();
             }
 
-            string output = Encoding.UTF8.GetString(xBuff);
-            return output;
+            return Encoding.UTF8.GetString(plainBytes);
         }
 
         /// <summary>
