@@ -59,10 +59,10 @@ namespace Zalvinor.Quamevel.Tray
                 CheckBoxCheck(CheckBoxType.AutoLogin);
                 CheckBoxCheck(CheckBoxType.AutoDrive);
 
-                // Init_ShorCutAppList may also tick the client-shortcut box through
+                // Init_ShortCutAppList may also tick the client-shortcut box through
                 // GetDesktopIconList.
                 Init_AutoRunAppList();
-                Init_ShorCutAppList();
+                Init_ShortCutAppList();
 
                 
                 TabClick(TabType.RunConfig);
@@ -195,7 +195,7 @@ namespace Zalvinor.Quamevel.Tray
             }
             // This needs the four combo items to exist already, which is why GlobalTypeRead runs
             // after InitializeComponent.
-            comboBox_GlobalLaguage.SelectedIndex = selectedIndex;
+            comboBox_GlobalLanguage.SelectedIndex = selectedIndex;
         }
 
         private void GlobalTypeWrite()
@@ -203,7 +203,7 @@ namespace Zalvinor.Quamevel.Tray
             string globalType = string.Empty;
             // These indices must follow the order of the language combo items set in
             // InitializeComponent: Korean, English, Chinese, Japanese.
-            switch (comboBox_GlobalLaguage.SelectedIndex)
+            switch (comboBox_GlobalLanguage.SelectedIndex)
             {
                 case 0:
                     globalType = "ko-KR";
@@ -320,9 +320,9 @@ namespace Zalvinor.Quamevel.Tray
             bool result = false;
             try
             {
-                string a = $"Software\\Microsoft\\Windows\\CurrentVersion\\Run";
-                string b = $"SyviDorClient";
-                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(a, Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree);
+                string runKeyPath = $"Software\\Microsoft\\Windows\\CurrentVersion\\Run";
+                string runValueName = $"SyviDorClient";
+                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(runKeyPath, Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree);
                 if (regKey == null)
                 {
                     result = false;
@@ -331,7 +331,7 @@ namespace Zalvinor.Quamevel.Tray
 
                 // A missing value reads as "NULL" through the default. Any other data, whatever it
                 // says, counts as registered.
-                string autoRun = regKey.GetValue($"{b}", "NULL").ToString();
+                string autoRun = regKey.GetValue(runValueName, "NULL").ToString();
                 regKey.Close();
                 if (autoRun == "NULL")
                 {
@@ -358,26 +358,26 @@ namespace Zalvinor.Quamevel.Tray
         {
             try
             {
-                string a = $"Software\\Microsoft\\Windows\\CurrentVersion\\Run";
+                string runKeyPath = $"Software\\Microsoft\\Windows\\CurrentVersion\\Run";
                 // The Run value name does not include the server domain. Every domain shares one
                 // start-up entry, and the last one saved wins.
-                string b = $"SyviDorClient";
-                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(a, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
+                string runValueName = $"SyviDorClient";
+                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(runKeyPath, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (regKey == null)
-                    regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(a, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
+                    regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(runKeyPath, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (regKey != null)
                 {
                     if (isWrite)
                     {
                         // The executable path is quoted so a SetupPath containing spaces still
                         // parses. The command becomes "...\SyviDorLink.exe" login <ServerURL>.
-                        string WCloudClientPath = $"\"{connectionInfo.SetupPath}\\SyviDorLink.exe\" login {connectionInfo.ServerURL}";
-                        regKey.SetValue(b, WCloudClientPath, Microsoft.Win32.RegistryValueKind.String);
+                        string clientRunCommand = $"\"{connectionInfo.SetupPath}\\SyviDorLink.exe\" login {connectionInfo.ServerURL}";
+                        regKey.SetValue(runValueName, clientRunCommand, Microsoft.Win32.RegistryValueKind.String);
                     }
                     else
                     {
                         // Passing false means a value that is already missing does not throw.
-                        regKey.DeleteValue(b, false);
+                        regKey.DeleteValue(runValueName, false);
                     }
                     regKey.Flush();
                     regKey.Close();
@@ -464,7 +464,7 @@ namespace Zalvinor.Quamevel.Tray
         /// <summary>
         /// 단축 아이콘 생성 위젯 목록 초기화
         /// </summary>
-        private void Init_ShorCutAppList()
+        private void Init_ShortCutAppList()
         {
             try
             {
@@ -529,7 +529,7 @@ namespace Zalvinor.Quamevel.Tray
             }
             catch (Exception e)
             {
-                QuamevelLog.LogWrite(classType, QuamevelLog.Level.ERROR, $"Init_ShorCutAppList 오류 발생 : {e.Message}");
+                QuamevelLog.LogWrite(classType, QuamevelLog.Level.ERROR, $"Init_ShortCutAppList 오류 발생 : {e.Message}");
             }
         }
 
@@ -649,7 +649,7 @@ namespace Zalvinor.Quamevel.Tray
                                 // The arguments become "<Tag> <ServerURL>", for example "storage
                                 // <ServerURL>". GetDesktopIconList and DeleteDesktopIcon find
                                 // shortcuts by this format.
-                                shortCut.Arguments = $"{item.SubItems[0].Tag.ToString()} {connectionInfo.ServerURL}";
+                                shortCut.Arguments = $"{item.SubItems[0].Tag} {connectionInfo.ServerURL}";
                             }
 
                             shortCut.WorkingDirectory = $"{connectionInfo.SetupPath}";
@@ -723,24 +723,20 @@ namespace Zalvinor.Quamevel.Tray
         /// Saving overwrites any existing file at shortCutPath. Failures are logged with the path
         /// and do not propagate.
         /// </summary>
-        private void CreateShortCut(string shortCutPath, string targetPath, string arguments, string workingDirectory, string Description, string iconLocation)
+        private void CreateShortCut(string shortCutPath, string targetPath, string arguments, string workingDirectory, string description, string iconLocation)
         {
             try
             {
                 // Create the Shell
                 IWshRuntimeLibrary.WshShellClass shell = new IWshRuntimeLibrary.WshShellClass();
                 // Create a WshShortcut object for the shortcut.
-                var setupPath = connectionInfo.SetupPath;
-                var rootPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-
-                var appNameMapByAppId = connectionInfo.AppNameMapByAppID;
                 IWshRuntimeLibrary.IWshShortcut shortCut = shell.CreateShortcut(shortCutPath) as IWshRuntimeLibrary.IWshShortcut;
 
                 shortCut.TargetPath = targetPath;
                 shortCut.Arguments = arguments;
 
-                shortCut.WorkingDirectory = workingDirectory; ;
-                shortCut.Description = Description;
+                shortCut.WorkingDirectory = workingDirectory;
+                shortCut.Description = description;
                 shortCut.IconLocation = iconLocation;
 
                 shortCut.Save();
@@ -832,11 +828,11 @@ namespace Zalvinor.Quamevel.Tray
             TabClick(TabType.ShortcutConfig);
         }
 
-        private void listView_ShortCut_Setting_SelectedIndexChanged(object source, ClickEventArgs e)
+        private void listView_ShortCutApp_SelectedIndexChanged(object source, ClickEventArgs e)
         {
         }
 
-        private void listView_ShortCut_Setting_Click(object sender, EventArgs e)
+        private void listView_ShortCutApp_Click(object sender, EventArgs e)
         {
             if (listView_ShortCutApp.SelectedItems.Count == 0) return;
             GLItem item = listView_ShortCutApp.SelectedItems[0];
@@ -995,25 +991,25 @@ namespace Zalvinor.Quamevel.Tray
 
         }
 
-        private void SyviDorImagePanel_Cancle_MouseDown(object sender, MouseEventArgs e)
+        private void SyviDorImagePanel_Cancel_MouseDown(object sender, MouseEventArgs e)
         {
-            SyviDorImagePanel_Cancle.BackColor = Color.FromArgb(146, 146, 146);
-            SyviDorImagePanel_Cancle.ForeColor = Color.FromArgb(255, 255, 255);
+            SyviDorImagePanel_Cancel.BackColor = Color.FromArgb(146, 146, 146);
+            SyviDorImagePanel_Cancel.ForeColor = Color.FromArgb(255, 255, 255);
         }
 
-        private void SyviDorImagePanel_Cancle_MouseHover(object sender, EventArgs e)
+        private void SyviDorImagePanel_Cancel_MouseHover(object sender, EventArgs e)
         {
-            SyviDorImagePanel_Cancle.BackColor = Color.FromArgb(198, 198, 198);
-            SyviDorImagePanel_Cancle.ForeColor = Color.FromArgb(242, 242, 242);
+            SyviDorImagePanel_Cancel.BackColor = Color.FromArgb(198, 198, 198);
+            SyviDorImagePanel_Cancel.ForeColor = Color.FromArgb(242, 242, 242);
         }
 
-        private void DCloudimagePanel_Cancle_MouseLeave(object sender, EventArgs e)
+        private void SyviDorImagePanel_Cancel_MouseLeave(object sender, EventArgs e)
         {
-            SyviDorImagePanel_Cancle.BackColor = Color.FromArgb(173, 173, 173);
-            SyviDorImagePanel_Cancle.ForeColor = Color.FromArgb(255, 255, 255);
+            SyviDorImagePanel_Cancel.BackColor = Color.FromArgb(173, 173, 173);
+            SyviDorImagePanel_Cancel.ForeColor = Color.FromArgb(255, 255, 255);
         }
 
-        private void ComboBox_GlobalLaguage_DrawItem(object sender, DrawItemEventArgs e)
+        private void ComboBox_GlobalLanguage_DrawItem(object sender, DrawItemEventArgs e)
         {
             e.DrawBackground();
 
@@ -1035,7 +1031,7 @@ namespace Zalvinor.Quamevel.Tray
                 textBrush = new SolidBrush(Color.FromArgb(74, 74, 74));
 
                 g.FillRectangle(backgroundBrush, e.Bounds);
-                e.Graphics.DrawString(comboBox_GlobalLaguage.Items[e.Index].ToString(), e.Font, textBrush, e.Bounds.X, e.Bounds.Y + 3, StringFormat.GenericDefault);
+                e.Graphics.DrawString(comboBox_GlobalLanguage.Items[e.Index].ToString(), e.Font, textBrush, e.Bounds.X, e.Bounds.Y + 3, StringFormat.GenericDefault);
                 backgroundBrush.Dispose();
                 textBrush.Dispose();
 
@@ -1068,14 +1064,14 @@ namespace Zalvinor.Quamevel.Tray
         private System.Windows.Forms.Panel panel_RunConfigTab;
         private System.Windows.Forms.Panel panel_RunConfig;
         private System.Windows.Forms.Label label_SessionLogoff;
-        private System.Windows.Forms.Label label_CloseSetting_Guid;
-        private System.Windows.Forms.Label label_AutoLogin_Guid;
+        private System.Windows.Forms.Label label_CloseSetting_Guide;
+        private System.Windows.Forms.Label label_AutoLogin_Guide;
         private System.Windows.Forms.CheckBox checkBox_AutoLogin;
         private System.Windows.Forms.CheckBox checkBox_AutoStart;
         private System.Windows.Forms.Panel panel_ShortCutConfigTab;
         private Zalvinor.Quamevel.Library.SyviDorImagePanel imagePanel_ShortCutConfigTab;
         private Zalvinor.Quamevel.Library.SyviDorImagePanel SyviDorImagePanel_Ok;
-        private Zalvinor.Quamevel.Library.SyviDorImagePanel SyviDorImagePanel_Cancle;
+        private Zalvinor.Quamevel.Library.SyviDorImagePanel SyviDorImagePanel_Cancel;
         private System.Windows.Forms.PictureBox pictureBox_AutoStart;
         private System.Windows.Forms.PictureBox pictureBox_AutoLogin;
         private System.Windows.Forms.Panel panel_Logoff;
@@ -1090,7 +1086,7 @@ namespace Zalvinor.Quamevel.Tray
         private System.Windows.Forms.Panel panel_Bottom;
         private System.Windows.Forms.CheckBox checkBox_ClientShortCut;
         private System.Windows.Forms.PictureBox pictureBox_ClientShortCut;
-        private System.Windows.Forms.ComboBox comboBox_GlobalLaguage;
+        private System.Windows.Forms.ComboBox comboBox_GlobalLanguage;
         private System.Windows.Forms.Label label_Global;
         private System.Windows.Forms.Label label_GlobalType;
         private System.Windows.Forms.PictureBox pictureBox_SyviDorDriveAutoRun;
@@ -1126,7 +1122,7 @@ namespace Zalvinor.Quamevel.Tray
             this.panel_Master = new System.Windows.Forms.Panel();
             this.panel_Body = new System.Windows.Forms.Panel();
             this.panel_Bottom = new System.Windows.Forms.Panel();
-            this.SyviDorImagePanel_Cancle = new Zalvinor.Quamevel.Library.SyviDorImagePanel();
+            this.SyviDorImagePanel_Cancel = new Zalvinor.Quamevel.Library.SyviDorImagePanel();
             this.SyviDorImagePanel_Ok = new Zalvinor.Quamevel.Library.SyviDorImagePanel();
             this.panel_ShortCutConfigTab = new System.Windows.Forms.Panel();
             this.imagePanel_ShortCutConfigTab = new Zalvinor.Quamevel.Library.SyviDorImagePanel();
@@ -1135,17 +1131,17 @@ namespace Zalvinor.Quamevel.Tray
             this.panel_RunConfigBody = new System.Windows.Forms.Panel();
             this.panel_RunConfig = new System.Windows.Forms.Panel();
             this.label_GlobalType = new System.Windows.Forms.Label();
-            this.comboBox_GlobalLaguage = new System.Windows.Forms.ComboBox();
+            this.comboBox_GlobalLanguage = new System.Windows.Forms.ComboBox();
             this.label_Global = new System.Windows.Forms.Label();
             this.pictureBox_AutoStart = new System.Windows.Forms.PictureBox();
             this.pictureBox_AutoLogin = new System.Windows.Forms.PictureBox();
             this.checkBox_AutoStart = new System.Windows.Forms.CheckBox();
             this.checkBox_AutoLogin = new System.Windows.Forms.CheckBox();
-            this.label_AutoLogin_Guid = new System.Windows.Forms.Label();
+            this.label_AutoLogin_Guide = new System.Windows.Forms.Label();
             this.panel_Logoff = new System.Windows.Forms.Panel();
             this.imagePanel_Logoff = new Zalvinor.Quamevel.Library.SyviDorImagePanel();
             this.label_SessionLogoff = new System.Windows.Forms.Label();
-            this.label_CloseSetting_Guid = new System.Windows.Forms.Label();
+            this.label_CloseSetting_Guide = new System.Windows.Forms.Label();
             this.panel_Line = new System.Windows.Forms.Panel();
             this.panel_ShortCutConfigBody = new System.Windows.Forms.Panel();
             this.panel_ShortCutConfig = new System.Windows.Forms.Panel();
@@ -1227,8 +1223,8 @@ namespace Zalvinor.Quamevel.Tray
             this.listView_ShortCutApp.SuperFlatHeaderColor = Color.White;
             this.listView_ShortCutApp.TabIndex = 0;
             this.listView_ShortCutApp.Text = "glacialList1";
-            this.listView_ShortCutApp.SelectedIndexChanged += new GlacialList.ClickedEventHandler(this.listView_ShortCut_Setting_SelectedIndexChanged);
-            this.listView_ShortCutApp.Click += new EventHandler(this.listView_ShortCut_Setting_Click);
+            this.listView_ShortCutApp.SelectedIndexChanged += new GlacialList.ClickedEventHandler(this.listView_ShortCutApp_SelectedIndexChanged);
+            this.listView_ShortCutApp.Click += new EventHandler(this.listView_ShortCutApp_Click);
 
             this.label_RunAutoApp.AutoSize = true;
             this.label_RunAutoApp.Font = new Font("굴림", 12F, FontStyle.Bold, GraphicsUnit.Pixel);
@@ -1353,7 +1349,7 @@ namespace Zalvinor.Quamevel.Tray
             this.panel_Body.TabIndex = 0;
 
             this.panel_Bottom.BackColor = Color.FromArgb(249, 249, 249);
-            this.panel_Bottom.Controls.Add(this.SyviDorImagePanel_Cancle);
+            this.panel_Bottom.Controls.Add(this.SyviDorImagePanel_Cancel);
             this.panel_Bottom.Controls.Add(this.SyviDorImagePanel_Ok);
             this.panel_Bottom.Dock = DockStyle.Bottom;
             this.panel_Bottom.Location = new Point(0, 513);
@@ -1361,20 +1357,20 @@ namespace Zalvinor.Quamevel.Tray
             this.panel_Bottom.Size = new System.Drawing.Size(443, 48);
             this.panel_Bottom.TabIndex = 4;
 
-            this.SyviDorImagePanel_Cancle.BackColor = Color.FromArgb(173, 173, 173);
-            this.SyviDorImagePanel_Cancle.Cursor = Cursors.Hand;
-            this.SyviDorImagePanel_Cancle.Font = new Font("굴림", 12F, FontStyle.Bold, GraphicsUnit.Pixel, ((byte)(129)));
-            this.SyviDorImagePanel_Cancle.ForeColor = Color.White;
-            this.SyviDorImagePanel_Cancle.Location = new Point(224, 10);
-            this.SyviDorImagePanel_Cancle.Name = "SyviDorImagePanel_Cancle";
-            this.SyviDorImagePanel_Cancle.Size = new System.Drawing.Size(52, 28);
-            this.SyviDorImagePanel_Cancle.TabIndex = 3;
-            this.SyviDorImagePanel_Cancle.Text = Zalvinor.Quamevel.Library.Properties.Resources.VDI_Cancel;
-            this.SyviDorImagePanel_Cancle.TextAlign = Zalvinor.Quamevel.Library.SyviDorImagePanel.CustomAlignment.Center;
-            this.SyviDorImagePanel_Cancle.Click += new EventHandler(this.Close_Click);
-            this.SyviDorImagePanel_Cancle.MouseDown += new MouseEventHandler(this.SyviDorImagePanel_Cancle_MouseDown);
-            this.SyviDorImagePanel_Cancle.MouseLeave += new EventHandler(this.DCloudimagePanel_Cancle_MouseLeave);
-            this.SyviDorImagePanel_Cancle.MouseHover += new EventHandler(this.SyviDorImagePanel_Cancle_MouseHover);
+            this.SyviDorImagePanel_Cancel.BackColor = Color.FromArgb(173, 173, 173);
+            this.SyviDorImagePanel_Cancel.Cursor = Cursors.Hand;
+            this.SyviDorImagePanel_Cancel.Font = new Font("굴림", 12F, FontStyle.Bold, GraphicsUnit.Pixel, ((byte)(129)));
+            this.SyviDorImagePanel_Cancel.ForeColor = Color.White;
+            this.SyviDorImagePanel_Cancel.Location = new Point(224, 10);
+            this.SyviDorImagePanel_Cancel.Name = "SyviDorImagePanel_Cancle";
+            this.SyviDorImagePanel_Cancel.Size = new System.Drawing.Size(52, 28);
+            this.SyviDorImagePanel_Cancel.TabIndex = 3;
+            this.SyviDorImagePanel_Cancel.Text = Zalvinor.Quamevel.Library.Properties.Resources.VDI_Cancel;
+            this.SyviDorImagePanel_Cancel.TextAlign = Zalvinor.Quamevel.Library.SyviDorImagePanel.CustomAlignment.Center;
+            this.SyviDorImagePanel_Cancel.Click += new EventHandler(this.Close_Click);
+            this.SyviDorImagePanel_Cancel.MouseDown += new MouseEventHandler(this.SyviDorImagePanel_Cancel_MouseDown);
+            this.SyviDorImagePanel_Cancel.MouseLeave += new EventHandler(this.SyviDorImagePanel_Cancel_MouseLeave);
+            this.SyviDorImagePanel_Cancel.MouseHover += new EventHandler(this.SyviDorImagePanel_Cancel_MouseHover);
 
             this.SyviDorImagePanel_Ok.BackColor = Color.FromArgb(16, 136, 227);
             this.SyviDorImagePanel_Ok.Cursor = Cursors.Hand;
@@ -1441,17 +1437,17 @@ namespace Zalvinor.Quamevel.Tray
             this.panel_RunConfig.Controls.Add(this.pictureBox_SyviDorDriveAutoRun);
             this.panel_RunConfig.Controls.Add(this.checkBox_SyviDorDriveAutoRun);
             this.panel_RunConfig.Controls.Add(this.label_GlobalType);
-            this.panel_RunConfig.Controls.Add(this.comboBox_GlobalLaguage);
+            this.panel_RunConfig.Controls.Add(this.comboBox_GlobalLanguage);
             this.panel_RunConfig.Controls.Add(this.label_Global);
             this.panel_RunConfig.Controls.Add(this.pictureBox_AutoStart);
             this.panel_RunConfig.Controls.Add(this.pictureBox_AutoLogin);
             this.panel_RunConfig.Controls.Add(this.label_Program_Run);
             this.panel_RunConfig.Controls.Add(this.checkBox_AutoStart);
             this.panel_RunConfig.Controls.Add(this.checkBox_AutoLogin);
-            this.panel_RunConfig.Controls.Add(this.label_AutoLogin_Guid);
+            this.panel_RunConfig.Controls.Add(this.label_AutoLogin_Guide);
             this.panel_RunConfig.Controls.Add(this.panel_Logoff);
             this.panel_RunConfig.Controls.Add(this.label_SessionLogoff);
-            this.panel_RunConfig.Controls.Add(this.label_CloseSetting_Guid);
+            this.panel_RunConfig.Controls.Add(this.label_CloseSetting_Guide);
             this.panel_RunConfig.Controls.Add(this.panel_Line);
             this.panel_RunConfig.Controls.Add(this.label_RunAutoApp);
             this.panel_RunConfig.Controls.Add(this.panel_RunAutoApp);
@@ -1469,20 +1465,20 @@ namespace Zalvinor.Quamevel.Tray
             this.label_GlobalType.TabIndex = 20;
             this.label_GlobalType.Text = Zalvinor.Quamevel.Library.Properties.Resources.Apply_Next_Login;
 
-            this.comboBox_GlobalLaguage.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.comboBox_GlobalLaguage.ForeColor = Color.FromArgb(74, 74, 74);
-            this.comboBox_GlobalLaguage.FormattingEnabled = true;
-            this.comboBox_GlobalLaguage.Items.AddRange(new object[] {
+            this.comboBox_GlobalLanguage.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.comboBox_GlobalLanguage.ForeColor = Color.FromArgb(74, 74, 74);
+            this.comboBox_GlobalLanguage.FormattingEnabled = true;
+            this.comboBox_GlobalLanguage.Items.AddRange(new object[] {
             "한국어",
             "English",
             "汉语",
             "日本語"});
-            this.comboBox_GlobalLaguage.Location = new Point(76, 152);
-            this.comboBox_GlobalLaguage.Name = "comboBox_GlobalLaguage";
-            this.comboBox_GlobalLaguage.Size = new System.Drawing.Size(95, 22);
-            this.comboBox_GlobalLaguage.TabIndex = 19;
-            this.comboBox_GlobalLaguage.DrawMode = DrawMode.OwnerDrawFixed;
-            this.comboBox_GlobalLaguage.DrawItem += new DrawItemEventHandler(this.ComboBox_GlobalLaguage_DrawItem);
+            this.comboBox_GlobalLanguage.Location = new Point(76, 152);
+            this.comboBox_GlobalLanguage.Name = "comboBox_GlobalLaguage";
+            this.comboBox_GlobalLanguage.Size = new System.Drawing.Size(95, 22);
+            this.comboBox_GlobalLanguage.TabIndex = 19;
+            this.comboBox_GlobalLanguage.DrawMode = DrawMode.OwnerDrawFixed;
+            this.comboBox_GlobalLanguage.DrawItem += new DrawItemEventHandler(this.ComboBox_GlobalLanguage_DrawItem);
 
             this.label_Global.AutoSize = true;
             this.label_Global.Font = new Font("굴림", 12F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(129)));
@@ -1537,14 +1533,14 @@ namespace Zalvinor.Quamevel.Tray
             this.checkBox_AutoLogin.UseVisualStyleBackColor = true;
             this.checkBox_AutoLogin.Click += new EventHandler(this.checkBox_AutoLogin_Click);
 
-            this.label_AutoLogin_Guid.AutoSize = true;
-            this.label_AutoLogin_Guid.Font = new Font("굴림", 11F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(129)));
-            this.label_AutoLogin_Guid.ForeColor = Color.FromArgb(141, 141, 141);
-            this.label_AutoLogin_Guid.Location = new Point(12, 88);
-            this.label_AutoLogin_Guid.Name = "label_AutoLogin_Guid";
-            this.label_AutoLogin_Guid.Size = new System.Drawing.Size(148, 11);
-            this.label_AutoLogin_Guid.TabIndex = 2;
-            this.label_AutoLogin_Guid.Text = Zalvinor.Quamevel.Library.Properties.Resources.Apply_Next_Login;
+            this.label_AutoLogin_Guide.AutoSize = true;
+            this.label_AutoLogin_Guide.Font = new Font("굴림", 11F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(129)));
+            this.label_AutoLogin_Guide.ForeColor = Color.FromArgb(141, 141, 141);
+            this.label_AutoLogin_Guide.Location = new Point(12, 88);
+            this.label_AutoLogin_Guide.Name = "label_AutoLogin_Guid";
+            this.label_AutoLogin_Guide.Size = new System.Drawing.Size(148, 11);
+            this.label_AutoLogin_Guide.TabIndex = 2;
+            this.label_AutoLogin_Guide.Text = Zalvinor.Quamevel.Library.Properties.Resources.Apply_Next_Login;
 
             this.panel_Logoff.BackColor = Color.FromArgb(201, 202, 201);
             this.panel_Logoff.Controls.Add(this.imagePanel_Logoff);
@@ -1574,14 +1570,14 @@ namespace Zalvinor.Quamevel.Tray
             this.label_SessionLogoff.TabIndex = 5;
             this.label_SessionLogoff.Text = Zalvinor.Quamevel.Library.Properties.Resources.SyviDorClient_Logoff;
 
-            this.label_CloseSetting_Guid.AutoSize = true;
-            this.label_CloseSetting_Guid.Font = new Font("굴림", 11F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(129)));
-            this.label_CloseSetting_Guid.ForeColor = Color.FromArgb(141, 141, 141);
-            this.label_CloseSetting_Guid.Location = new Point(12, 133);
-            this.label_CloseSetting_Guid.Name = "label_CloseSetting_Guid";
-            this.label_CloseSetting_Guid.Size = new System.Drawing.Size(318, 11);
-            this.label_CloseSetting_Guid.TabIndex = 4;
-            this.label_CloseSetting_Guid.Text = Zalvinor.Quamevel.Library.Properties.Resources.All_Program_Close;
+            this.label_CloseSetting_Guide.AutoSize = true;
+            this.label_CloseSetting_Guide.Font = new Font("굴림", 11F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(129)));
+            this.label_CloseSetting_Guide.ForeColor = Color.FromArgb(141, 141, 141);
+            this.label_CloseSetting_Guide.Location = new Point(12, 133);
+            this.label_CloseSetting_Guide.Name = "label_CloseSetting_Guid";
+            this.label_CloseSetting_Guide.Size = new System.Drawing.Size(318, 11);
+            this.label_CloseSetting_Guide.TabIndex = 4;
+            this.label_CloseSetting_Guide.Text = Zalvinor.Quamevel.Library.Properties.Resources.All_Program_Close;
 
             this.panel_Line.BackColor = Color.FromArgb(234, 234, 234);
             this.panel_Line.Location = new Point(0, 181);

@@ -32,13 +32,13 @@ namespace Zalvinor.Quamevel.Tray
             this.label_RDPVersion = new System.Windows.Forms.Label();
             this.label_SyviDor = new System.Windows.Forms.Label();
             this.label_RDP = new System.Windows.Forms.Label();
-            this.label_Copylight = new System.Windows.Forms.Label();
+            this.label_Copyright = new System.Windows.Forms.Label();
             this.pictureBox_Cloud = new System.Windows.Forms.PictureBox();
             this.panel_Version = new System.Windows.Forms.Panel();
-            this.imageButton1 = new Zalvinor.Quamevel.Library.SyviDorImageButton();
+            this.imageButton_Close = new Zalvinor.Quamevel.Library.SyviDorImageButton();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox_Cloud)).BeginInit();
             this.panel_Version.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.imageButton1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.imageButton_Close)).BeginInit();
             this.SuspendLayout();
             // 
             // label_SyviDorVersion
@@ -93,18 +93,18 @@ namespace Zalvinor.Quamevel.Tray
             this.label_RDP.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseDown);
             this.label_RDP.MouseMove += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseMove);
             // 
-            // label_Copylight
+            // label_Copyright
             // 
-            this.label_Copylight.AutoSize = true;
-            this.label_Copylight.Font = new System.Drawing.Font("굴림", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-            this.label_Copylight.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(141)))), ((int)(((byte)(141)))), ((int)(((byte)(141)))));
-            this.label_Copylight.Location = new System.Drawing.Point(107, 202);
-            this.label_Copylight.Name = "label_Copylight";
-            this.label_Copylight.Size = new System.Drawing.Size(242, 12);
-            this.label_Copylight.TabIndex = 11;
-            this.label_Copylight.Text = "Copyright Example Soft. All right reserved.";
-            this.label_Copylight.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseDown);
-            this.label_Copylight.MouseMove += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseMove);
+            this.label_Copyright.AutoSize = true;
+            this.label_Copyright.Font = new System.Drawing.Font("굴림", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
+            this.label_Copyright.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(141)))), ((int)(((byte)(141)))), ((int)(((byte)(141)))));
+            this.label_Copyright.Location = new System.Drawing.Point(107, 202);
+            this.label_Copyright.Name = "label_Copylight";
+            this.label_Copyright.Size = new System.Drawing.Size(242, 12);
+            this.label_Copyright.TabIndex = 11;
+            this.label_Copyright.Text = "Copyright Example Soft. All right reserved.";
+            this.label_Copyright.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseDown);
+            this.label_Copyright.MouseMove += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseMove);
             // 
             // pictureBox_Cloud
             // 
@@ -123,9 +123,9 @@ namespace Zalvinor.Quamevel.Tray
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panel_Version.BackColor = System.Drawing.Color.White;
-            this.panel_Version.Controls.Add(this.imageButton1);
+            this.panel_Version.Controls.Add(this.imageButton_Close);
             this.panel_Version.Controls.Add(this.pictureBox_Cloud);
-            this.panel_Version.Controls.Add(this.label_Copylight);
+            this.panel_Version.Controls.Add(this.label_Copyright);
             this.panel_Version.Controls.Add(this.label_RDP);
             this.panel_Version.Controls.Add(this.label_RDPVersion);
             this.panel_Version.Controls.Add(this.label_SyviDor);
@@ -137,20 +137,20 @@ namespace Zalvinor.Quamevel.Tray
             this.panel_Version.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseDown);
             this.panel_Version.MouseMove += new System.Windows.Forms.MouseEventHandler(this.TrayIconFormVersion_MouseMove);
             // 
-            // imageButton1
+            // imageButton_Close
             // 
-            this.imageButton1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(106)))), ((int)(((byte)(178)))));
-            this.imageButton1.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.imageButton1.DialogResult = System.Windows.Forms.DialogResult.None;
-            this.imageButton1.DownImage = global::Zalvinor.Quamevel.Library.Properties.Resources.popup_close_click;
-            this.imageButton1.HoverImage = global::Zalvinor.Quamevel.Library.Properties.Resources.popup_close_over;
-            this.imageButton1.Location = new System.Drawing.Point(422, 6);
-            this.imageButton1.Name = "imageButton1";
-            this.imageButton1.NormalImage = global::Zalvinor.Quamevel.Library.Properties.Resources.popup_close_normal;
-            this.imageButton1.Size = new System.Drawing.Size(15, 15);
-            this.imageButton1.TabIndex = 14;
-            this.imageButton1.TabStop = false;
-            this.imageButton1.Click += new System.EventHandler(this.imageButton1_Click);
+            this.imageButton_Close.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(106)))), ((int)(((byte)(178)))));
+            this.imageButton_Close.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.imageButton_Close.DialogResult = System.Windows.Forms.DialogResult.None;
+            this.imageButton_Close.DownImage = global::Zalvinor.Quamevel.Library.Properties.Resources.popup_close_click;
+            this.imageButton_Close.HoverImage = global::Zalvinor.Quamevel.Library.Properties.Resources.popup_close_over;
+            this.imageButton_Close.Location = new System.Drawing.Point(422, 6);
+            this.imageButton_Close.Name = "imageButton1";
+            this.imageButton_Close.NormalImage = global::Zalvinor.Quamevel.Library.Properties.Resources.popup_close_normal;
+            this.imageButton_Close.Size = new System.Drawing.Size(15, 15);
+            this.imageButton_Close.TabIndex = 14;
+            this.imageButton_Close.TabStop = false;
+            this.imageButton_Close.Click += new System.EventHandler(this.imageButton_Close_Click);
             // 
             // Form_Version
             // 
@@ -175,7 +175,7 @@ namespace Zalvinor.Quamevel.Tray
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox_Cloud)).EndInit();
             this.panel_Version.ResumeLayout(false);
             this.panel_Version.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.imageButton1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.imageButton_Close)).EndInit();
             this.ResumeLayout(false);
 
         }
@@ -186,9 +186,9 @@ namespace Zalvinor.Quamevel.Tray
         private System.Windows.Forms.Label label_RDPVersion;
         private System.Windows.Forms.Label label_SyviDor;
         private System.Windows.Forms.Label label_RDP;
-        private System.Windows.Forms.Label label_Copylight;
+        private System.Windows.Forms.Label label_Copyright;
         private System.Windows.Forms.PictureBox pictureBox_Cloud;
         private System.Windows.Forms.Panel panel_Version;
-        private Zalvinor.Quamevel.Library.SyviDorImageButton imageButton1;
+        private Zalvinor.Quamevel.Library.SyviDorImageButton imageButton_Close;
     }
 }

@@ -83,7 +83,7 @@ namespace Zalvinor.Quamevel.Tray
             form_mouseMove(e);
         }
 
-        private void imageButton1_Click(object sender, EventArgs e)
+        private void imageButton_Close_Click(object sender, EventArgs e)
         {
             Close();
         }

@@ -79,7 +79,7 @@ public class TraySettingsTests : IDisposable
 
     [Theory]
     [InlineData("listView_RunAutoApp", "listView_RunAutoApp_Click")]
-    [InlineData("listView_ShortCutApp", "listView_ShortCut_Setting_Click")]
+    [InlineData("listView_ShortCutApp", "listView_ShortCutApp_Click")]
     public void ClickTogglesThePressedRowAndAClickBelowTheRowsChangesNothing(string list, string handler)
     {
         var form = new Form_QuamevelTraySettings();
