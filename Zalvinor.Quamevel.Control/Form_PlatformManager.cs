@@ -2,7 +2,6 @@ using AxMSTSCLib;
 using Zalvinor.Quamevel.Library;
 using Zalvinor.Quamevel.Library.Classes;
 using Zalvinor.Quamevel.Library.Common;
-using Zalvinor.Quamevel.Library.Forms;
 using Zalvinor.Quamevel.Library.Log;
 using Zalvinor.Quamevel.Library.Properties;
 using MSTSCLib;
