@@ -1335,8 +1335,8 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 QuamevelTimer quamevelTimer = sender as QuamevelTimer;
-                quamevelTimer.thredingTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                quamevelTimer.thredingTimer.Dispose();
+                quamevelTimer.threadingTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                quamevelTimer.threadingTimer.Dispose();
 
                 lock (this.vcTimerObj)
                 {

@@ -7,13 +7,13 @@ namespace Zalvinor.Quamevel.Library
     /// </summary>
     public class QuamevelTimer
     {
-        public Timer thredingTimer;
+        public Timer threadingTimer;
         public string TimerGuid;
 
         public QuamevelTimer(string timerGuid, TimerCallback callback, int dueTime)
         {
             TimerGuid = timerGuid;
-            thredingTimer = new Timer(callback, this, dueTime, Timeout.Infinite);
+            threadingTimer = new Timer(callback, this, dueTime, Timeout.Infinite);
         }
     }
 }
