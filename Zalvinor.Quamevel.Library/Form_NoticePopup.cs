@@ -15,7 +15,7 @@ namespace Zalvinor.Quamevel.Library {
         /// 시작: 실행파일 경로
         private string executablePath = string.Empty;
         /// 끝: 실행파일 경로
-        private string webPotal = string.Empty;
+        private string webPortal = string.Empty;
         private string serverUrl = string.Empty;
         private string tokenID = string.Empty;
         private string userID = string.Empty;
@@ -25,7 +25,7 @@ namespace Zalvinor.Quamevel.Library {
         /// reads part 2. noticeNum must be an existing key, and arrow navigation steps it by one,
         /// so keys are expected to run 0 to Count-1.
         /// </summary>
-        public Form_NoticePopup(Dictionary<int, string> noticeList, int noticeNum, string executablePath, string serverUrl, string webPotal, string tokenID, bool isMain, string userID) {
+        public Form_NoticePopup(Dictionary<int, string> noticeList, int noticeNum, string executablePath, string serverUrl, string webPortal, string tokenID, bool isMain, string userID) {
             InitializeComponent();
             
             this.userID = userID;
@@ -46,7 +46,7 @@ namespace Zalvinor.Quamevel.Library {
             // 실행파일 경로
             this.executablePath = executablePath;
             this.serverUrl = serverUrl;
-            this.webPotal = webPotal;
+            this.webPortal = webPortal;
             this.tokenID = tokenID;
 
             ArrowImageChange();
@@ -79,11 +79,11 @@ namespace Zalvinor.Quamevel.Library {
                 string current = currentDateTime.ToString("yyyy-MM-dd HH:mm");
 
                 string hide = string.Format(hideFormat, id, current);
-                string oldHide = RegistryUtil.RegistryRead(RegistryBasicKey.CURRENT_USER, string.Format(@"Software\melralia\syvidor\{0}", webPotal), "NoticesHide");
+                string oldHide = RegistryUtil.RegistryRead(RegistryBasicKey.CURRENT_USER, string.Format(@"Software\melralia\syvidor\{0}", webPortal), "NoticesHide");
                 if (oldHide != "") {
                     hide = string.Format("{0};{1}", oldHide, hide);
                 }
-                RegistryUtil.RegistryWrite(RegistryBasicKey.CURRENT_USER, string.Format(@"Software\melralia\syvidor\{0}", webPotal), "NoticesHide", hide, RegistryValueKind.String);
+                RegistryUtil.RegistryWrite(RegistryBasicKey.CURRENT_USER, string.Format(@"Software\melralia\syvidor\{0}", webPortal), "NoticesHide", hide, RegistryValueKind.String);
                 // 끝: 창 닫을 시간 기록
             }
 
@@ -226,7 +226,7 @@ namespace Zalvinor.Quamevel.Library {
         }
 
         private void imagePanel_NoticePage_Click(object sender, EventArgs e) {
-            WebServicesUtil.WebPageOpen(executablePath, serverUrl, webPotal, tokenID, userID, "Y");
+            WebServicesUtil.WebPageOpen(executablePath, serverUrl, webPortal, tokenID, userID, "Y");
         }
 
         private void imagePanel_NoticePage_MouseDown(object sender, MouseEventArgs e) {

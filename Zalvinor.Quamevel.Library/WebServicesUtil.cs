@@ -156,7 +156,7 @@ namespace Zalvinor.Quamevel.Library
         /// <summary>
         /// 포털 공지사항 페이지({serverUrl}/notice)를 브라우저로 엽니다. executablePath 가 있으면 그 프로그램으로 엽니다.
         /// </summary>
-        public static void WebPageOpen(string executablePath, string serverUrl, string webPotal, string tokenID, string userID, string flag)
+        public static void WebPageOpen(string executablePath, string serverUrl, string webPortal, string tokenID, string userID, string flag)
         {
             try
             {
