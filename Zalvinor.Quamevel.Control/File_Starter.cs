@@ -174,7 +174,7 @@ namespace Zalvinor.Quamevel.Control
         private static ConnectionInfo connectionInfo => ConnectionInfo.Instance();
         private static readonly object formLockObj = new object();
 
-        public static void CloseAnnocerForm()
+        public static void CloseAnnouncerForm()
         {
             try
             {
@@ -254,11 +254,11 @@ namespace Zalvinor.Quamevel.Control
             }
         }
 
-        public static void Run_WaringForm(string title, string msg)
+        public static void Run_WarningForm(string title, string msg)
         {
             try
             {
-                CloseAnnocerForm();
+                CloseAnnouncerForm();
 
                 System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(delegate ()
                 {

@@ -1349,7 +1349,7 @@ namespace Zalvinor.Quamevel.Control
                         connectionInfo.LogSystemSend("E041", "Form_CloudApp 실행명령 전송에 실패하였습니다.");
                         this.DisconnectionEvent?.Invoke((int)CHANNEL_ERROR.RETURN_RUNAPPLICATION_TIMEOUT);
                         // 상태 팝업을 먼저 닫는다 (모달 팝업이 이 창을 비활성으로 둔 동안 Mono는 Close를 무시한다)
-                        ExecuteForm.CloseAnnocerForm();
+                        ExecuteForm.CloseAnnouncerForm();
                         this.Invoke(new MethodInvoker(delegate () { this.Enabled = true; this.Close(); }));
                     }
                     else
@@ -1523,7 +1523,7 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.PROGRAM_NOT_SETUP:
                         {
                             this.VC_ReceiveTimerStop();
-                            ExecuteForm.Run_WaringForm("E037", Resources.Program_Not_Setup);
+                            ExecuteForm.Run_WarningForm("E037", Resources.Program_Not_Setup);
                         }
                         break;
                     case MSG_TYPE.OPEN_URL:
@@ -1598,7 +1598,7 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.APPLICATION_RUN_ERROR:
                         {
                             this.VC_ReceiveTimerStop();
-                            ExecuteForm.Run_WaringForm("", Resources.Application_Run_Error);
+                            ExecuteForm.Run_WarningForm("", Resources.Application_Run_Error);
                         }
                         break;
                     case MSG_TYPE.SESSION_EXPIRED:
@@ -1606,7 +1606,7 @@ namespace Zalvinor.Quamevel.Control
                             this.VC_ReceiveTimerStop();
                             // 창을 먼저 닫는다 (모달 팝업이 떠 있는 동안 Mono는 다른 폼의 Close를 무시한다)
                             SecureChannel_OnDisconnected(this, (int)CHANNEL_ERROR.SESSION_EXPIRED);
-                            ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
+                            ExecuteForm.Run_WarningForm("E034", Resources.Session_Expired);
                         }
                         break;
                     case MSG_TYPE.HANDLE_INFO:
@@ -1698,12 +1698,12 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception ex)
             {
                 this.VC_ReceiveTimerStop();
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
                 this.connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
             finally
             {
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
             }
         }
         private void File_Send(FileChannelInfo fileChannel_Info, FileChannelType fileChannelType)

@@ -978,7 +978,7 @@ namespace Zalvinor.Quamevel.Control
             connectionInfo.quamevelLog.logger.Info("플랫폼관리자 Remote Desktop 로그인 완료했습니다.");
             connectionInfo.LogSystemSend("플랫폼관리자 Remote Desktop 로그인 완료했습니다.");
             connectionInfo.DisconnectionCount = 0;
-            ExecuteForm.CloseAnnocerForm();
+            ExecuteForm.CloseAnnouncerForm();
         }
 
         private void RdpClient_OnChannelReceivedData(object sender, AxMSTSCLib.IMsTscAxEvents_OnChannelReceivedDataEvent e)
@@ -1211,8 +1211,8 @@ namespace Zalvinor.Quamevel.Control
                         SendVirtualChannelInit();
                         SendExternalDevice();
                         connectionInfo.IsPlatformManagerVirtualChannelConnection = true;
-                        //close AnnocerForm
-                        ExecuteForm.CloseAnnocerForm();
+                        //close AnnouncerForm
+                        ExecuteForm.CloseAnnouncerForm();
                         break;
                     case MSG_TYPE.SM_SETSEQNUM:
                         connectionInfo.SequenceNum = receiveVirtualChannelData.sNum;
@@ -1220,8 +1220,8 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.SM_END:
                         //정상종료
                         VC_ReceiveTimerStop();
-                        //close AnnocerForm
-                        ExecuteForm.CloseAnnocerForm();
+                        //close AnnouncerForm
+                        ExecuteForm.CloseAnnouncerForm();
                         connectionInfo.IsPlatformManagerRun = true;
                         connectionInfo.quamevelLog.logger.Info("플랫폼 관리자 실행을 완료했습니다.");
                         connectionInfo.LogSystemSend("플랫폼 관리자 실행을 완료했습니다.");
@@ -1239,7 +1239,7 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.SM_ERR_REQAPPDOWN:
                         //CM_REQAPPDOWN 실패
                         VC_ReceiveTimerStop();
-                        ExecuteForm.Run_WaringForm("E037", Resources.Program_Not_Setup);
+                        ExecuteForm.Run_WarningForm("E037", Resources.Program_Not_Setup);
                         break;
                     case MSG_TYPE.OEM_AUNTHENTICATION_URL:
                         //OEM인증페이지
@@ -1308,13 +1308,13 @@ namespace Zalvinor.Quamevel.Control
                         break;
                     case MSG_TYPE.CM_REQ_APP_DOWN_FAIL:
                         VC_ReceiveTimerStop();
-                        ExecuteForm.Run_WaringForm("", Resources.Application_Run_Error);
+                        ExecuteForm.Run_WarningForm("", Resources.Application_Run_Error);
                         break;
                     case MSG_TYPE.EXPIRED_SESSION:
                         VC_ReceiveTimerStop();
                         // 창을 먼저 닫는다 (모달 팝업이 떠 있는 동안 Mono는 다른 폼의 Close를 무시한다)
                         PlatformManagerSecureChannel_OnDisconnected(this, 1009);
-                        ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
+                        ExecuteForm.Run_WarningForm("E034", Resources.Session_Expired);
                         break;
                     case MSG_TYPE.SM_DRAG_N_DROP:
                         var remoteInfo = new RemoteHandleInfo();
@@ -1397,7 +1397,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception ex)
             {
                 VC_ReceiveTimerStop();
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
                 connectionInfo.quamevelLog.logger.Error(ex);
             }
         }

@@ -1184,7 +1184,7 @@ namespace Zalvinor.Quamevel.Control
                 connectionInfo.quamevelLog.logger.Info("과거데이터 조회 Remote Desktop 로그인 완료했습니다.");
                 connectionInfo.LogSystemSend("과거데이터 조회 Remote Desktop 로그인 완료했습니다.");
                 connectionInfo.DisconnectionCount = 0;
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
             }
             catch (Exception)
             {
@@ -1385,7 +1385,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 VirtualChannelData receiveVirtualChannelData = Library.JsonUtil.DeserializeJson<VirtualChannelData>(serverMsg);
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
                 MSG_TYPE type = (MSG_TYPE)Enum.Parse(typeof(MSG_TYPE), receiveVirtualChannelData.msgType);
 
                 switch (type)
@@ -1395,7 +1395,7 @@ namespace Zalvinor.Quamevel.Control
                         SendNPKIPath(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "Low" + "\\" + "NPKI");
                         SendExternalDevice();
                         connectionInfo.IsVirtualChannelConnection = true; //인증모듈 탐색기에 알림
-                        ExecuteForm.CloseAnnocerForm();
+                        ExecuteForm.CloseAnnouncerForm();
                         break;
 
                     case MSG_TYPE.VC_INIT_INFO_SEQ:
@@ -1421,7 +1421,7 @@ namespace Zalvinor.Quamevel.Control
 
                     case MSG_TYPE.SETUP:
                         VC_ReceiveTimerStop();
-                        ExecuteForm.Run_WaringForm("E037", Resources.Program_Not_Setup);
+                        ExecuteForm.Run_WarningForm("E037", Resources.Program_Not_Setup);
                         break;
 
                     case MSG_TYPE.PROGRAM_RUN_URL:
@@ -1499,12 +1499,12 @@ namespace Zalvinor.Quamevel.Control
 
                     case MSG_TYPE.APPLICATION_RUN_ERROR:
                         VC_ReceiveTimerStop();
-                        ExecuteForm.Run_WaringForm("", Resources.Application_Run_Error);
+                        ExecuteForm.Run_WarningForm("", Resources.Application_Run_Error);
                         break;
 
                     case MSG_TYPE.SESSION_EXPIRED:
                         VC_ReceiveTimerStop();
-                        ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
+                        ExecuteForm.Run_WarningForm("E034", Resources.Session_Expired);
                         PreSecureChannel_OnDisconnected(this, -9);
                         break;
 
@@ -1599,7 +1599,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception ex1)
             {
                 VC_ReceiveTimerStop();
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
                 connectionInfo.quamevelLog.logger.Error(ex1);
             }
         }

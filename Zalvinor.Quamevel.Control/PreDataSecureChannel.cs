@@ -167,7 +167,7 @@ namespace Zalvinor.Quamevel.Control
 
                 if (userADInfo.Equals("NetworkError", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    ExecuteForm.Run_WaringForm("E033", Resources.User_Network_Unstable);
+                    ExecuteForm.Run_WarningForm("E033", Resources.User_Network_Unstable);
                     throw new Exception("인터넷 상태 불안정");
                 }
 
@@ -182,19 +182,19 @@ namespace Zalvinor.Quamevel.Control
                     else
                     {
                         connectionInfo.quamevelLog.logger.Error($"GetUserADInfo 호출에 실패했습니다. : {result.errorMessage}");
-                        ExecuteForm.Run_WaringForm("E031", Resources.UserInfo_Get_Failed);
+                        ExecuteForm.Run_WarningForm("E031", Resources.UserInfo_Get_Failed);
                     }
                 }
                 else if (result.resultCode.Equals("9999"))
                 {
-                    ExecuteForm.Run_WaringForm("", $"{result.serverMsg} 사용자가 접속중입니다. 접속을 종료한 후 사용할 수 있습니다.");
+                    ExecuteForm.Run_WarningForm("", $"{result.serverMsg} 사용자가 접속중입니다. 접속을 종료한 후 사용할 수 있습니다.");
                 }
 
             }
             catch (Exception ex)
             {
                 connectionInfo.quamevelLog.logger.Error(ex.ToString());
-                ExecuteForm.Run_WaringForm("E031", Resources.UserInfo_Get_Failed);
+                ExecuteForm.Run_WarningForm("E031", Resources.UserInfo_Get_Failed);
             }
         }
 

@@ -93,7 +93,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception)
             {
                 // 로그 경로 설정 오류 메시지 출력
-                ExecuteForm.Run_WaringForm("E046", Library.Properties.Resources.Application_Run_Error);
+                ExecuteForm.Run_WarningForm("E046", Library.Properties.Resources.Application_Run_Error);
             }
         }
 
@@ -130,7 +130,7 @@ namespace Zalvinor.Quamevel.Control
                         case "Connection":
                             if (!IsConnecting && !IsInitSuccess)
                             {
-                                ExecuteForm.CloseAnnocerForm();
+                                ExecuteForm.CloseAnnouncerForm();
 
                                 lock (initCloudAppObj)
                                 {
@@ -418,7 +418,7 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         public string Init(string randomKey, string sequenceNumber, string tokenID, string url, string userID, string companyNo, string employeeNo, string hashKey)
         {
-            ExecuteForm.CloseAnnocerForm();
+            ExecuteForm.CloseAnnouncerForm();
             string result = string.Empty;
 
             lock (initCloudAppObj)
@@ -589,15 +589,15 @@ namespace Zalvinor.Quamevel.Control
                             switch (precData.resultCode)
                             {
                                 case "E031":
-                                    ExecuteForm.Run_WaringForm("E031", Library.Properties.Resources.UserInfo_Get_Failed);
+                                    ExecuteForm.Run_WarningForm("E031", Library.Properties.Resources.UserInfo_Get_Failed);
                                     break;
 
                                 case "E033":
-                                    ExecuteForm.Run_WaringForm("E033", Library.Properties.Resources.User_Network_Unstable);
+                                    ExecuteForm.Run_WarningForm("E033", Library.Properties.Resources.User_Network_Unstable);
                                     break;
 
                                 case "E034":
-                                    ExecuteForm.Run_WaringForm("E034", "");
+                                    ExecuteForm.Run_WarningForm("E034", "");
                                     break;
                             }
 
@@ -854,7 +854,7 @@ namespace Zalvinor.Quamevel.Control
                 }
                 else
                 {
-                    ExecuteForm.CloseAnnocerForm();
+                    ExecuteForm.CloseAnnouncerForm();
                     result = Init(randomKey, sequenceNumber, tokenID, url, userID, companyNo, employeeNo, hashKey);
                     if (result.Equals("true"))
                     {
@@ -875,7 +875,7 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.IsVirtualChannelConnection = false;
                 }
 
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
                 result = Library.JsonUtil.resultData("E025", Library.Properties.Resources.Application_Run_Error + Library.Properties.Resources.SyviDorClient_Init_Failed);
             }
 
@@ -1030,7 +1030,7 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         public void CloseMessageBox()
         {
-            ExecuteForm.CloseAnnocerForm();
+            ExecuteForm.CloseAnnouncerForm();
         }
 
         /// <summary>
@@ -1063,7 +1063,7 @@ namespace Zalvinor.Quamevel.Control
                         }
                     }
 
-                    ExecuteForm.CloseAnnocerForm();
+                    ExecuteForm.CloseAnnouncerForm();
                     CloudAppConnectionStatusClear();
                     PlatformManagerConnectionStatusClear();
 
@@ -1438,20 +1438,20 @@ namespace Zalvinor.Quamevel.Control
                         RunPreDataSmartA(connectionInfo.PreDataYear, connectionInfo.DefaultGisu, connectionInfo.PreDataGisu, connectionInfo.PreDataCcode, connectionInfo.PreDataCname);
                         break;
                     case -3:
-                        ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                        ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                         Disconnection("SecureChannelConnectFailed", "PreDataSmartA");
                         break;
                     case -4:
-                        ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                        ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                         Disconnection("SecureChannelConnectFailed", "PreDataSmartA");
                         break;
                     case -6:
                         Disconnection("ServerRequestDisconnect", "PreDataSmartA");
-                        ExecuteForm.Run_WaringForm("", "");
+                        ExecuteForm.Run_WarningForm("", "");
                         break;
                     case -7:
                         Disconnection("AnotherPcConnectionDisconnect", "PreDataSmartA");
-                        ExecuteForm.Run_WaringForm("", "");
+                        ExecuteForm.Run_WarningForm("", "");
                         break;
                     case -8:
                         Disconnection("PreDataSmartA", "PreDataSmartA");
@@ -1465,7 +1465,7 @@ namespace Zalvinor.Quamevel.Control
                     case -5: // 과거데이터 mstsc 정상 종료
                         break;
                     default:
-                        ExecuteForm.Run_WaringForm("", Library.Properties.Resources.Page_Refresh);
+                        ExecuteForm.Run_WarningForm("", Library.Properties.Resources.Page_Refresh);
                         Disconnection("PreDataExceptionClose", "PreDataSmartA");
                         break;
                 }
@@ -1486,14 +1486,14 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.quamevelLog.logger.Info("RdpGateway와 handshake에 실패했습니다.");
                     connectionInfo.LogSystemSend("RdpGateway와 handshake에 실패했습니다.");
 
-                    ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                    ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                     Disconnection("SecureChannelConnectFailed", type);
                     break;
                 case 1001: // the connection with the RdpGateway could not be established.
                     connectionInfo.quamevelLog.logger.Info("RdpGateway와 연결에 실패했습니다.");
                     connectionInfo.LogSystemSend("RdpGateway와 연결에 실패했습니다.");
 
-                    ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                    ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                     Disconnection("SecureChannelConnectFailed", type);
                     break;
                 case 1002: // 네트워크 불안정 등으로 인한 Disconnection
@@ -1507,7 +1507,7 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.quamevelLog.logger.Info("mstsc_Server와 연결에 실패했습니다.");
                     connectionInfo.LogSystemSend("mstsc_Server와 연결에 실패했습니다.");
 
-                    ExecuteForm.Run_WaringForm("E039", Library.Properties.Resources.Server_Network_Unstable);
+                    ExecuteForm.Run_WarningForm("E039", Library.Properties.Resources.Server_Network_Unstable);
                     Disconnection("SecureChannelConnectFailed", type);
                     break;
                 case 1004: // 네트워크 불안정 등으로 인한 Disconnection
@@ -1566,7 +1566,7 @@ namespace Zalvinor.Quamevel.Control
                     ReConnection(connectionInfo.RandomKey, connectionInfo.SequenceNum, connectionInfo.TokenID, connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.CompanyNo, connectionInfo.EmployeeNo, connectionInfo.HashKey);
                     break;
                 case 9999:
-                    ExecuteForm.Run_WaringForm("", Library.Properties.Resources.Server_Network_Unstable);
+                    ExecuteForm.Run_WarningForm("", Library.Properties.Resources.Server_Network_Unstable);
                     Disconnection("ConnectionStartFail", type);
                     break;
                 case 0: // 정상 종료
@@ -1575,7 +1575,7 @@ namespace Zalvinor.Quamevel.Control
                 case 1011: // 원격앱 로그아웃
                 case 1012: // 작업 중지
                 default:
-                    ExecuteForm.Run_WaringForm("", Library.Properties.Resources.Page_Refresh);
+                    ExecuteForm.Run_WarningForm("", Library.Properties.Resources.Page_Refresh);
                     connectionInfo.quamevelLog.logger.Info(@"처리되지 않은 에러 코드 : " + closeCode.ToString());
                     connectionInfo.LogSystemSend(@"처리되지 않은 에러 코드 : " + closeCode.ToString());
 

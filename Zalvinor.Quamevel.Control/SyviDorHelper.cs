@@ -87,7 +87,7 @@ namespace Zalvinor.Quamevel.Control
 			}
 			else if (dis_Code == -3)
 			{
-				ExecuteForm.Run_WaringForm("",Resources.SecureChannel_Connect_Failed);
+				ExecuteForm.Run_WarningForm("",Resources.SecureChannel_Connect_Failed);
 			}
 			else if (dis_Code == -4)
 			{
