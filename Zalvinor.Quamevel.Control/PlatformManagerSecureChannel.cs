@@ -167,8 +167,8 @@ namespace Zalvinor.Quamevel.Control
         {
             byte[] data = new byte[4096];
 
-            int dataLenth = sc_Client.ReceiveData(data);
-            if (dataLenth <= 0)
+            int dataLength = sc_Client.ReceiveData(data);
+            if (dataLength <= 0)
             {
                 return false;
             }
@@ -323,19 +323,19 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         private void DeliverySCData()
         {
-            int lenth = 0;
+            int length = 0;
             while (true)
             {
                 if (sc_Client.WorkSocket?.Connected != true)
                 {
                     break;
                 }
-                lenth = sc_Client.ReceiveData(scClientByte);
-                if (lenth <= 0)
+                length = sc_Client.ReceiveData(scClientByte);
+                if (length <= 0)
                 {
                     break;
                 }
-                platformManager_Server?.SendData(scClientByte, 0, lenth);
+                platformManager_Server?.SendData(scClientByte, 0, length);
             }
             Thread.Sleep(100);
             
@@ -351,19 +351,19 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         private void DeliveryPlatformManagerMSTSCData()
         {
-            int lenth = 0;
+            int length = 0;
             while (true)
             {
                 if (platformManager_Server?.WorkSocket?.Connected != true)
                 {
                     break;
                 }
-                lenth = platformManager_Server.ReceiveData(mstscServerByte);
-                if (lenth <= 0)
+                length = platformManager_Server.ReceiveData(mstscServerByte);
+                if (length <= 0)
                 {
                     break;
                 }
-                sc_Client?.SendData(mstscServerByte, 0, lenth);
+                sc_Client?.SendData(mstscServerByte, 0, length);
             }
             Thread.Sleep(2000);
 

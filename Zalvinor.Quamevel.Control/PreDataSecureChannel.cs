@@ -160,18 +160,18 @@ namespace Zalvinor.Quamevel.Control
                 connectionInfo.quamevelLog.logger.Info("GetExSmartAUserStatus 호출");
                 connectionInfo.LogSystemSend("GetExSmartAUserStatus 호출");
 
-                var userADInfo = WebServicesUtil.RequestPlatform(connectionInfo.ServerURL, WebServicesUtil.QuamevelEndPoint.csbEndPoint, WebServicesUtil.VSBServices.ReAppSvc, WebServicesUtil.VSBMethods.getExSmartaUserStatus, connectionInfo.TokenID, JsonUtil.SerializeJSon(CSBParam), connectionInfo.HashKey, Web_ContentType.application, connectionInfo.CompanyNo);
+                var userStatusJson = WebServicesUtil.RequestPlatform(connectionInfo.ServerURL, WebServicesUtil.QuamevelEndPoint.csbEndPoint, WebServicesUtil.VSBServices.ReAppSvc, WebServicesUtil.VSBMethods.getExSmartaUserStatus, connectionInfo.TokenID, JsonUtil.SerializeJSon(CSBParam), connectionInfo.HashKey, Web_ContentType.application, connectionInfo.CompanyNo);
 
                 connectionInfo.quamevelLog.logger.Info("GetExSmartAUserStatus 호출완료");
                 connectionInfo.LogSystemSend("GetExSmartAUserStatus 호출완료");
 
-                if (userADInfo.Equals("NetworkError", StringComparison.CurrentCultureIgnoreCase))
+                if (userStatusJson.Equals("NetworkError", StringComparison.CurrentCultureIgnoreCase))
                 {
                     ExecuteForm.Run_WarningForm("E033", Resources.User_Network_Unstable);
                     throw new Exception("인터넷 상태 불안정");
                 }
 
-                Hashmap result = JsonUtil.DeserializeJson<Hashmap>(userADInfo);
+                Hashmap result = JsonUtil.DeserializeJson<Hashmap>(userStatusJson);
 
                 if (result.serverMsg.Equals("error", StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -222,22 +222,22 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         private bool DataReceive(ref HandShakeData handShakeData)
         {
-            var callTest = false;
+            var isReceived = false;
             byte[] receiveByte = new byte[4096];
 
             if (sc_Client.ReceiveData(receiveByte) <= 0)
             {
                 CloseChannel(-2);
-                callTest = false;
+                isReceived = false;
             }
             else
             {
                 handShakeData = new HandShakeData();
                 handShakeData = JsonUtil.DeserializeJson<HandShakeData>(Encoding.UTF8.GetString(receiveByte));
-                callTest = true;
+                isReceived = true;
             }
 
-            return callTest;
+            return isReceived;
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         private string HandShakeChannel()
         {
-            var callTest = "false";
+            var result = "false";
 
             HandShakeData handShakeData = new HandShakeData();
 
@@ -284,12 +284,12 @@ namespace Zalvinor.Quamevel.Control
                 }
                 else
                 {
-                    return callTest;
+                    return result;
                 }
             }
             else
             {
-                return callTest;
+                return result;
             }
 
             if (DataReceive(ref handShakeData))
@@ -324,17 +324,17 @@ namespace Zalvinor.Quamevel.Control
                 }
                 else
                 {
-                    return callTest;
+                    return result;
                 }
             }
             else
             {
-                return callTest;
+                return result;
             }
 
-            callTest = "true";
+            result = "true";
 
-            return callTest;
+            return result;
         }
 
         /// <summary>

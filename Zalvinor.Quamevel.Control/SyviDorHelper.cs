@@ -198,29 +198,29 @@ namespace Zalvinor.Quamevel.Control
 			}
 			else
 			{
-				Hashmap hashmaptest = JsonUtil.DeserializeJson<Hashmap>(reStr);
+				Hashmap hashmap = JsonUtil.DeserializeJson<Hashmap>(reStr);
 
                 // An "error" serverMsg or a null resultList counts as a failure. E2001 is treated
                 // as an expired session, and every other code is reported as E031 both locally and
                 // to the log system.
-                if (hashmaptest.serverMsg.Equals("error", StringComparison.CurrentCultureIgnoreCase) || hashmaptest.resultList == null)
+                if (hashmap.serverMsg.Equals("error", StringComparison.CurrentCultureIgnoreCase) || hashmap.resultList == null)
                 {
-                    if (hashmaptest.resultCode.Equals("E2001", StringComparison.CurrentCultureIgnoreCase))
+                    if (hashmap.resultCode.Equals("E2001", StringComparison.CurrentCultureIgnoreCase))
                     {
 						return JsonUtil.resultData("E034", Resources.Session_Expired);
 					}
                     else
                     {
 						userADJson = JsonUtil.resultData("E031", Resources.SyviDorClient_Run_Failed + Resources.UserInfo_Get_Failed);
-                        connectionInfo.quamevelLog.logger.Error(string.Format("{0} AD 정보 호출에 실패했습니다. : {1}", type, hashmaptest.errorMessage));
-						WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E031", string.Format("{0} AD 정보 호출 오류 발생 : {1}", type, hashmaptest.errorMessage), connectionInfo.HashKey);
+                        connectionInfo.quamevelLog.logger.Error(string.Format("{0} AD 정보 호출에 실패했습니다. : {1}", type, hashmap.errorMessage));
+						WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E031", string.Format("{0} AD 정보 호출 오류 발생 : {1}", type, hashmap.errorMessage), connectionInfo.HashKey);
 					}
                 }
                 else
                 {
 					// resultList[0] is AES-encrypted with the session RandomKey and decrypts to
 					// ADinfo JSON. A decrypted "NULL" or empty text means the account is unusable.
-					string decodeStr = SecurityUtil.DecryptAes(hashmaptest.resultList[0].ToString(), connectionInfo.RandomKey);
+					string decodeStr = SecurityUtil.DecryptAes(hashmap.resultList[0].ToString(), connectionInfo.RandomKey);
 
 					if (decodeStr.Equals("NULL", StringComparison.CurrentCultureIgnoreCase) || decodeStr.Equals("", StringComparison.CurrentCultureIgnoreCase) || decodeStr == string.Empty)
 					{
@@ -328,11 +328,11 @@ namespace Zalvinor.Quamevel.Control
 				}
 				else
 				{
-					Hashmap hashmaptest = JsonUtil.DeserializeJson<Hashmap>(reStr);
+					Hashmap hashmap = JsonUtil.DeserializeJson<Hashmap>(reStr);
 
-                    if (hashmaptest.serverMsg.Equals("error", StringComparison.CurrentCultureIgnoreCase) || hashmaptest.resultList == null)
+                    if (hashmap.serverMsg.Equals("error", StringComparison.CurrentCultureIgnoreCase) || hashmap.resultList == null)
 					{
-						if (hashmaptest.resultCode.Equals("E2001", StringComparison.CurrentCultureIgnoreCase))
+						if (hashmap.resultCode.Equals("E2001", StringComparison.CurrentCultureIgnoreCase))
                         {
 							userADJson = JsonUtil.resultData("E034", Resources.Session_Expired);
 						}
@@ -347,7 +347,7 @@ namespace Zalvinor.Quamevel.Control
                     {
 						try
                         {
-							string decodeStr = SecurityUtil.DecryptAes(hashmaptest.resultList[0].ToString(), connectionInfo.RandomKey);
+							string decodeStr = SecurityUtil.DecryptAes(hashmap.resultList[0].ToString(), connectionInfo.RandomKey);
 
 							if (decodeStr.Equals("NULL", StringComparison.CurrentCultureIgnoreCase) || decodeStr.Equals("", StringComparison.CurrentCultureIgnoreCase) || decodeStr == string.Empty)
 							{
@@ -385,7 +385,7 @@ namespace Zalvinor.Quamevel.Control
 						}
                         catch (CryptographicException e)
                         {
-							connectionInfo.quamevelLog.logger.Error(string.Format("사용자 AD계정에 문제가 있습니다. AD 계정 정보 : {0}", hashmaptest.resultList[0].ToString()));
+							connectionInfo.quamevelLog.logger.Error(string.Format("사용자 AD계정에 문제가 있습니다. AD 계정 정보 : {0}", hashmap.resultList[0].ToString()));
 							throw e;
 						}
 					}
@@ -405,7 +405,7 @@ namespace Zalvinor.Quamevel.Control
 		/// </summary>
 		private string GetUserVMInfo(string type, string ip)
 		{
-			string userADJson = string.Empty;
+			string userVMJson = string.Empty;
 
 			try
 			{
@@ -452,7 +452,7 @@ namespace Zalvinor.Quamevel.Control
 
 				if (reStr.Equals("NetworkError", StringComparison.CurrentCultureIgnoreCase))
 				{
-					userADJson = JsonUtil.resultData("E033", Resources.SyviDorClient_Run_Failed + Resources.User_Network_Unstable);
+					userVMJson = JsonUtil.resultData("E033", Resources.SyviDorClient_Run_Failed + Resources.User_Network_Unstable);
 				}
 				else if (reStr.Contains("errors"))
 				{
@@ -460,29 +460,29 @@ namespace Zalvinor.Quamevel.Control
 
 					if (errorJSon.errors.code == "E002" || errorJSon.errors.message == "Token is not exists.")
 					{
-						userADJson = JsonUtil.resultData("E034", Resources.Session_Expired);
+						userVMJson = JsonUtil.resultData("E034", Resources.Session_Expired);
 					}
 				}
 				else
 				{
-					Hashmap hashmaptest = JsonUtil.DeserializeJson<Hashmap>(reStr);
+					Hashmap hashmap = JsonUtil.DeserializeJson<Hashmap>(reStr);
 
-                    if (hashmaptest.serverMsg.Equals("error", StringComparison.CurrentCultureIgnoreCase) || hashmaptest.resultList == null)
+                    if (hashmap.serverMsg.Equals("error", StringComparison.CurrentCultureIgnoreCase) || hashmap.resultList == null)
 					{
-						if (hashmaptest.resultCode.Equals("E2001", StringComparison.CurrentCultureIgnoreCase))
+						if (hashmap.resultCode.Equals("E2001", StringComparison.CurrentCultureIgnoreCase))
 						{
-							userADJson = JsonUtil.resultData("E034", Resources.Session_Expired);
+							userVMJson = JsonUtil.resultData("E034", Resources.Session_Expired);
 						}
 						else
 						{
-							userADJson = JsonUtil.resultData("E032", Resources.SyviDorClient_Run_Failed + Resources.ServerInfo_Get_Failed);
+							userVMJson = JsonUtil.resultData("E032", Resources.SyviDorClient_Run_Failed + Resources.ServerInfo_Get_Failed);
 							connectionInfo.quamevelLog.logger.Error(string.Format("{0} VM 정보 호출에 실패했습니다. : {1}", type, reStr));
 							WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E032", string.Format("{0} VM 정보 호출 오류 발생: {1}", type, reStr), connectionInfo.HashKey);
 						}
 					}
                     else
                     {
-						Resultlist userInfo = JsonUtil.DeserializeJson<Resultlist>(hashmaptest.resultList[0].ToString());
+						Resultlist userInfo = JsonUtil.DeserializeJson<Resultlist>(hashmap.resultList[0].ToString());
 
 						// Missing security settings default to clipboard "Y", print "N" and
 						// storage "N", and the event is reported to the log system. Only
@@ -504,7 +504,7 @@ namespace Zalvinor.Quamevel.Control
 								userInfo.securityInfo[0].StorageSetUp = "N";
 							}
 							WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E032", string.Format("{0} VM 정보 호출 오류 발생: securityInfo 정보 없음", type), connectionInfo.HashKey);
-							userADJson = JsonUtil.resultData("E032", Resources.SyviDorClient_Run_Failed + Resources.ServerInfo_Get_Failed);
+							userVMJson = JsonUtil.resultData("E032", Resources.SyviDorClient_Run_Failed + Resources.ServerInfo_Get_Failed);
 						}
 
 						if (type.Equals("CloudApp", StringComparison.CurrentCultureIgnoreCase))
@@ -558,7 +558,7 @@ namespace Zalvinor.Quamevel.Control
 							}
 						}
 
-						userADJson = "true";
+						userVMJson = "true";
 					}
 				}
 			}
@@ -568,7 +568,7 @@ namespace Zalvinor.Quamevel.Control
 				throw e;
 			}
 
-			return userADJson;
+			return userVMJson;
 		}
 
 		#region 각 백신 EndPoint
@@ -778,11 +778,11 @@ namespace Zalvinor.Quamevel.Control
 				string targetPath = string.Format(@"{0}:\LorraBex\NeoRS\NeoRSDeskLoader.exe", ResourcesUtil.GetSystemDriveLabel());
 				FileInfo NeoRSLoader = new FileInfo(targetPath.Replace('\\', '/'));
 
-				ApiGateWayObject hashmaptest = JsonUtil.DeserializeJson<ApiGateWayObject>(MainReStr);
+				ApiGateWayObject apiGatewayResult = JsonUtil.DeserializeJson<ApiGateWayObject>(MainReStr);
 
 				// The token argument is only built when the gateway returns 200 and second
 				// certification is "T". Otherwise the loader starts with no arguments.
-				if (hashmaptest.resultCode == 200 && hashmaptest.resultData.use_second_certification.Equals("T", StringComparison.CurrentCultureIgnoreCase))
+				if (apiGatewayResult.resultCode == 200 && apiGatewayResult.resultData.use_second_certification.Equals("T", StringComparison.CurrentCultureIgnoreCase))
 				{
 					CAPICOM.EncryptedDataClass encData = new CAPICOM.EncryptedDataClass();
 					encData.Algorithm.Name = CAPICOM.CAPICOM_ENCRYPTION_ALGORITHM.CAPICOM_ENCRYPTION_ALGORITHM_AES;

@@ -120,7 +120,7 @@ namespace Zalvinor.Quamevel.Control
 
         private bool DataReceive(ref HandShakeData handShakeData)
         {
-            var CallTest = false;
+            var isReceived = false;
             byte[] receiveByte = new byte[4096];
 
             if (sc_Client.ReceiveData(receiveByte) <= 0)
@@ -129,16 +129,16 @@ namespace Zalvinor.Quamevel.Control
                 // therefore raises Disconnected(2), then Disconnected(1000) once HandShakeChannel
                 // returns false.
                 CloseChannel(2);
-                CallTest = false;
+                isReceived = false;
             }
             else
             {
                 handShakeData = new HandShakeData();
                 handShakeData = JsonUtil.DeserializeJson<HandShakeData>(Encoding.UTF8.GetString(receiveByte));
-                CallTest = true;
+                isReceived = true;
             }
 
-            return CallTest;
+            return isReceived;
         }
 
         /// <summary>
