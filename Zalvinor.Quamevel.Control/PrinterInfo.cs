@@ -100,8 +100,7 @@ namespace Zalvinor.Quamevel.Control
         private const string PRINTER = "printer";
 
         /// <summary>
-        /// Win32 printer status bit flags. GetPrintProperty compares Status against the same
-        /// literal values rather than against these names.
+        /// Win32 printer status bit flags. GetPrintProperty compares Status against some of them.
         /// </summary>
         private const int PRINTER_STATUS_BUSY = 0x00000200;
         private const int PRINTER_STATUS_DOOR_OPEN = 0x00400000;
@@ -267,14 +266,14 @@ namespace Zalvinor.Quamevel.Control
                 // OUT_OF_MEMORY, POWER_SAVE or USER_INTERVENTION. A combination such as OFFLINE
                 // plus PAPER_OUT is still reported. Printers whose name contains the literal below
                 // are skipped as well.
-                if (printerInfo.Status == 0x00000002 ||
-                    printerInfo.Status == 0x00001000 ||
-                    printerInfo.Status == 0x00000080 ||
-                    printerInfo.Status == 0x02000000 ||
-                    printerInfo.Status == 0x00800000 ||
-                    printerInfo.Status == 0x00200000 ||
-                    printerInfo.Status == 0x01000000 ||
-                    printerInfo.Status == 0x00100000 ||
+                if (printerInfo.Status == PRINTER_STATUS_ERROR ||
+                    printerInfo.Status == PRINTER_STATUS_NOT_AVAILABLE ||
+                    printerInfo.Status == PRINTER_STATUS_OFFLINE ||
+                    printerInfo.Status == PRINTER_STATUS_SERVER_OFFLINE ||
+                    printerInfo.Status == PRINTER_STATUS_SERVER_UNKNOWN ||
+                    printerInfo.Status == PRINTER_STATUS_OUT_OF_MEMORY ||
+                    printerInfo.Status == PRINTER_STATUS_POWER_SAVE ||
+                    printerInfo.Status == PRINTER_STATUS_USER_INTERVENTION ||
                     printNM.Contains("ezPDF"))
                 {
                     resPrint = true;
