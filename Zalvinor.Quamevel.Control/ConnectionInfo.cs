@@ -96,7 +96,7 @@ namespace Zalvinor.Quamevel.Control
             // Must run after ServerDomain is assigned, because it switches on that value.
             SetClientType();
 
-            IsSSL = serverURL.ToLower().Contains("https://") ? true : false;
+            IsSSL = serverURL.ToLower().Contains("https://");
             WebServicesUtil.isSSL = IsSSL;
 
             SetupPath = string.Format("{0}:\\zalvinor\\Quamevel\\QuamevelRemoteApp", ResourcesUtil.GetSystemDriveLabel());

@@ -28,7 +28,7 @@ namespace Zalvinor.Quamevel.Control
 
                 if (Convert.ToBoolean(connectionInfo.AppVmInfo.UseGateway))
                 {
-                    file_Client = new File_Client(connectionInfo.AppVMGatewayInfo[0].ip, Convert.ToInt32(connectionInfo.AppVMGatewayInfo[0].port)); ;
+                    file_Client = new File_Client(connectionInfo.AppVMGatewayInfo[0].ip, Convert.ToInt32(connectionInfo.AppVMGatewayInfo[0].port));
                 }
                 else
                 {
@@ -72,7 +72,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 CloseChannel(0);
             }
         }

@@ -144,7 +144,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception exception)
             {
-                connectionInfo.quamevelLog.logger.Error(exception.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(exception.ToString());
                 CloseChannel(1001);
             }
 
@@ -311,7 +311,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception exception)
             {
-                connectionInfo.quamevelLog.logger.Error(exception.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(exception.ToString());
                 CloseChannel(1003);
             }
         }

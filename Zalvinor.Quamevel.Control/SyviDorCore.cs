@@ -285,7 +285,7 @@ namespace Zalvinor.Quamevel.Control
                             var appRunResult = RunApplication(jsonData.Params.AppID);
                             if (appRunResult.Equals("true"))
                             {
-                                result = Library.JsonUtil.resultData("0000", appRunResult.ToString());
+                                result = Library.JsonUtil.resultData("0000", appRunResult);
                             }
                             else
                             {
@@ -298,7 +298,7 @@ namespace Zalvinor.Quamevel.Control
                             var executeResult = RunVirtualApplication(jsonData.Params.AppID, jsonData.Params.Location, jsonData.Params.Path, jsonData.Params.RandomKey, jsonData.Params.SeqNum, jsonData.Params.TokenID, executeAppConnectionString, jsonData.Params.UserID, jsonData.Params.CompanyNo, jsonData.Params.EmployeeNo, jsonData.Params.hashKey);
                             if (executeResult.Equals("true"))
                             {
-                                result = Library.JsonUtil.resultData("0000", executeResult.ToString());
+                                result = Library.JsonUtil.resultData("0000", executeResult);
                             }
                             else
                             {
@@ -806,7 +806,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 connectionInfo.IsPreDataSmartARun = false;
             }
         }
@@ -866,7 +866,7 @@ namespace Zalvinor.Quamevel.Control
             {
                 if (connectionInfo != null)
                 {
-                    connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                    connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                     // Exception 정보 전송
                     Library.WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E025", string.Format("가상화 프로그램 또는 파일 실행 오류 발생 : {0}", ex.ToString()), connectionInfo.HashKey);
@@ -918,7 +918,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 // Exception 정보 전송
                 Library.WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E026", string.Format("VDI 실행 오류 발생 : {0}", ex.ToString()), connectionInfo.HashKey);
@@ -965,7 +965,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 // Exception 정보 전송
                 Library.WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E027", string.Format("과거데이터조회 실행 오류 발생 : {0}", ex.ToString()), connectionInfo.HashKey);
@@ -1002,7 +1002,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1020,7 +1020,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 return Library.JsonUtil.resultData("E024", Library.Properties.Resources.SyviDorClient_Run_Failed + Library.Properties.Resources.Application_Run_Error);
             }
         }
@@ -1222,7 +1222,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (System.Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 time = "error";
             }
             return time;
@@ -1269,7 +1269,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 if (ex.TargetSite.Name.Equals("GetAppPermissionList", StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -1347,7 +1347,7 @@ namespace Zalvinor.Quamevel.Control
                 // 상태원복
                 connectionInfo.IsVirtualChannelConnection = false;
 
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1386,7 +1386,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1472,7 +1472,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1687,7 +1687,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 connectionInfo.IsVirtualChannelConnection = false;
                 connectionInfo.IsConnecting = false;
@@ -1717,7 +1717,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (System.Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 result = false;
             }
 
@@ -1933,7 +1933,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 connectionInfo.IsVirtualChannelConnection = false;
             }
         }

@@ -515,8 +515,7 @@ namespace Zalvinor.Quamevel.Control
 							//Gateway 정보 추가
 							if (Convert.ToBoolean(connectionInfo.AppVmInfo.UseGateway))
 							{
-								var appGateInfos = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
-								connectionInfo.AppVMGatewayInfo = appGateInfos;
+								connectionInfo.AppVMGatewayInfo = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
 							}
 						}
 						else if (type.Equals("VDI", StringComparison.CurrentCultureIgnoreCase))
@@ -527,8 +526,7 @@ namespace Zalvinor.Quamevel.Control
 							//Gateway 정보 추가
 							if (Convert.ToBoolean(connectionInfo.VDIVmInfo.UseGateway))
 							{
-								var VDIVMgateInfos = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
-								connectionInfo.VDIVMGatewayInfo = VDIVMgateInfos;
+								connectionInfo.VDIVMGatewayInfo = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
 							}
 						}
 						else if (type.Equals("PreData", StringComparison.CurrentCultureIgnoreCase))
@@ -542,8 +540,7 @@ namespace Zalvinor.Quamevel.Control
 							//Gateway 정보 추가
 							if (Convert.ToBoolean(connectionInfo.PreDataVmInfo.UseGateway))
 							{
-								var PreDataVMgateInfos = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
-								connectionInfo.PreDataVMGatewayInfo = PreDataVMgateInfos;
+								connectionInfo.PreDataVMGatewayInfo = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
 							}
 						}
 						else if (type.Equals("PlatformManager", StringComparison.CurrentCultureIgnoreCase))
@@ -553,8 +550,7 @@ namespace Zalvinor.Quamevel.Control
 
 							if (Convert.ToBoolean(connectionInfo.PlatformManagerVmInfo.UseGateway))
 							{
-								var PlatformManagerVMgateInfos = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
-								connectionInfo.PlatformManagerVMGatewayInfo = PlatformManagerVMgateInfos;
+								connectionInfo.PlatformManagerVMGatewayInfo = JsonUtil.DeserializeJson<List<Gatewayinfo>>(userInfo.gatewayInfo.ToString());
 							}
 						}
 
@@ -652,7 +648,7 @@ namespace Zalvinor.Quamevel.Control
 		{
 			try
 			{
-				double secSinceLastInput = (double)SecondsSinceLastInput();
+				double secSinceLastInput = SecondsSinceLastInput();
 
 				// The session is extended only if the user gave input within the last
 				// SESSION_TIME. The idle seconds are turned into milliseconds for the comparison.
@@ -667,7 +663,7 @@ namespace Zalvinor.Quamevel.Control
 					}
 					catch (Exception ex)
 					{
-						connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+						connectionInfo.quamevelLog.logger.Error(ex.ToString());
 					}
 
 				}
