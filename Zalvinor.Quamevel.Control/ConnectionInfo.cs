@@ -117,7 +117,7 @@ namespace Zalvinor.Quamevel.Control
             QuamevelLog.Delete(localPath, 5);
         }
 
-        #region Client Type Propertie
+        #region Client Type Property
         public CLIENT_TYPE ClientType { get; private set; }
         private void SetClientType()
         {
@@ -175,10 +175,10 @@ namespace Zalvinor.Quamevel.Control
         public bool IsDCPE_V2 { get; private set; }
         #endregion
 
-        #region Transfer Infomation
+        #region Transfer Information
         public ADinfo ADInfo { get; set; } = new ADinfo();
 
-        #region VM Informatiom
+        #region VM Information
         public Vminfo AppVmInfo { get; set; } = new Vminfo();
         public Securityinfo AppVMSecurityInfo { get; set; } = new Securityinfo();
         public List<Gatewayinfo> AppVMGatewayInfo { get; set; } = new List<Gatewayinfo>();
@@ -244,7 +244,7 @@ namespace Zalvinor.Quamevel.Control
         public QuamevelLog quamevelLog { get; } = null;
         #region PreData AppCheckerRun 여부
         /// <summary>
-        /// PreData User Application Excute 여부
+        /// PreData User Application Execute 여부
         /// </summary>
         public bool IsPreDataSmartARun { get; set; } = false;
         #endregion

@@ -585,8 +585,8 @@ namespace Zalvinor.Quamevel.Control
                             // 세션만료 체크 실패
                             FormReconnection.Hide();
 
-                            var precData = Library.JsonUtil.DeserializeJson<Library.Classes.ResultObject>(res);
-                            switch (precData.resultCode)
+                            var sessionStatus = Library.JsonUtil.DeserializeJson<Library.Classes.ResultObject>(res);
+                            switch (sessionStatus.resultCode)
                             {
                                 case "E031":
                                     ExecuteForm.Run_WarningForm("E031", Library.Properties.Resources.UserInfo_Get_Failed);
@@ -1211,11 +1211,11 @@ namespace Zalvinor.Quamevel.Control
 
             try
             {
-                Library.PInvokeUtil.LASTINPUTINFO lastInPut = new Library.PInvokeUtil.LASTINPUTINFO();
+                Library.PInvokeUtil.LASTINPUTINFO lastInput = new Library.PInvokeUtil.LASTINPUTINFO();
 
-                lastInPut.cbSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(lastInPut);
-                Library.PInvokeUtil.GetLastInputInfo(ref lastInPut);
-                uint dwTime = (uint)Environment.TickCount - lastInPut.dwTime;
+                lastInput.cbSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(lastInput);
+                Library.PInvokeUtil.GetLastInputInfo(ref lastInput);
+                uint dwTime = (uint)Environment.TickCount - lastInput.dwTime;
 
                 System.DateTime currentTime = System.DateTime.Now.AddMilliseconds(-(double)dwTime);
                 time = currentTime.ToString("yyyyMMddHHmmss");

@@ -722,14 +722,14 @@ namespace Zalvinor.Quamevel.Control
 
 		private double SecondsSinceLastInput()
 		{
-			PInvokeUtil.LASTINPUTINFO lastInPut = new PInvokeUtil.LASTINPUTINFO();
-			lastInPut.cbSize = (uint)Marshal.SizeOf(lastInPut);
-			PInvokeUtil.GetLastInputInfo(ref lastInPut);
+			PInvokeUtil.LASTINPUTINFO lastInput = new PInvokeUtil.LASTINPUTINFO();
+			lastInput.cbSize = (uint)Marshal.SizeOf(lastInput);
+			PInvokeUtil.GetLastInputInfo(ref lastInput);
 
 			// Both sides are unsigned 32-bit tick counts, so the subtraction stays correct after
 			// the tick count wraps. Example: dwTime 4294966296 (1000 ms before the wrap) and
 			// TickCount 5000 give 6000 ms, so 6.0 seconds are returned.
-			return ((uint)Environment.TickCount - lastInPut.dwTime) / 1000.0;
+			return ((uint)Environment.TickCount - lastInput.dwTime) / 1000.0;
 		}
 
 		public void GetFileDownLoad()
