@@ -93,7 +93,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception)
             {
                 // 로그 경로 설정 오류 메시지 출력
-                ExecuteForm.Run_WaringForm("E046", Library.Properties.Resources.Application_Run_Error);
+                ExecuteForm.Run_WarningForm("E046", Library.Properties.Resources.Application_Run_Error);
             }
         }
 
@@ -130,7 +130,7 @@ namespace Zalvinor.Quamevel.Control
                         case "Connection":
                             if (!IsConnecting && !IsInitSuccess)
                             {
-                                ExecuteForm.CloseAnnocerForm();
+                                ExecuteForm.CloseAnnouncerForm();
 
                                 lock (initCloudAppObj)
                                 {
@@ -285,7 +285,7 @@ namespace Zalvinor.Quamevel.Control
                             var appRunResult = RunApplication(jsonData.Params.AppID);
                             if (appRunResult.Equals("true"))
                             {
-                                result = Library.JsonUtil.resultData("0000", appRunResult.ToString());
+                                result = Library.JsonUtil.resultData("0000", appRunResult);
                             }
                             else
                             {
@@ -298,7 +298,7 @@ namespace Zalvinor.Quamevel.Control
                             var executeResult = RunVirtualApplication(jsonData.Params.AppID, jsonData.Params.Location, jsonData.Params.Path, jsonData.Params.RandomKey, jsonData.Params.SeqNum, jsonData.Params.TokenID, executeAppConnectionString, jsonData.Params.UserID, jsonData.Params.CompanyNo, jsonData.Params.EmployeeNo, jsonData.Params.hashKey);
                             if (executeResult.Equals("true"))
                             {
-                                result = Library.JsonUtil.resultData("0000", executeResult.ToString());
+                                result = Library.JsonUtil.resultData("0000", executeResult);
                             }
                             else
                             {
@@ -418,7 +418,7 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         public string Init(string randomKey, string sequenceNumber, string tokenID, string url, string userID, string companyNo, string employeeNo, string hashKey)
         {
-            ExecuteForm.CloseAnnocerForm();
+            ExecuteForm.CloseAnnouncerForm();
             string result = string.Empty;
 
             lock (initCloudAppObj)
@@ -585,19 +585,19 @@ namespace Zalvinor.Quamevel.Control
                             // 세션만료 체크 실패
                             FormReconnection.Hide();
 
-                            var precData = Library.JsonUtil.DeserializeJson<Library.Classes.ResultObject>(res);
-                            switch (precData.resultCode)
+                            var sessionStatus = Library.JsonUtil.DeserializeJson<Library.Classes.ResultObject>(res);
+                            switch (sessionStatus.resultCode)
                             {
                                 case "E031":
-                                    ExecuteForm.Run_WaringForm("E031", Library.Properties.Resources.UserInfo_Get_Failed);
+                                    ExecuteForm.Run_WarningForm("E031", Library.Properties.Resources.UserInfo_Get_Failed);
                                     break;
 
                                 case "E033":
-                                    ExecuteForm.Run_WaringForm("E033", Library.Properties.Resources.User_Network_Unstable);
+                                    ExecuteForm.Run_WarningForm("E033", Library.Properties.Resources.User_Network_Unstable);
                                     break;
 
                                 case "E034":
-                                    ExecuteForm.Run_WaringForm("E034", "");
+                                    ExecuteForm.Run_WarningForm("E034", "");
                                     break;
                             }
 
@@ -806,7 +806,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 connectionInfo.IsPreDataSmartARun = false;
             }
         }
@@ -854,7 +854,7 @@ namespace Zalvinor.Quamevel.Control
                 }
                 else
                 {
-                    ExecuteForm.CloseAnnocerForm();
+                    ExecuteForm.CloseAnnouncerForm();
                     result = Init(randomKey, sequenceNumber, tokenID, url, userID, companyNo, employeeNo, hashKey);
                     if (result.Equals("true"))
                     {
@@ -866,7 +866,7 @@ namespace Zalvinor.Quamevel.Control
             {
                 if (connectionInfo != null)
                 {
-                    connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                    connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                     // Exception 정보 전송
                     Library.WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E025", string.Format("가상화 프로그램 또는 파일 실행 오류 발생 : {0}", ex.ToString()), connectionInfo.HashKey);
@@ -875,7 +875,7 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.IsVirtualChannelConnection = false;
                 }
 
-                ExecuteForm.CloseAnnocerForm();
+                ExecuteForm.CloseAnnouncerForm();
                 result = Library.JsonUtil.resultData("E025", Library.Properties.Resources.Application_Run_Error + Library.Properties.Resources.SyviDorClient_Init_Failed);
             }
 
@@ -918,7 +918,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 // Exception 정보 전송
                 Library.WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E026", string.Format("VDI 실행 오류 발생 : {0}", ex.ToString()), connectionInfo.HashKey);
@@ -965,7 +965,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 // Exception 정보 전송
                 Library.WebServicesUtil.RequestLogSystem(connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.TokenID, "E027", string.Format("과거데이터조회 실행 오류 발생 : {0}", ex.ToString()), connectionInfo.HashKey);
@@ -1002,7 +1002,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1020,7 +1020,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 return Library.JsonUtil.resultData("E024", Library.Properties.Resources.SyviDorClient_Run_Failed + Library.Properties.Resources.Application_Run_Error);
             }
         }
@@ -1030,7 +1030,7 @@ namespace Zalvinor.Quamevel.Control
         /// </summary>
         public void CloseMessageBox()
         {
-            ExecuteForm.CloseAnnocerForm();
+            ExecuteForm.CloseAnnouncerForm();
         }
 
         /// <summary>
@@ -1063,7 +1063,7 @@ namespace Zalvinor.Quamevel.Control
                         }
                     }
 
-                    ExecuteForm.CloseAnnocerForm();
+                    ExecuteForm.CloseAnnouncerForm();
                     CloudAppConnectionStatusClear();
                     PlatformManagerConnectionStatusClear();
 
@@ -1211,18 +1211,18 @@ namespace Zalvinor.Quamevel.Control
 
             try
             {
-                Library.PInvokeUtil.LASTINPUTINFO lastInPut = new Library.PInvokeUtil.LASTINPUTINFO();
+                Library.PInvokeUtil.LASTINPUTINFO lastInput = new Library.PInvokeUtil.LASTINPUTINFO();
 
-                lastInPut.cbSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(lastInPut);
-                Library.PInvokeUtil.GetLastInputInfo(ref lastInPut);
-                uint dwTime = (uint)Environment.TickCount - lastInPut.dwTime;
+                lastInput.cbSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(lastInput);
+                Library.PInvokeUtil.GetLastInputInfo(ref lastInput);
+                uint dwTime = (uint)Environment.TickCount - lastInput.dwTime;
 
                 System.DateTime currentTime = System.DateTime.Now.AddMilliseconds(-(double)dwTime);
                 time = currentTime.ToString("yyyyMMddHHmmss");
             }
             catch (System.Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 time = "error";
             }
             return time;
@@ -1269,7 +1269,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 if (ex.TargetSite.Name.Equals("GetAppPermissionList", StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -1347,7 +1347,7 @@ namespace Zalvinor.Quamevel.Control
                 // 상태원복
                 connectionInfo.IsVirtualChannelConnection = false;
 
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1386,7 +1386,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1438,20 +1438,20 @@ namespace Zalvinor.Quamevel.Control
                         RunPreDataSmartA(connectionInfo.PreDataYear, connectionInfo.DefaultGisu, connectionInfo.PreDataGisu, connectionInfo.PreDataCcode, connectionInfo.PreDataCname);
                         break;
                     case -3:
-                        ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                        ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                         Disconnection("SecureChannelConnectFailed", "PreDataSmartA");
                         break;
                     case -4:
-                        ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                        ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                         Disconnection("SecureChannelConnectFailed", "PreDataSmartA");
                         break;
                     case -6:
                         Disconnection("ServerRequestDisconnect", "PreDataSmartA");
-                        ExecuteForm.Run_WaringForm("", "");
+                        ExecuteForm.Run_WarningForm("", "");
                         break;
                     case -7:
                         Disconnection("AnotherPcConnectionDisconnect", "PreDataSmartA");
-                        ExecuteForm.Run_WaringForm("", "");
+                        ExecuteForm.Run_WarningForm("", "");
                         break;
                     case -8:
                         Disconnection("PreDataSmartA", "PreDataSmartA");
@@ -1465,14 +1465,14 @@ namespace Zalvinor.Quamevel.Control
                     case -5: // 과거데이터 mstsc 정상 종료
                         break;
                     default:
-                        ExecuteForm.Run_WaringForm("", Library.Properties.Resources.Page_Refresh);
+                        ExecuteForm.Run_WarningForm("", Library.Properties.Resources.Page_Refresh);
                         Disconnection("PreDataExceptionClose", "PreDataSmartA");
                         break;
                 }
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
             }
         }
 
@@ -1486,14 +1486,14 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.quamevelLog.logger.Info("RdpGateway와 handshake에 실패했습니다.");
                     connectionInfo.LogSystemSend("RdpGateway와 handshake에 실패했습니다.");
 
-                    ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                    ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                     Disconnection("SecureChannelConnectFailed", type);
                     break;
                 case 1001: // the connection with the RdpGateway could not be established.
                     connectionInfo.quamevelLog.logger.Info("RdpGateway와 연결에 실패했습니다.");
                     connectionInfo.LogSystemSend("RdpGateway와 연결에 실패했습니다.");
 
-                    ExecuteForm.Run_WaringForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
+                    ExecuteForm.Run_WarningForm("E038", Library.Properties.Resources.SecureChannel_Connect_Failed);
                     Disconnection("SecureChannelConnectFailed", type);
                     break;
                 case 1002: // 네트워크 불안정 등으로 인한 Disconnection
@@ -1507,7 +1507,7 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.quamevelLog.logger.Info("mstsc_Server와 연결에 실패했습니다.");
                     connectionInfo.LogSystemSend("mstsc_Server와 연결에 실패했습니다.");
 
-                    ExecuteForm.Run_WaringForm("E039", Library.Properties.Resources.Server_Network_Unstable);
+                    ExecuteForm.Run_WarningForm("E039", Library.Properties.Resources.Server_Network_Unstable);
                     Disconnection("SecureChannelConnectFailed", type);
                     break;
                 case 1004: // 네트워크 불안정 등으로 인한 Disconnection
@@ -1566,7 +1566,7 @@ namespace Zalvinor.Quamevel.Control
                     ReConnection(connectionInfo.RandomKey, connectionInfo.SequenceNum, connectionInfo.TokenID, connectionInfo.ServerURL, connectionInfo.UserID, connectionInfo.CompanyNo, connectionInfo.EmployeeNo, connectionInfo.HashKey);
                     break;
                 case 9999:
-                    ExecuteForm.Run_WaringForm("", Library.Properties.Resources.Server_Network_Unstable);
+                    ExecuteForm.Run_WarningForm("", Library.Properties.Resources.Server_Network_Unstable);
                     Disconnection("ConnectionStartFail", type);
                     break;
                 case 0: // 정상 종료
@@ -1575,7 +1575,7 @@ namespace Zalvinor.Quamevel.Control
                 case 1011: // 원격앱 로그아웃
                 case 1012: // 작업 중지
                 default:
-                    ExecuteForm.Run_WaringForm("", Library.Properties.Resources.Page_Refresh);
+                    ExecuteForm.Run_WarningForm("", Library.Properties.Resources.Page_Refresh);
                     connectionInfo.quamevelLog.logger.Info(@"처리되지 않은 에러 코드 : " + closeCode.ToString());
                     connectionInfo.LogSystemSend(@"처리되지 않은 에러 코드 : " + closeCode.ToString());
 
@@ -1687,7 +1687,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
 
                 connectionInfo.IsVirtualChannelConnection = false;
                 connectionInfo.IsConnecting = false;
@@ -1717,7 +1717,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (System.Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 result = false;
             }
 
@@ -1933,7 +1933,7 @@ namespace Zalvinor.Quamevel.Control
             }
             catch (Exception ex)
             {
-                connectionInfo.quamevelLog.logger.Error(ex.ToString().ToString());
+                connectionInfo.quamevelLog.logger.Error(ex.ToString());
                 connectionInfo.IsVirtualChannelConnection = false;
             }
         }
