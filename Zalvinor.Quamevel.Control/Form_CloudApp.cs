@@ -142,7 +142,7 @@ namespace Zalvinor.Quamevel.Control
         /// <summary>
         /// SecureChannel 연결
         /// </summary>
-        public void ServerConncetion()
+        public void ServerConnection()
         {
             try
             {
@@ -721,7 +721,7 @@ namespace Zalvinor.Quamevel.Control
                 this.SendData(MSG_TYPE.RDP_DISCONNECTION, this.SerializeVCData());
                 this.secureChannel.OnConnected -= new SyviDorChannel.OnConnectHandler(SecureChannel_OnConnected);
                 this.secureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(SecureChannel_OnDisconnected);
-                this.ServerConncetion();
+                this.ServerConnection();
             }
             catch (Exception ex)
             {
@@ -1890,7 +1890,7 @@ namespace Zalvinor.Quamevel.Control
         /// <param name="e"></param>
         private void Form_CloudApp_Shown(object sender, EventArgs e)
         {
-            this.ServerConncetion();
+            this.ServerConnection();
         }
 
         #region Dispose/InitializeComponent

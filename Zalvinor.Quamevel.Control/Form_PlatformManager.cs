@@ -109,7 +109,7 @@ namespace Zalvinor.Quamevel.Control
             }
         }
 
-        public void ServerConncetion()
+        public void ServerConnection()
         {
             try
             {
@@ -592,7 +592,7 @@ namespace Zalvinor.Quamevel.Control
                 RDPDisConnection();
                 Init();
 
-                ServerConncetion();
+                ServerConnection();
             }
             catch (Exception ex)
             {
@@ -1541,7 +1541,7 @@ namespace Zalvinor.Quamevel.Control
 
         private void Form_PlatformManager_Shown(object sender, EventArgs e)
         {
-            ServerConncetion();
+            ServerConnection();
         }
 
         protected override void Dispose(bool disposing)

@@ -218,7 +218,7 @@ namespace Zalvinor.Quamevel.Control
             RDPReConnection();
         }
 
-        public void ServerConncetion()
+        public void ServerConnection()
         {
             this.preSecureChannel?.CloseChannel(0);
 
@@ -762,7 +762,7 @@ namespace Zalvinor.Quamevel.Control
                 this.preSecureChannel.OnConnected -= new SyviDorChannel.OnConnectHandler(PreSecureChannel_OnConnected);
                 this.preSecureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(PreSecureChannel_OnDisconnected);
                 RDPDisConnection();
-                ServerConncetion();
+                ServerConnection();
             }
             catch (Exception)
             {

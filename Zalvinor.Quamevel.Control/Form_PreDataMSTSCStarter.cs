@@ -34,8 +34,8 @@ namespace Zalvinor.Quamevel.Control
             // Form_PreDataMSTSC의 Delegate에 Disconnection 과정을 처리하는 함수 추가
             form_PreDataMSTSC.DisconnectionEvent += Form_PreDataMSTSC_DisconnectionEvent;
 
-            // Form_PreDataMSTSC의 ServerConnction 실행
-            form_PreDataMSTSC.ServerConncetion();
+            // Form_PreDataMSTSC의 ServerConnection 실행
+            form_PreDataMSTSC.ServerConnection();
 
             // ShowDialog blocks until the session window closes, with this form as its owner.
             form_PreDataMSTSC.ShowDialog(this);

@@ -78,7 +78,7 @@ namespace Zalvinor.Quamevel.Control
         /// <summary>
         /// VdiChannel 연결
         /// </summary>
-        public void ServerConncetion()
+        public void ServerConnection()
         {
             try
             {
@@ -373,7 +373,7 @@ namespace Zalvinor.Quamevel.Control
 
         private void Form_VDI_Shown(object sender, EventArgs e)
         {
-            this.ServerConncetion();
+            this.ServerConnection();
         }
 
         /// <summary>
