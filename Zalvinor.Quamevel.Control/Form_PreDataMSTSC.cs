@@ -1,5 +1,4 @@
 using AxMSTSCLib;
-using Zalvinor.Quamevel.Control.Windows.Forms;
 using Zalvinor.Quamevel.Library;
 using Zalvinor.Quamevel.Library.Classes;
 using Zalvinor.Quamevel.Library.Properties;
