@@ -372,7 +372,7 @@ namespace Zalvinor.Quamevel.Control
         /// <summary>
         /// 풍선도움말을 수거한다
         /// </summary>
-        public void CloseBalloonTIp()
+        public void CloseBalloonTip()
         {
             if (this.CloudAppNotifyIcon != null)
             {
@@ -393,7 +393,7 @@ namespace Zalvinor.Quamevel.Control
                     balloonTipTimer.Dispose();
                     balloonTipTimer = null;
                 }
-                CloseBalloonTIp();
+                CloseBalloonTip();
             }
             catch (Exception ex)
             {
@@ -858,7 +858,7 @@ namespace Zalvinor.Quamevel.Control
         #region DragDrop Event
 
 
-        private void Form_SyviDorMSTSC_DragDrop(object sender, DragEventArgs e)
+        private void Form_CloudApp_DragDrop(object sender, DragEventArgs e)
         {
             try
             {
@@ -1861,7 +1861,7 @@ namespace Zalvinor.Quamevel.Control
                 balloonTipTimer = null;
             }
 
-            CloseBalloonTIp();
+            CloseBalloonTip();
         }
 
         /// <summary>
@@ -1874,7 +1874,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged);
-                CloseBalloonTIp();
+                CloseBalloonTip();
                 this.connectionInfo.VCDictionary.Clear();
             }
             catch (Exception ex)
@@ -1944,7 +1944,7 @@ namespace Zalvinor.Quamevel.Control
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form_CloudApp_FormClosing);
             this.Shown += new System.EventHandler(this.Form_CloudApp_Shown);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_SyviDorMSTSC_DragDrop);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_CloudApp_DragDrop);
             this.ResumeLayout(false);
 
         }

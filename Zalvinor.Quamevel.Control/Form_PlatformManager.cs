@@ -713,7 +713,7 @@ namespace Zalvinor.Quamevel.Control
             }
         }
 
-        private void Form_PlatformManagerMSTSC_DragDrop(object sender, DragEventArgs e)
+        private void Form_PlatformManager_DragDrop(object sender, DragEventArgs e)
         {
             try
             {
@@ -1581,7 +1581,7 @@ namespace Zalvinor.Quamevel.Control
             this.Text = "Form_PlatformManager";
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
             this.Shown += new System.EventHandler(this.Form_PlatformManager_Shown);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_PlatformManagerMSTSC_DragDrop);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_PlatformManager_DragDrop);
             this.ResumeLayout(false);
         }
     }

@@ -1334,7 +1334,7 @@ namespace Zalvinor.Quamevel.Control
                 connectionInfo.LogSystemSend(@"Form_CloudApp_FormClosed");
 
                 // 밸룬팁 닫기
-                cloudAppStarter?.form_CloudApp?.CloseBalloonTIp();
+                cloudAppStarter?.form_CloudApp?.CloseBalloonTip();
                 // 상태원복
                 connectionInfo.IsVirtualChannelConnection = false;
                 isCloudAppInitSuccess = false;
