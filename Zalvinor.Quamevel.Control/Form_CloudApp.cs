@@ -914,7 +914,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 Title = new StringBuilder(256);
-                PInvokeUtil.GetWindowLong(Handle, -20);
+                PInvokeUtil.GetWindowLong(Handle, (int)Library.Common.WindowLong.GWL_EXSTYLE);
 
                 if (PInvokeUtil.GetWindowText(Handle, Title, 256) > 0)
                 {
@@ -999,10 +999,10 @@ namespace Zalvinor.Quamevel.Control
                                         String mediaType = Convert.ToString(diskDrive.Properties["MediaType"].Value);
                                         String driveName = Convert.ToString(logicalDisk.Properties["DeviceId"].Value);
 
-                                        if (interfaceType.ToString().Equals("usb", StringComparison.CurrentCultureIgnoreCase) || 
-                                            mediaType.ToString().Equals("external", StringComparison.CurrentCultureIgnoreCase))
+                                        if (interfaceType.Equals("usb", StringComparison.CurrentCultureIgnoreCase) || 
+                                            mediaType.Equals("external", StringComparison.CurrentCultureIgnoreCase))
                                         {
-                                            usbList.Add(driveName.ToString());
+                                            usbList.Add(driveName);
                                         }
                                     }
                                     catch (Exception ex)
@@ -1065,10 +1065,10 @@ namespace Zalvinor.Quamevel.Control
 
                 connectionInfo.quamevelLog.logger.Info("외부 저장장치 연결이 감지되었습니다.");
                 connectionInfo.LogSystemSend("외부 저장장치 연결이 감지되었습니다.");
-                Thread tt = new Thread(new ThreadStart(SendExternalDevice));
-                tt.IsBackground = true;
-                tt.SetApartmentState(ApartmentState.STA);
-                tt.Start();
+                Thread externalDeviceThread = new Thread(new ThreadStart(SendExternalDevice));
+                externalDeviceThread.IsBackground = true;
+                externalDeviceThread.SetApartmentState(ApartmentState.STA);
+                externalDeviceThread.Start();
             }
             catch (Exception ex)
             {
@@ -1242,14 +1242,13 @@ namespace Zalvinor.Quamevel.Control
 
         public void SendData(MSG_TYPE msg_type, String vcData)
         {
-            Encoding euckrEncoder = Encoding.GetEncoding("ISO-8859-1");
+            Encoding encoding = Encoding.GetEncoding("ISO-8859-1");
             HEADER msgHeader = new HEADER();
             String vcGuidKey = String.Empty;
 
             if (msg_type == MSG_TYPE.RUN_APP || msg_type == MSG_TYPE.RUN_ENCRYPT_APP)
             {
-                Guid g_vcGuid = Guid.NewGuid();
-                vcGuidKey = g_vcGuid.ToString();
+                vcGuidKey = Guid.NewGuid().ToString();
                 VirtualChannelData vcDataObj = JsonUtil.DeserializeJson<VirtualChannelData>(vcData);
                 vcDataObj.vcGuid = vcGuidKey;
                 vcData = JsonUtil.SerializeJSon(vcDataObj);
@@ -1263,7 +1262,7 @@ namespace Zalvinor.Quamevel.Control
             }
 
             msgHeader.msgType = (int)msg_type;
-            msgHeader.bodySize = euckrEncoder.GetByteCount(HttpUtility.UrlEncode(vcData));
+            msgHeader.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
 
             lock (this.vcObject)
             {
@@ -1497,10 +1496,10 @@ namespace Zalvinor.Quamevel.Control
                         this.SendVirtualChannelInit();
                         this.SendNPKIPath(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"Low\NPKI");
 
-                        Thread tt2 = new Thread(new ThreadStart(SendExternalDevice));
-                        tt2.IsBackground = true;
-                        tt2.SetApartmentState(ApartmentState.STA);
-                        tt2.Start();
+                        Thread externalDeviceThread = new Thread(new ThreadStart(SendExternalDevice));
+                        externalDeviceThread.IsBackground = true;
+                        externalDeviceThread.SetApartmentState(ApartmentState.STA);
+                        externalDeviceThread.Start();
 
                         connectionInfo.IsVirtualChannelConnection = true;
                         break;
@@ -1708,10 +1707,10 @@ namespace Zalvinor.Quamevel.Control
         }
         private void File_Send(FileChannelInfo fileChannel_Info, FileChannelType fileChannelType)
         {
-            FileChannel secureChannel = new FileChannel(fileChannel_Info);
-            secureChannel.OnDisconnected += new SyviDorChannel.OnDisconnectHandler(this.FileChannel_OnDisconnected);
+            FileChannel fileChannel = new FileChannel(fileChannel_Info);
+            fileChannel.OnDisconnected += new SyviDorChannel.OnDisconnectHandler(this.FileChannel_OnDisconnected);
             new Thread(SyviDorPrintFinally) { IsBackground = false }.Start(fileChannelType);
-            secureChannel.OpenChannel();
+            fileChannel.OpenChannel();
         }
 
         private void FileChannel_OnDisconnected(object sender, int dis_Code)
