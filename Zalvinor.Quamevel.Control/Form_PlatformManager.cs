@@ -93,7 +93,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception ex)
             {
                 connectionInfo.quamevelLog.InvokeForcedLog(ex);
-                DisconnectionEvent?.Invoke(1016);
+                DisconnectionEvent?.Invoke((int)CHANNEL_ERROR.DISPLAY_SETTINGS_CHANGED);
                 this.Invoke(new MethodInvoker(delegate ()
                 {
                     Close();
@@ -122,7 +122,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception ex)
             {
                 connectionInfo.quamevelLog.InvokeForcedLog(ex);
-                DisconnectionEvent?.Invoke(1001);
+                DisconnectionEvent?.Invoke((int)CHANNEL_ERROR.SECURE_CHANNE_CONNECTION_FAIL);
                 this.Invoke(new MethodInvoker(delegate ()
                 {
                     Close();
@@ -725,10 +725,10 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.quamevelLog.logger.Info("스토리지 탐색기에서 DragDrop 이벤트가 발생했습니다.");
                     connectionInfo.LogSystemSend("스토리지 탐색기에서 DragDrop 이벤트가 발생했습니다.");
 
-                    var filePatahTemp = fileList[0];
-                    if (File.Exists(filePatahTemp))
+                    var listFilePath = fileList[0];
+                    if (File.Exists(listFilePath))
                     {
-                        fileList = File.ReadAllLines(filePatahTemp);
+                        fileList = File.ReadAllLines(listFilePath);
                     }
                 }
 
@@ -758,18 +758,18 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                string temp = string.Empty;
+                string caption = string.Empty;
 
                 StringBuilder sbText = new StringBuilder(256);
                 GetWindowLong(Handle, (int)WindowLong.GWL_EXSTYLE);
 
                 if (GetWindowText(Handle, sbText, 256) > 0)
                 {
-                    temp = sbText.ToString();
+                    caption = sbText.ToString();
 
                     RemoteHandleInfo remoteHandle = null;
 
-                    if (temp.Contains("(원격)"))
+                    if (caption.Contains("(원격)"))
                     {
                         int retryCount = 0;
                         do
@@ -787,18 +787,17 @@ namespace Zalvinor.Quamevel.Control
                         }
                         while (retryCount < 10);
 
-                        if (remoteHandle != null && (temp.Equals($"{remoteHandle.caption}(원격)", StringComparison.CurrentCultureIgnoreCase)
+                        if (remoteHandle != null && (caption.Equals($"{remoteHandle.caption}(원격)", StringComparison.CurrentCultureIgnoreCase)
                             || remoteHandle.caption.Equals("SendMsgWnd", StringComparison.CurrentCultureIgnoreCase)))
                         {
-                            captionByHandle.Add(Handle, temp);
+                            captionByHandle.Add(Handle, caption);
 
                             RevokeDragDrop(Handle);
 
                             AllowDrop = false;
                             DragDropTarget target = new DragDropTarget(this, new IntPtr(int.Parse(remoteHandle.handle)));
-                            int ret = (int)Application.OleRequired();
 
-                            if (ret == 0)
+                            if (Application.OleRequired() == ApartmentState.STA)
                             {
                                 RegisterDragDrop(Handle, target);
                             }
@@ -915,7 +914,7 @@ namespace Zalvinor.Quamevel.Control
                         connectionInfo.LogSystemSend($"RDP Disconnection Reason : {extendedDiscReasonCode.ToString()}");
                         if (extendedDiscReasonCode == ExtendedDisconnectReasonCode.exDiscReasonReplacedByOtherConnection)
                         {
-                            PlatformManagerSecureChannel_OnDisconnected(sender, 1006);
+                            PlatformManagerSecureChannel_OnDisconnected(sender, (int)CHANNEL_ERROR.SC_CERT_DUPLICATION_ERROR);
                             connectionInfo.quamevelLog.logger.Info("다른 PC에서 접속해서 접속이 끊어졌습니다.");
                             connectionInfo.LogSystemSend("다른 PC에서 접속해서 접속이 끊어졌습니다.");
                         }
@@ -923,13 +922,13 @@ namespace Zalvinor.Quamevel.Control
                             || extendedDiscReasonCode == ExtendedDisconnectReasonCode.exDiscReasonAPIInitiatedLogoff
                             || extendedDiscReasonCode == ExtendedDisconnectReasonCode.exDiscReasonServerIdleTimeout)
                         {
-                            PlatformManagerSecureChannel_OnDisconnected(sender, 1007);
+                            PlatformManagerSecureChannel_OnDisconnected(sender, (int)CHANNEL_ERROR.RDP_SERVER_STOP);
                             connectionInfo.quamevelLog.logger.Info("서버쪽 요청으로 접속이 끊어졌습니다.");
                             connectionInfo.LogSystemSend("서버쪽 요청으로 접속이 끊어졌습니다.");
                         }
                         else
                         {
-                            PlatformManagerSecureChannel_OnDisconnected(sender, 1005);
+                            PlatformManagerSecureChannel_OnDisconnected(sender, (int)CHANNEL_ERROR.RDP_SERVER_LOSS);
                         }
                     }
                     catch (Exception ex)
@@ -1009,13 +1008,13 @@ namespace Zalvinor.Quamevel.Control
         public void SendData(MSG_TYPE msg_type, string vcData)
         {
             Encoding encoding = Encoding.GetEncoding(28591);
-            HEADER hEADER = new HEADER();
-            hEADER.msgType = (int)msg_type;
-            hEADER.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
+            HEADER header = new HEADER();
+            header.msgType = (int)msg_type;
+            header.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
 
             lock (vcObject)
             {
-                SendOnVirtualChannel($"{VirtualChannelMsgHandler.DataConvert(hEADER, HttpUtility.UrlEncode(vcData))}&");
+                SendOnVirtualChannel($"{VirtualChannelMsgHandler.DataConvert(header, HttpUtility.UrlEncode(vcData))}&");
             }
 
             if (msg_type == MSG_TYPE.CM_REQ_APP_DOWN)
@@ -1089,7 +1088,7 @@ namespace Zalvinor.Quamevel.Control
                 if (!connectionInfo.IsVCReceive)
                 {
                     connectionInfo.quamevelLog.logger.Error("앱 실행명령 전송에 실패하였습니다.");
-                    DisconnectionEvent?.Invoke(1014);
+                    DisconnectionEvent?.Invoke((int)CHANNEL_ERROR.RETURN_RUNAPPLICATION_TIMEOUT);
                 }
             }
             catch (Exception ex)
@@ -1243,10 +1242,10 @@ namespace Zalvinor.Quamevel.Control
                         break;
                     case MSG_TYPE.OEM_AUNTHENTICATION_URL:
                         //OEM인증페이지
-                        var aunthenticationURL = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
-                        if (Uri.TryCreate(aunthenticationURL, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+                        var authenticationURL = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
+                        if (Uri.TryCreate(authenticationURL, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                         {
-                            ProcessUtil.ProcessStart(aunthenticationURL, true);
+                            ProcessUtil.ProcessStart(authenticationURL, true);
                         }
                         break;
                     case MSG_TYPE.SERVER_FILE_EXCUTE:
@@ -1313,7 +1312,7 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.EXPIRED_SESSION:
                         VC_ReceiveTimerStop();
                         // 창을 먼저 닫는다 (모달 팝업이 떠 있는 동안 Mono는 다른 폼의 Close를 무시한다)
-                        PlatformManagerSecureChannel_OnDisconnected(this, 1009);
+                        PlatformManagerSecureChannel_OnDisconnected(this, (int)CHANNEL_ERROR.SESSION_EXPIRED);
                         ExecuteForm.Run_WaringForm("E034", Resources.Session_Expired);
                         break;
                     case MSG_TYPE.SM_DRAG_N_DROP:
@@ -1331,13 +1330,13 @@ namespace Zalvinor.Quamevel.Control
                         if (new FileInfo(drPath.Replace('\\', '/')).Exists)
                         {
                             StreamReader reader = new StreamReader(drPath);
-                            DateTime StoD = Convert.ToDateTime(receiveVirtualChannelData.msgDRdesigner[1]);
-                            DateTime CtoD = Convert.ToDateTime(reader.ReadLine());
+                            DateTime serverUpdateDate = Convert.ToDateTime(receiveVirtualChannelData.msgDRdesigner[1]);
+                            DateTime localUpdateDate = Convert.ToDateTime(reader.ReadLine());
                             reader.Dispose();
-                            if (DateTime.Compare(StoD, CtoD) <= 0)
+                            if (DateTime.Compare(serverUpdateDate, localUpdateDate) <= 0)
                             {
-                                connectionInfo.quamevelLog.logger.Info($"drDesigner 버전이 서버와 일치합니다. : {CtoD.ToString()}");
-                                connectionInfo.LogSystemSend($"drDesigner 버전이 서버와 일치합니다. : {CtoD.ToString()}");
+                                connectionInfo.quamevelLog.logger.Info($"drDesigner 버전이 서버와 일치합니다. : {localUpdateDate.ToString()}");
+                                connectionInfo.LogSystemSend($"drDesigner 버전이 서버와 일치합니다. : {localUpdateDate.ToString()}");
                                 sendVirtualChannelData = new VirtualChannelData();
                                 sendVirtualChannelData.msgResult = "true";
                                 SendData(MSG_TYPE.SM_RES_UPDATEDRDESIGNER, SerializeVCData());
