@@ -922,14 +922,12 @@ namespace Zalvinor.Quamevel.Control
             {
                 // get window title
                 string currentCaption;
-                string windowText;
                 StringBuilder title = new StringBuilder(256);
-                long szStyle = GetWindowLong(Handle, GWL_EXSTYLE);
+                GetWindowLong(Handle, GWL_EXSTYLE);
 
                 if (GetWindowText(Handle, title, 256) > 0)
                 {
                     currentCaption = title.ToString();
-                    windowText = Handle.ToString();
 
                     RemoteHandleInfo remoteHandle = null;
 
@@ -1026,31 +1024,31 @@ namespace Zalvinor.Quamevel.Control
                 switch (mstscVer)
                 {
                     case RDP_PROTOCOL.MP61:
-                        ((IMsRdpClientNonScriptable5)rdpClient61?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)(Int32)m.LParam);
+                        ((IMsRdpClientNonScriptable5)rdpClient61?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)m.LParam);
                         break;
 
                     case RDP_PROTOCOL.MP70:
-                        ((IMsRdpClientNonScriptable5)rdpClient70?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)(Int32)m.LParam);
+                        ((IMsRdpClientNonScriptable5)rdpClient70?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)m.LParam);
                         break;
 
                     case RDP_PROTOCOL.MP71:
-                        ((IMsRdpClientNonScriptable5)rdpClient71?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)(Int32)m.LParam);
+                        ((IMsRdpClientNonScriptable5)rdpClient71?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)m.LParam);
                         break;
 
                     case RDP_PROTOCOL.MP80:
-                        ((IMsRdpClientNonScriptable5)rdpClient80?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)(Int32)m.LParam);
+                        ((IMsRdpClientNonScriptable5)rdpClient80?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)m.LParam);
                         break;
 
                     case RDP_PROTOCOL.MP81:
-                        ((IMsRdpClientNonScriptable5)rdpClient81?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)(Int32)m.LParam);
+                        ((IMsRdpClientNonScriptable5)rdpClient81?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)m.LParam);
                         break;
                     case RDP_PROTOCOL.MP10:
-                        ((IMsRdpClientNonScriptable5)rdpClient10?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)(Int32)m.LParam);
+                        ((IMsRdpClientNonScriptable5)rdpClient10?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)m.LParam);
 
                         break;
 
                     default:
-                        ((IMsRdpClientNonScriptable5)rdpClient61?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)(Int32)m.LParam);
+                        ((IMsRdpClientNonScriptable5)rdpClient61?.GetOcx()).NotifyRedirectDeviceChange((UInt32)(int)m.WParam, (Int32)m.LParam);
                         break;
                 }
 
@@ -1101,8 +1099,6 @@ namespace Zalvinor.Quamevel.Control
                             discReason = rdpClient10.ExtendedDisconnectReason;
                             break;
                     }
-
-                    int result_reason = Convert.ToInt32(discReason);
 
                     connectionInfo.quamevelLog.logger.Info(string.Format("RDP Disconnection Reason : {0}", discReason.ToString()));
                     connectionInfo.LogSystemSend(string.Format("RDP Disconnection Reason : {0}", discReason.ToString()));
@@ -1720,7 +1716,7 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                if (m.Msg == 0x219)
+                if (m.Msg == (int)WindowsMessageTypes.WM_DEVICECHANGE)
                 {
                     switch ((int)m.WParam)
                     {
