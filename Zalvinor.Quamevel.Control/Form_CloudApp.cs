@@ -981,17 +981,17 @@ namespace Zalvinor.Quamevel.Control
                 {
                     foreach (ManagementObject diskDrive in moSearcher.Get())
                     {
-                        ManagementObjectSearcher dd = new ManagementObjectSearcher(
+                        ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher(
                             "associators of {" + diskDrive.Path.RelativePath + "} where AssocClass = Win32_DiskDriveToDiskPartition");
 
-                        foreach (ManagementObject partition in dd.Get())
+                        foreach (ManagementObject partition in partitionSearcher.Get())
                         {
                             try
                             {
-                                ManagementObjectSearcher ld = new ManagementObjectSearcher(
+                                ManagementObjectSearcher logicalDiskSearcher = new ManagementObjectSearcher(
                                     "associators of {" + partition.Path.RelativePath + "} where AssocClass = Win32_LogicalDiskToPartition");
 
-                                foreach (ManagementObject logicalDisk in ld.Get())
+                                foreach (ManagementObject logicalDisk in logicalDiskSearcher.Get())
                                 {
                                     try
                                     {
@@ -1554,12 +1554,12 @@ namespace Zalvinor.Quamevel.Control
                             {
                                 connectionInfo.quamevelLog.logger.Info(string.Format("tsclient를 사용한 Print 시작 : {0}", receiveVirtualChannelData.msgParameter));
                                 connectionInfo.LogSystemSend(string.Format("tsclient를 사용한 Print 시작 : {0}", receiveVirtualChannelData.msgParameter));
-                                VirtualPrinter v = new VirtualPrinter();
-                                v.filepath = receiveVirtualChannelData.msgParameter;
-                                Thread t = new Thread(new ThreadStart(v.PrintStart));
-                                t.SetApartmentState(ApartmentState.STA);
-                                t.IsBackground = false;
-                                t.Start();
+                                VirtualPrinter virtualPrinter = new VirtualPrinter();
+                                virtualPrinter.filepath = receiveVirtualChannelData.msgParameter;
+                                Thread printThread = new Thread(new ThreadStart(virtualPrinter.PrintStart));
+                                printThread.SetApartmentState(ApartmentState.STA);
+                                printThread.IsBackground = false;
+                                printThread.Start();
                             }
                             catch (Exception ex)
                             {
@@ -1780,15 +1780,15 @@ namespace Zalvinor.Quamevel.Control
                     break;
                 case FileChannelType.WEP_PRINT_FILECHANNEL:
                     {
-                        VirtualPrinter v = new VirtualPrinter();
-                        if (!fileInfoQueue.TryDequeue(out v.filepath))
+                        VirtualPrinter virtualPrinter = new VirtualPrinter();
+                        if (!fileInfoQueue.TryDequeue(out virtualPrinter.filepath))
                         {
                             break;
                         }
-                        Thread t = new Thread(new ThreadStart(v.PrintStart));
-                        t.SetApartmentState(ApartmentState.STA);
-                        t.IsBackground = false;
-                        t.Start();
+                        Thread printThread = new Thread(new ThreadStart(virtualPrinter.PrintStart));
+                        printThread.SetApartmentState(ApartmentState.STA);
+                        printThread.IsBackground = false;
+                        printThread.Start();
                     }
                     break;
                 case FileChannelType.SERVERTOCLIENT_PRINT_FILECHANNEL:

@@ -1216,13 +1216,13 @@ namespace Zalvinor.Quamevel.Control
         public void SendData(MSG_TYPE msg_type, string vcData)
         {
             Encoding encoding = Encoding.GetEncoding("ISO-8859-1");
-            HEADER hd = new HEADER();
-            hd.msgType = (int)msg_type;
-            hd.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
+            HEADER header = new HEADER();
+            header.msgType = (int)msg_type;
+            header.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
 
             lock (this.vcObject)
             {
-                SendOnVirtualChannel(string.Format("{0}&", VirtualChannelMsgHandler.DataConvert(hd, HttpUtility.UrlEncode(vcData))));
+                SendOnVirtualChannel(string.Format("{0}&", VirtualChannelMsgHandler.DataConvert(header, HttpUtility.UrlEncode(vcData))));
             }
         }
 
