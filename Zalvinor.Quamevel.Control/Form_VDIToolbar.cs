@@ -21,7 +21,7 @@ namespace Zalvinor.Quamevel.Control
         public event FormControlDelegate CtrlAltDelEvent = () => { };
         public event FormControlDelegate DoubleClickEvent = () => { };
 
-        System.Timers.Timer fadeInTimer;
+        System.Timers.Timer fadeTimer;
         private bool isFadeOut = false;
 
 
@@ -48,14 +48,14 @@ namespace Zalvinor.Quamevel.Control
             this.FadeStop();
         }
 
-        private void FadeInTimer_Elapsed(object sender, ElapsedEventArgs e)
+        private void FadeTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             try
             {
                 // FadeStop may have cleared the timer before this tick runs.
-                if (fadeInTimer != null)
+                if (fadeTimer != null)
                 {
-                    fadeInTimer.Stop();
+                    fadeTimer.Stop();
                     // Elapsed fires on a thread-pool thread, so the whole step runs on the UI thread.
                     this.Invoke(new MethodInvoker(FadeOut));
                 }
@@ -78,12 +78,12 @@ namespace Zalvinor.Quamevel.Control
                         this.Opacity -= .1;
                     })
                 );
-                if (fadeInTimer != null)
+                if (fadeTimer != null)
                 {
                     // The first tick comes 10 ms after FadeStart, and later steps are 80 ms apart.
                     // Fading from 1 to 0 in 0.1 steps takes about ten ticks, roughly 0.8 s.
-                    fadeInTimer.Interval = 80;
-                    fadeInTimer.Start();
+                    fadeTimer.Interval = 80;
+                    fadeTimer.Start();
                 }
             }
 
@@ -96,12 +96,12 @@ namespace Zalvinor.Quamevel.Control
             {
                 // Only one timer exists at a time, so repeated leave events do not restart a
                 // running fade.
-                if (fadeInTimer == null)
+                if (fadeTimer == null)
                 {
-                    fadeInTimer = new System.Timers.Timer();
-                    fadeInTimer.Interval = 10;
-                    fadeInTimer.Elapsed += new ElapsedEventHandler(FadeInTimer_Elapsed);
-                    fadeInTimer.Start();
+                    fadeTimer = new System.Timers.Timer();
+                    fadeTimer.Interval = 10;
+                    fadeTimer.Elapsed += new ElapsedEventHandler(FadeTimer_Elapsed);
+                    fadeTimer.Start();
                 }
 
                 this.Size = new System.Drawing.Size(this.Width, 28);
@@ -117,10 +117,10 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                fadeInTimer?.Stop();
+                fadeTimer?.Stop();
                 isFadeOut = false;
                 // Cleared so the next FadeStart builds a fresh timer.
-                fadeInTimer = null;
+                fadeTimer = null;
                 this.Invoke(
                     new MethodInvoker(delegate () {
                         this.Opacity = 1;
@@ -182,9 +182,9 @@ namespace Zalvinor.Quamevel.Control
         private void Form_VDIToolbar_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Stops fade ticks once the form is closing.
-            fadeInTimer?.Stop();
+            fadeTimer?.Stop();
             isFadeOut = false;
-            fadeInTimer = null;
+            fadeTimer = null;
         }
     }
 }
