@@ -464,12 +464,12 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                         rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                        rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient71.AdvancedSettings7.RedirectDevices = true;
-                        rdpClient71.AdvancedSettings7.RedirectPOSDevices = true; ;
-                        rdpClient71.AdvancedSettings7.RedirectPorts = true; ;
+                        rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
+                        rdpClient71.AdvancedSettings7.RedirectPorts = true;
                         rdpClient71.AdvancedSettings7.RedirectSmartCards = true;
                         rdpClient71.AdvancedSettings7.AudioRedirectionMode = 0;
                         rdpClient71.AdvancedSettings7.BitmapPersistence = 1;
@@ -518,9 +518,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient80.AdvancedSettings8.EnableAutoReconnect = false;
                         rdpClient80.AdvancedSettings8.keepAliveInterval = 100;
 
-                        rdpClient80.AdvancedSettings8.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient80.AdvancedSettings8.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient80.AdvancedSettings8.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient80.AdvancedSettings8.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient80.AdvancedSettings8.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient80.AdvancedSettings8.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient80.AdvancedSettings8.RedirectDevices = true;
                         rdpClient80.AdvancedSettings8.RedirectPOSDevices = true;
                         rdpClient80.AdvancedSettings8.RedirectPorts = true;
@@ -573,9 +573,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient81.AdvancedSettings9.EnableAutoReconnect = false;
                         rdpClient81.AdvancedSettings9.keepAliveInterval = 100;
 
-                        rdpClient81.AdvancedSettings9.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient81.AdvancedSettings9.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient81.AdvancedSettings9.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient81.AdvancedSettings9.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient81.AdvancedSettings9.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient81.AdvancedSettings9.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient81.AdvancedSettings9.RedirectDevices = true;
                         rdpClient81.AdvancedSettings9.RedirectPOSDevices = true;
                         rdpClient81.AdvancedSettings9.RedirectPorts = true;
@@ -629,9 +629,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient10.AdvancedSettings9.EnableAutoReconnect = false;
                         rdpClient10.AdvancedSettings9.keepAliveInterval = 100;
 
-                        rdpClient10.AdvancedSettings9.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient10.AdvancedSettings9.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient10.AdvancedSettings9.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient10.AdvancedSettings9.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient10.AdvancedSettings9.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient10.AdvancedSettings9.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient10.AdvancedSettings9.RedirectDevices = true;
                         rdpClient10.AdvancedSettings9.RedirectPOSDevices = true;
                         rdpClient10.AdvancedSettings9.RedirectPorts = true;
@@ -689,9 +689,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                         rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                        rdpClient71.AdvancedSettings7.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient71.AdvancedSettings7.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient71.AdvancedSettings7.RedirectDevices = true;
                         rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
                         rdpClient71.AdvancedSettings7.RedirectPorts = true;

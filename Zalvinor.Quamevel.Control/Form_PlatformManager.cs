@@ -331,9 +331,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                     rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                    rdpClient71.AdvancedSettings7.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient71.AdvancedSettings7.RedirectDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPorts = true;
@@ -387,9 +387,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient80.AdvancedSettings8.EnableAutoReconnect = false;
                     rdpClient80.AdvancedSettings8.keepAliveInterval = 100;
 
-                    rdpClient80.AdvancedSettings8.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient80.AdvancedSettings8.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient80.AdvancedSettings8.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient80.AdvancedSettings8.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient80.AdvancedSettings8.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient80.AdvancedSettings8.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient80.AdvancedSettings8.RedirectDevices = true;
                     rdpClient80.AdvancedSettings8.RedirectPOSDevices = true;
                     rdpClient80.AdvancedSettings8.RedirectPorts = true;
@@ -444,9 +444,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient81.AdvancedSettings9.EnableAutoReconnect = false;
                     rdpClient81.AdvancedSettings9.keepAliveInterval = 100;
 
-                    rdpClient81.AdvancedSettings9.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient81.AdvancedSettings9.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient81.AdvancedSettings9.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient81.AdvancedSettings9.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient81.AdvancedSettings9.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient81.AdvancedSettings9.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient81.AdvancedSettings9.RedirectDevices = true;
                     rdpClient81.AdvancedSettings9.RedirectPOSDevices = true;
                     rdpClient81.AdvancedSettings9.RedirectPorts = true;
@@ -503,9 +503,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient10.AdvancedSettings9.keepAliveInterval = 100;
 
 
-                    rdpClient10.AdvancedSettings9.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient10.AdvancedSettings9.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient10.AdvancedSettings9.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient10.AdvancedSettings9.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient10.AdvancedSettings9.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient10.AdvancedSettings9.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient10.AdvancedSettings9.RedirectDevices = true;
                     rdpClient10.AdvancedSettings9.RedirectPOSDevices = true;
                     rdpClient10.AdvancedSettings9.RedirectPorts = true;
@@ -560,9 +560,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                     rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                    rdpClient71.AdvancedSettings7.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient71.AdvancedSettings7.RedirectDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPorts = true;
