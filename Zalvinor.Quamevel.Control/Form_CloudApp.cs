@@ -142,7 +142,7 @@ namespace Zalvinor.Quamevel.Control
         /// <summary>
         /// SecureChannel 연결
         /// </summary>
-        public void ServerConncetion()
+        public void ServerConnection()
         {
             try
             {
@@ -372,7 +372,7 @@ namespace Zalvinor.Quamevel.Control
         /// <summary>
         /// 풍선도움말을 수거한다
         /// </summary>
-        public void CloseBalloonTIp()
+        public void CloseBalloonTip()
         {
             if (this.CloudAppNotifyIcon != null)
             {
@@ -393,7 +393,7 @@ namespace Zalvinor.Quamevel.Control
                     balloonTipTimer.Dispose();
                     balloonTipTimer = null;
                 }
-                CloseBalloonTIp();
+                CloseBalloonTip();
             }
             catch (Exception ex)
             {
@@ -464,12 +464,12 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                         rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                        rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient71.AdvancedSettings7.RedirectDevices = true;
-                        rdpClient71.AdvancedSettings7.RedirectPOSDevices = true; ;
-                        rdpClient71.AdvancedSettings7.RedirectPorts = true; ;
+                        rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
+                        rdpClient71.AdvancedSettings7.RedirectPorts = true;
                         rdpClient71.AdvancedSettings7.RedirectSmartCards = true;
                         rdpClient71.AdvancedSettings7.AudioRedirectionMode = 0;
                         rdpClient71.AdvancedSettings7.BitmapPersistence = 1;
@@ -518,9 +518,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient80.AdvancedSettings8.EnableAutoReconnect = false;
                         rdpClient80.AdvancedSettings8.keepAliveInterval = 100;
 
-                        rdpClient80.AdvancedSettings8.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient80.AdvancedSettings8.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient80.AdvancedSettings8.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient80.AdvancedSettings8.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient80.AdvancedSettings8.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient80.AdvancedSettings8.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient80.AdvancedSettings8.RedirectDevices = true;
                         rdpClient80.AdvancedSettings8.RedirectPOSDevices = true;
                         rdpClient80.AdvancedSettings8.RedirectPorts = true;
@@ -573,9 +573,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient81.AdvancedSettings9.EnableAutoReconnect = false;
                         rdpClient81.AdvancedSettings9.keepAliveInterval = 100;
 
-                        rdpClient81.AdvancedSettings9.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient81.AdvancedSettings9.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient81.AdvancedSettings9.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient81.AdvancedSettings9.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient81.AdvancedSettings9.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient81.AdvancedSettings9.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient81.AdvancedSettings9.RedirectDevices = true;
                         rdpClient81.AdvancedSettings9.RedirectPOSDevices = true;
                         rdpClient81.AdvancedSettings9.RedirectPorts = true;
@@ -629,9 +629,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient10.AdvancedSettings9.EnableAutoReconnect = false;
                         rdpClient10.AdvancedSettings9.keepAliveInterval = 100;
 
-                        rdpClient10.AdvancedSettings9.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient10.AdvancedSettings9.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient10.AdvancedSettings9.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient10.AdvancedSettings9.RedirectClipboard = connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient10.AdvancedSettings9.RedirectDrives = connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient10.AdvancedSettings9.RedirectPrinters = connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient10.AdvancedSettings9.RedirectDevices = true;
                         rdpClient10.AdvancedSettings9.RedirectPOSDevices = true;
                         rdpClient10.AdvancedSettings9.RedirectPorts = true;
@@ -689,9 +689,9 @@ namespace Zalvinor.Quamevel.Control
                         rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                         rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                        rdpClient71.AdvancedSettings7.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
-                        rdpClient71.AdvancedSettings7.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase) ? true : false;
+                        rdpClient71.AdvancedSettings7.RedirectClipboard = this.connectionInfo.AppVMSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectDrives = this.connectionInfo.AppVMSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                        rdpClient71.AdvancedSettings7.RedirectPrinters = this.connectionInfo.AppVMSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                         rdpClient71.AdvancedSettings7.RedirectDevices = true;
                         rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
                         rdpClient71.AdvancedSettings7.RedirectPorts = true;
@@ -721,7 +721,7 @@ namespace Zalvinor.Quamevel.Control
                 this.SendData(MSG_TYPE.RDP_DISCONNECTION, this.SerializeVCData());
                 this.secureChannel.OnConnected -= new SyviDorChannel.OnConnectHandler(SecureChannel_OnConnected);
                 this.secureChannel.OnDisconnected -= new SyviDorChannel.OnDisconnectHandler(SecureChannel_OnDisconnected);
-                this.ServerConncetion();
+                this.ServerConnection();
             }
             catch (Exception ex)
             {
@@ -858,7 +858,7 @@ namespace Zalvinor.Quamevel.Control
         #region DragDrop Event
 
 
-        private void Form_SyviDorMSTSC_DragDrop(object sender, DragEventArgs e)
+        private void Form_CloudApp_DragDrop(object sender, DragEventArgs e)
         {
             try
             {
@@ -914,7 +914,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 Title = new StringBuilder(256);
-                PInvokeUtil.GetWindowLong(Handle, -20);
+                PInvokeUtil.GetWindowLong(Handle, (int)Library.Common.WindowLong.GWL_EXSTYLE);
 
                 if (PInvokeUtil.GetWindowText(Handle, Title, 256) > 0)
                 {
@@ -981,17 +981,17 @@ namespace Zalvinor.Quamevel.Control
                 {
                     foreach (ManagementObject diskDrive in moSearcher.Get())
                     {
-                        ManagementObjectSearcher dd = new ManagementObjectSearcher(
+                        ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher(
                             "associators of {" + diskDrive.Path.RelativePath + "} where AssocClass = Win32_DiskDriveToDiskPartition");
 
-                        foreach (ManagementObject partition in dd.Get())
+                        foreach (ManagementObject partition in partitionSearcher.Get())
                         {
                             try
                             {
-                                ManagementObjectSearcher ld = new ManagementObjectSearcher(
+                                ManagementObjectSearcher logicalDiskSearcher = new ManagementObjectSearcher(
                                     "associators of {" + partition.Path.RelativePath + "} where AssocClass = Win32_LogicalDiskToPartition");
 
-                                foreach (ManagementObject logicalDisk in ld.Get())
+                                foreach (ManagementObject logicalDisk in logicalDiskSearcher.Get())
                                 {
                                     try
                                     {
@@ -999,10 +999,10 @@ namespace Zalvinor.Quamevel.Control
                                         String mediaType = Convert.ToString(diskDrive.Properties["MediaType"].Value);
                                         String driveName = Convert.ToString(logicalDisk.Properties["DeviceId"].Value);
 
-                                        if (interfaceType.ToString().Equals("usb", StringComparison.CurrentCultureIgnoreCase) || 
-                                            mediaType.ToString().Equals("external", StringComparison.CurrentCultureIgnoreCase))
+                                        if (interfaceType.Equals("usb", StringComparison.CurrentCultureIgnoreCase) || 
+                                            mediaType.Equals("external", StringComparison.CurrentCultureIgnoreCase))
                                         {
-                                            usbList.Add(driveName.ToString());
+                                            usbList.Add(driveName);
                                         }
                                     }
                                     catch (Exception ex)
@@ -1065,10 +1065,10 @@ namespace Zalvinor.Quamevel.Control
 
                 connectionInfo.quamevelLog.logger.Info("외부 저장장치 연결이 감지되었습니다.");
                 connectionInfo.LogSystemSend("외부 저장장치 연결이 감지되었습니다.");
-                Thread tt = new Thread(new ThreadStart(SendExternalDevice));
-                tt.IsBackground = true;
-                tt.SetApartmentState(ApartmentState.STA);
-                tt.Start();
+                Thread externalDeviceThread = new Thread(new ThreadStart(SendExternalDevice));
+                externalDeviceThread.IsBackground = true;
+                externalDeviceThread.SetApartmentState(ApartmentState.STA);
+                externalDeviceThread.Start();
             }
             catch (Exception ex)
             {
@@ -1242,14 +1242,13 @@ namespace Zalvinor.Quamevel.Control
 
         public void SendData(MSG_TYPE msg_type, String vcData)
         {
-            Encoding euckrEncoder = Encoding.GetEncoding("ISO-8859-1");
+            Encoding encoding = Encoding.GetEncoding("ISO-8859-1");
             HEADER msgHeader = new HEADER();
             String vcGuidKey = String.Empty;
 
             if (msg_type == MSG_TYPE.RUN_APP || msg_type == MSG_TYPE.RUN_ENCRYPT_APP)
             {
-                Guid g_vcGuid = Guid.NewGuid();
-                vcGuidKey = g_vcGuid.ToString();
+                vcGuidKey = Guid.NewGuid().ToString();
                 VirtualChannelData vcDataObj = JsonUtil.DeserializeJson<VirtualChannelData>(vcData);
                 vcDataObj.vcGuid = vcGuidKey;
                 vcData = JsonUtil.SerializeJSon(vcDataObj);
@@ -1263,7 +1262,7 @@ namespace Zalvinor.Quamevel.Control
             }
 
             msgHeader.msgType = (int)msg_type;
-            msgHeader.bodySize = euckrEncoder.GetByteCount(HttpUtility.UrlEncode(vcData));
+            msgHeader.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
 
             lock (this.vcObject)
             {
@@ -1497,10 +1496,10 @@ namespace Zalvinor.Quamevel.Control
                         this.SendVirtualChannelInit();
                         this.SendNPKIPath(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"Low\NPKI");
 
-                        Thread tt2 = new Thread(new ThreadStart(SendExternalDevice));
-                        tt2.IsBackground = true;
-                        tt2.SetApartmentState(ApartmentState.STA);
-                        tt2.Start();
+                        Thread externalDeviceThread = new Thread(new ThreadStart(SendExternalDevice));
+                        externalDeviceThread.IsBackground = true;
+                        externalDeviceThread.SetApartmentState(ApartmentState.STA);
+                        externalDeviceThread.Start();
 
                         connectionInfo.IsVirtualChannelConnection = true;
                         break;
@@ -1555,12 +1554,12 @@ namespace Zalvinor.Quamevel.Control
                             {
                                 connectionInfo.quamevelLog.logger.Info(string.Format("tsclient를 사용한 Print 시작 : {0}", receiveVirtualChannelData.msgParameter));
                                 connectionInfo.LogSystemSend(string.Format("tsclient를 사용한 Print 시작 : {0}", receiveVirtualChannelData.msgParameter));
-                                VirtualPrinter v = new VirtualPrinter();
-                                v.filepath = receiveVirtualChannelData.msgParameter;
-                                Thread t = new Thread(new ThreadStart(v.PrintStart));
-                                t.SetApartmentState(ApartmentState.STA);
-                                t.IsBackground = false;
-                                t.Start();
+                                VirtualPrinter virtualPrinter = new VirtualPrinter();
+                                virtualPrinter.filepath = receiveVirtualChannelData.msgParameter;
+                                Thread printThread = new Thread(new ThreadStart(virtualPrinter.PrintStart));
+                                printThread.SetApartmentState(ApartmentState.STA);
+                                printThread.IsBackground = false;
+                                printThread.Start();
                             }
                             catch (Exception ex)
                             {
@@ -1708,10 +1707,10 @@ namespace Zalvinor.Quamevel.Control
         }
         private void File_Send(FileChannelInfo fileChannel_Info, FileChannelType fileChannelType)
         {
-            FileChannel secureChannel = new FileChannel(fileChannel_Info);
-            secureChannel.OnDisconnected += new SyviDorChannel.OnDisconnectHandler(this.FileChannel_OnDisconnected);
+            FileChannel fileChannel = new FileChannel(fileChannel_Info);
+            fileChannel.OnDisconnected += new SyviDorChannel.OnDisconnectHandler(this.FileChannel_OnDisconnected);
             new Thread(SyviDorPrintFinally) { IsBackground = false }.Start(fileChannelType);
-            secureChannel.OpenChannel();
+            fileChannel.OpenChannel();
         }
 
         private void FileChannel_OnDisconnected(object sender, int dis_Code)
@@ -1781,15 +1780,15 @@ namespace Zalvinor.Quamevel.Control
                     break;
                 case FileChannelType.WEP_PRINT_FILECHANNEL:
                     {
-                        VirtualPrinter v = new VirtualPrinter();
-                        if (!fileInfoQueue.TryDequeue(out v.filepath))
+                        VirtualPrinter virtualPrinter = new VirtualPrinter();
+                        if (!fileInfoQueue.TryDequeue(out virtualPrinter.filepath))
                         {
                             break;
                         }
-                        Thread t = new Thread(new ThreadStart(v.PrintStart));
-                        t.SetApartmentState(ApartmentState.STA);
-                        t.IsBackground = false;
-                        t.Start();
+                        Thread printThread = new Thread(new ThreadStart(virtualPrinter.PrintStart));
+                        printThread.SetApartmentState(ApartmentState.STA);
+                        printThread.IsBackground = false;
+                        printThread.Start();
                     }
                     break;
                 case FileChannelType.SERVERTOCLIENT_PRINT_FILECHANNEL:
@@ -1861,7 +1860,7 @@ namespace Zalvinor.Quamevel.Control
                 balloonTipTimer = null;
             }
 
-            CloseBalloonTIp();
+            CloseBalloonTip();
         }
 
         /// <summary>
@@ -1874,7 +1873,7 @@ namespace Zalvinor.Quamevel.Control
             try
             {
                 SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged);
-                CloseBalloonTIp();
+                CloseBalloonTip();
                 this.connectionInfo.VCDictionary.Clear();
             }
             catch (Exception ex)
@@ -1890,7 +1889,7 @@ namespace Zalvinor.Quamevel.Control
         /// <param name="e"></param>
         private void Form_CloudApp_Shown(object sender, EventArgs e)
         {
-            this.ServerConncetion();
+            this.ServerConnection();
         }
 
         #region Dispose/InitializeComponent
@@ -1944,7 +1943,7 @@ namespace Zalvinor.Quamevel.Control
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form_CloudApp_FormClosing);
             this.Shown += new System.EventHandler(this.Form_CloudApp_Shown);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_SyviDorMSTSC_DragDrop);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_CloudApp_DragDrop);
             this.ResumeLayout(false);
 
         }

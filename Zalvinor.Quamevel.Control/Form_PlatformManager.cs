@@ -108,7 +108,7 @@ namespace Zalvinor.Quamevel.Control
             }
         }
 
-        public void ServerConncetion()
+        public void ServerConnection()
         {
             try
             {
@@ -121,7 +121,7 @@ namespace Zalvinor.Quamevel.Control
             catch (Exception ex)
             {
                 connectionInfo.quamevelLog.InvokeForcedLog(ex);
-                DisconnectionEvent?.Invoke(1001);
+                DisconnectionEvent?.Invoke((int)CHANNEL_ERROR.SECURE_CHANNE_CONNECTION_FAIL);
                 this.Invoke(new MethodInvoker(delegate ()
                 {
                     Close();
@@ -330,9 +330,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                     rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                    rdpClient71.AdvancedSettings7.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient71.AdvancedSettings7.RedirectDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPorts = true;
@@ -386,9 +386,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient80.AdvancedSettings8.EnableAutoReconnect = false;
                     rdpClient80.AdvancedSettings8.keepAliveInterval = 100;
 
-                    rdpClient80.AdvancedSettings8.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient80.AdvancedSettings8.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient80.AdvancedSettings8.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient80.AdvancedSettings8.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient80.AdvancedSettings8.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient80.AdvancedSettings8.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient80.AdvancedSettings8.RedirectDevices = true;
                     rdpClient80.AdvancedSettings8.RedirectPOSDevices = true;
                     rdpClient80.AdvancedSettings8.RedirectPorts = true;
@@ -443,9 +443,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient81.AdvancedSettings9.EnableAutoReconnect = false;
                     rdpClient81.AdvancedSettings9.keepAliveInterval = 100;
 
-                    rdpClient81.AdvancedSettings9.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient81.AdvancedSettings9.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient81.AdvancedSettings9.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient81.AdvancedSettings9.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient81.AdvancedSettings9.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient81.AdvancedSettings9.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient81.AdvancedSettings9.RedirectDevices = true;
                     rdpClient81.AdvancedSettings9.RedirectPOSDevices = true;
                     rdpClient81.AdvancedSettings9.RedirectPorts = true;
@@ -502,9 +502,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient10.AdvancedSettings9.keepAliveInterval = 100;
 
 
-                    rdpClient10.AdvancedSettings9.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient10.AdvancedSettings9.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient10.AdvancedSettings9.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient10.AdvancedSettings9.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient10.AdvancedSettings9.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient10.AdvancedSettings9.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient10.AdvancedSettings9.RedirectDevices = true;
                     rdpClient10.AdvancedSettings9.RedirectPOSDevices = true;
                     rdpClient10.AdvancedSettings9.RedirectPorts = true;
@@ -559,9 +559,9 @@ namespace Zalvinor.Quamevel.Control
                     rdpClient71.AdvancedSettings7.EnableAutoReconnect = false;
                     rdpClient71.AdvancedSettings7.keepAliveInterval = 100;
 
-                    rdpClient71.AdvancedSettings7.RedirectClipboard = (connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectDrives = (connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
-                    rdpClient71.AdvancedSettings7.RedirectPrinters = (connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase)) ? true : false;
+                    rdpClient71.AdvancedSettings7.RedirectClipboard = connectionInfo.PlatformManagerVmSecurityInfo.ClipSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectDrives = connectionInfo.PlatformManagerVmSecurityInfo.StorageSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
+                    rdpClient71.AdvancedSettings7.RedirectPrinters = connectionInfo.PlatformManagerVmSecurityInfo.PrintSetUp.Equals("Y", StringComparison.CurrentCultureIgnoreCase);
                     rdpClient71.AdvancedSettings7.RedirectDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPOSDevices = true;
                     rdpClient71.AdvancedSettings7.RedirectPorts = true;
@@ -591,7 +591,7 @@ namespace Zalvinor.Quamevel.Control
                 RDPDisConnection();
                 Init();
 
-                ServerConncetion();
+                ServerConnection();
             }
             catch (Exception ex)
             {
@@ -712,7 +712,7 @@ namespace Zalvinor.Quamevel.Control
             }
         }
 
-        private void Form_PlatformManagerMSTSC_DragDrop(object sender, DragEventArgs e)
+        private void Form_PlatformManager_DragDrop(object sender, DragEventArgs e)
         {
             try
             {
@@ -724,10 +724,10 @@ namespace Zalvinor.Quamevel.Control
                     connectionInfo.quamevelLog.logger.Info("스토리지 탐색기에서 DragDrop 이벤트가 발생했습니다.");
                     connectionInfo.LogSystemSend("스토리지 탐색기에서 DragDrop 이벤트가 발생했습니다.");
 
-                    var filePatahTemp = fileList[0];
-                    if (File.Exists(filePatahTemp))
+                    var listFilePath = fileList[0];
+                    if (File.Exists(listFilePath))
                     {
-                        fileList = File.ReadAllLines(filePatahTemp);
+                        fileList = File.ReadAllLines(listFilePath);
                     }
                 }
 
@@ -757,18 +757,18 @@ namespace Zalvinor.Quamevel.Control
         {
             try
             {
-                string temp = string.Empty;
+                string caption = string.Empty;
 
                 StringBuilder sbText = new StringBuilder(256);
                 GetWindowLong(Handle, (int)WindowLong.GWL_EXSTYLE);
 
                 if (GetWindowText(Handle, sbText, 256) > 0)
                 {
-                    temp = sbText.ToString();
+                    caption = sbText.ToString();
 
                     RemoteHandleInfo remoteHandle = null;
 
-                    if (temp.Contains("(원격)"))
+                    if (caption.Contains("(원격)"))
                     {
                         int retryCount = 0;
                         do
@@ -786,18 +786,17 @@ namespace Zalvinor.Quamevel.Control
                         }
                         while (retryCount < 10);
 
-                        if (remoteHandle != null && (temp.Equals($"{remoteHandle.caption}(원격)", StringComparison.CurrentCultureIgnoreCase)
+                        if (remoteHandle != null && (caption.Equals($"{remoteHandle.caption}(원격)", StringComparison.CurrentCultureIgnoreCase)
                             || remoteHandle.caption.Equals("SendMsgWnd", StringComparison.CurrentCultureIgnoreCase)))
                         {
-                            captionByHandle.Add(Handle, temp);
+                            captionByHandle.Add(Handle, caption);
 
                             RevokeDragDrop(Handle);
 
                             AllowDrop = false;
                             DragDropTarget target = new DragDropTarget(this, new IntPtr(int.Parse(remoteHandle.handle)));
-                            int ret = (int)Application.OleRequired();
 
-                            if (ret == 0)
+                            if (Application.OleRequired() == ApartmentState.STA)
                             {
                                 RegisterDragDrop(Handle, target);
                             }
@@ -914,7 +913,7 @@ namespace Zalvinor.Quamevel.Control
                         connectionInfo.LogSystemSend($"RDP Disconnection Reason : {extendedDiscReasonCode.ToString()}");
                         if (extendedDiscReasonCode == ExtendedDisconnectReasonCode.exDiscReasonReplacedByOtherConnection)
                         {
-                            PlatformManagerSecureChannel_OnDisconnected(sender, 1006);
+                            PlatformManagerSecureChannel_OnDisconnected(sender, (int)CHANNEL_ERROR.SC_CERT_DUPLICATION_ERROR);
                             connectionInfo.quamevelLog.logger.Info("다른 PC에서 접속해서 접속이 끊어졌습니다.");
                             connectionInfo.LogSystemSend("다른 PC에서 접속해서 접속이 끊어졌습니다.");
                         }
@@ -922,13 +921,13 @@ namespace Zalvinor.Quamevel.Control
                             || extendedDiscReasonCode == ExtendedDisconnectReasonCode.exDiscReasonAPIInitiatedLogoff
                             || extendedDiscReasonCode == ExtendedDisconnectReasonCode.exDiscReasonServerIdleTimeout)
                         {
-                            PlatformManagerSecureChannel_OnDisconnected(sender, 1007);
+                            PlatformManagerSecureChannel_OnDisconnected(sender, (int)CHANNEL_ERROR.RDP_SERVER_STOP);
                             connectionInfo.quamevelLog.logger.Info("서버쪽 요청으로 접속이 끊어졌습니다.");
                             connectionInfo.LogSystemSend("서버쪽 요청으로 접속이 끊어졌습니다.");
                         }
                         else
                         {
-                            PlatformManagerSecureChannel_OnDisconnected(sender, 1005);
+                            PlatformManagerSecureChannel_OnDisconnected(sender, (int)CHANNEL_ERROR.RDP_SERVER_LOSS);
                         }
                     }
                     catch (Exception ex)
@@ -1008,13 +1007,13 @@ namespace Zalvinor.Quamevel.Control
         public void SendData(MSG_TYPE msg_type, string vcData)
         {
             Encoding encoding = Encoding.GetEncoding(28591);
-            HEADER hEADER = new HEADER();
-            hEADER.msgType = (int)msg_type;
-            hEADER.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
+            HEADER header = new HEADER();
+            header.msgType = (int)msg_type;
+            header.bodySize = encoding.GetByteCount(HttpUtility.UrlEncode(vcData));
 
             lock (vcObject)
             {
-                SendOnVirtualChannel($"{VirtualChannelMsgHandler.DataConvert(hEADER, HttpUtility.UrlEncode(vcData))}&");
+                SendOnVirtualChannel($"{VirtualChannelMsgHandler.DataConvert(header, HttpUtility.UrlEncode(vcData))}&");
             }
 
             if (msg_type == MSG_TYPE.CM_REQ_APP_DOWN)
@@ -1088,7 +1087,7 @@ namespace Zalvinor.Quamevel.Control
                 if (!connectionInfo.IsVCReceive)
                 {
                     connectionInfo.quamevelLog.logger.Error("앱 실행명령 전송에 실패하였습니다.");
-                    DisconnectionEvent?.Invoke(1014);
+                    DisconnectionEvent?.Invoke((int)CHANNEL_ERROR.RETURN_RUNAPPLICATION_TIMEOUT);
                 }
             }
             catch (Exception ex)
@@ -1242,10 +1241,10 @@ namespace Zalvinor.Quamevel.Control
                         break;
                     case MSG_TYPE.OEM_AUNTHENTICATION_URL:
                         //OEM인증페이지
-                        var aunthenticationURL = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
-                        if (Uri.TryCreate(aunthenticationURL, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+                        var authenticationURL = receiveVirtualChannelData.msgURL.Replace("&amp;", "&");
+                        if (Uri.TryCreate(authenticationURL, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                         {
-                            ProcessUtil.ProcessStart(aunthenticationURL, true);
+                            ProcessUtil.ProcessStart(authenticationURL, true);
                         }
                         break;
                     case MSG_TYPE.SERVER_FILE_EXCUTE:
@@ -1312,7 +1311,7 @@ namespace Zalvinor.Quamevel.Control
                     case MSG_TYPE.EXPIRED_SESSION:
                         VC_ReceiveTimerStop();
                         // 창을 먼저 닫는다 (모달 팝업이 떠 있는 동안 Mono는 다른 폼의 Close를 무시한다)
-                        PlatformManagerSecureChannel_OnDisconnected(this, 1009);
+                        PlatformManagerSecureChannel_OnDisconnected(this, (int)CHANNEL_ERROR.SESSION_EXPIRED);
                         ExecuteForm.Run_WarningForm("E034", Resources.Session_Expired);
                         break;
                     case MSG_TYPE.SM_DRAG_N_DROP:
@@ -1330,13 +1329,13 @@ namespace Zalvinor.Quamevel.Control
                         if (new FileInfo(drPath.Replace('\\', '/')).Exists)
                         {
                             StreamReader reader = new StreamReader(drPath);
-                            DateTime StoD = Convert.ToDateTime(receiveVirtualChannelData.msgDRdesigner[1]);
-                            DateTime CtoD = Convert.ToDateTime(reader.ReadLine());
+                            DateTime serverUpdateDate = Convert.ToDateTime(receiveVirtualChannelData.msgDRdesigner[1]);
+                            DateTime localUpdateDate = Convert.ToDateTime(reader.ReadLine());
                             reader.Dispose();
-                            if (DateTime.Compare(StoD, CtoD) <= 0)
+                            if (DateTime.Compare(serverUpdateDate, localUpdateDate) <= 0)
                             {
-                                connectionInfo.quamevelLog.logger.Info($"drDesigner 버전이 서버와 일치합니다. : {CtoD.ToString()}");
-                                connectionInfo.LogSystemSend($"drDesigner 버전이 서버와 일치합니다. : {CtoD.ToString()}");
+                                connectionInfo.quamevelLog.logger.Info($"drDesigner 버전이 서버와 일치합니다. : {localUpdateDate.ToString()}");
+                                connectionInfo.LogSystemSend($"drDesigner 버전이 서버와 일치합니다. : {localUpdateDate.ToString()}");
                                 sendVirtualChannelData = new VirtualChannelData();
                                 sendVirtualChannelData.msgResult = "true";
                                 SendData(MSG_TYPE.SM_RES_UPDATEDRDESIGNER, SerializeVCData());
@@ -1540,7 +1539,7 @@ namespace Zalvinor.Quamevel.Control
 
         private void Form_PlatformManager_Shown(object sender, EventArgs e)
         {
-            ServerConncetion();
+            ServerConnection();
         }
 
         protected override void Dispose(bool disposing)
@@ -1580,7 +1579,7 @@ namespace Zalvinor.Quamevel.Control
             this.Text = "Form_PlatformManager";
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
             this.Shown += new System.EventHandler(this.Form_PlatformManager_Shown);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_PlatformManagerMSTSC_DragDrop);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form_PlatformManager_DragDrop);
             this.ResumeLayout(false);
         }
     }
